@@ -55,6 +55,7 @@ namespace DetectorThinClient {
             try {
                 this.openLogFile(PathFileName, InitFile);
                 Thread mainLoger = new Thread(this.mainLoop);
+                mainLoger.IsBackground = true;
                 mainLoger.Start();
                 this.AddLine2LogFile("Start of Corvex session after boot or server restart", "LogManager", "Constructor", 0, Thread.CurrentThread.Name);
             } catch (Exception e) {

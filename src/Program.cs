@@ -42,6 +42,10 @@ namespace DetectorThinClient {
         private string GoogleMapKey = "YOUR_GOOGLE_MAPS_API_KEY&callback";
         private string Connectionpath = @"C:\DetectorThinClient\Servers\Connection.bin";
 
+        public enum Message { ERROR = 4 }
+        public enum eventSeverity { none, Low, Medium, High }
+        public enum userEventClassificationType { notClassified, False, Ignore, Other, True }
+
         [STAThread]
         static void Main(string[] args)
 
@@ -117,7 +121,8 @@ namespace DetectorThinClient {
                 else
                     flogin.ShowDialog();
 
-                flogin.ShowDialog();
+                if (fMap == null)
+                    flogin.ShowDialog();
             }
             catch (Exception ex)
             {

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.Threading;
 using System.Collections.Concurrent;
-using Definitions;
+using static DetectorThinClient.Definitions;
 
 
 

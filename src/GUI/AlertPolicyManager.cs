@@ -1,4 +1,4 @@
-using Definitions;
+using static DetectorThinClient.Definitions;
 using System;
 using System.Threading;
 using System.Data.SqlClient;

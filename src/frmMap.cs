@@ -1,0 +1,64 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace DetectorThinClient
+{
+    /// <summary>
+    /// The main window: the models with their status, the connection status, and the links that
+    /// the spatial-model screen selects. It has no map engine here. A one-minute timer refreshes it.
+    /// </summary>
+    public partial class frmMap : Form
+    {
+        private Program owner;
+        public DateTime LastConnection;
+        public bool LastConnectionStatus;
+        public string origin_station = "";
+        public string target_station = "";
+        public string Delay_Time = "";
+
+        public frmMap(Program obj)
+        {
+            owner = obj;
+            InitializeComponent();
+            OneMinuteAction();
+        }
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            owner.OneMinuteProcess();
+            OneMinuteAction();
+        }
+
+        public void OneMinuteAction()
+        {
+            try
+            {
+                lvModels.Items.Clear();
+                for (int i = 0; i < owner.myDataRepository.Models.Length; i++)
+                {
+                    Definitions.ModelProperties m = owner.myDataRepository.Models[i];
+                    if (m.Name == null)
+                        continue;
+                    ListViewItem item = new ListViewItem(new string[] { m.Name, m.Domain, m.Description, m.Status.ToString(), m.AlarmStatus,
+                        m.LastRecordTimeStamp.ToString("yyyy/MM/dd HH:mm:ss"), m.GIS_Lat.ToString(), m.GIS_Lon.ToString() });
+                    item.Tag = i;
+                    lvModels.Items.Add(item);
+                }
+                lvLinks.Items.Clear();
+                string[] origins = (origin_station ?? "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] targets = (target_station ?? "").Split(',');
+                string[] delays = (Delay_Time ?? "").Split(',');
+                for (int i = 0; i < origins.Length; i++)
+                    lvLinks.Items.Add(new ListViewItem(new string[] { origins[i], i < targets.Length ? targets[i] : "", i < delays.Length ? delays[i] : "" }));
+                lblConnection.Text = (owner.DBIsOpen ? "Connected to " : "No connection to ") + owner.ServerName +
+                    (LastConnectionStatus ? ", last connection " + LastConnection.ToString("yyyy/MM/dd HH:mm:ss") : "");
+            }
+            catch (Exception ex)
+            {
+                owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+            }
+        }
+    }
+}
