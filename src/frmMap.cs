@@ -31,6 +31,17 @@ namespace DetectorThinClient
             OneMinuteAction();
         }
 
+        // The index in Models of the model selected in the list, or -1 (with a message) when none is.
+        private int SelectedModelIndex()
+        {
+            if (lvModels.SelectedItems.Count == 0)
+            {
+                MessageBox.Show("Select a model first.");
+                return -1;
+            }
+            return (int)lvModels.SelectedItems[0].Tag;
+        }
+
         public void OneMinuteAction()
         {
             try
