@@ -46,6 +46,7 @@ namespace DetectorThinClient
         {
             try
             {
+                int selected = lvModels.SelectedItems.Count > 0 ? (int)lvModels.SelectedItems[0].Tag : -1;
                 lvModels.Items.Clear();
                 for (int i = 0; i < owner.myDataRepository.Models.Length; i++)
                 {
@@ -55,6 +56,7 @@ namespace DetectorThinClient
                     ListViewItem item = new ListViewItem(new string[] { m.Name, m.Domain, m.Description, m.Status.ToString(), m.AlarmStatus,
                         m.LastRecordTimeStamp.ToString("yyyy/MM/dd HH:mm:ss"), m.GIS_Lat.ToString(), m.GIS_Lon.ToString() });
                     item.Tag = i;
+                    item.Selected = i == selected;
                     lvModels.Items.Add(item);
                 }
                 lvLinks.Items.Clear();
