@@ -19,6 +19,14 @@ namespace DetectorThinClient
         {
             this.components = new System.ComponentModel.Container();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
+            this.btnServerReports = new System.Windows.Forms.ToolStripButton();
+            this.btnReports = new System.Windows.Forms.ToolStripButton();
+            this.btnAlertPolicy = new System.Windows.Forms.ToolStripButton();
+            this.btnMonitoredData = new System.Windows.Forms.ToolStripButton();
+            this.btnCharts = new System.Windows.Forms.ToolStripButton();
+            this.btnSpatialModels = new System.Windows.Forms.ToolStripButton();
+            this.btnAlarmsCenter = new System.Windows.Forms.ToolStripButton();
+            this.btnIconInfo = new System.Windows.Forms.ToolStripButton();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.lvModels = new System.Windows.Forms.ListView();
             this.lvLinks = new System.Windows.Forms.ListView();
@@ -33,8 +41,57 @@ namespace DetectorThinClient
             // 
             // toolStrip1
             // 
+            this.toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.btnServerReports, this.btnReports, this.btnAlertPolicy, this.btnMonitoredData, this.btnCharts, this.btnSpatialModels, this.btnAlarmsCenter, this.btnIconInfo });
             this.toolStrip1.Name = "toolStrip1";
             this.toolStrip1.TabIndex = 0;
+            // 
+            // btnServerReports
+            // 
+            this.btnServerReports.Name = "btnServerReports";
+            this.btnServerReports.Text = "Server reports";
+            this.btnServerReports.Click += new System.EventHandler(this.btnServerReports_Click);
+            // 
+            // btnReports
+            // 
+            this.btnReports.Name = "btnReports";
+            this.btnReports.Text = "Reports";
+            this.btnReports.Click += new System.EventHandler(this.btnReports_Click);
+            // 
+            // btnAlertPolicy
+            // 
+            this.btnAlertPolicy.Name = "btnAlertPolicy";
+            this.btnAlertPolicy.Text = "Detector policy";
+            this.btnAlertPolicy.Click += new System.EventHandler(this.btnAlertPolicy_Click);
+            // 
+            // btnMonitoredData
+            // 
+            this.btnMonitoredData.Name = "btnMonitoredData";
+            this.btnMonitoredData.Text = "Monitored data";
+            this.btnMonitoredData.Click += new System.EventHandler(this.btnMonitoredData_Click);
+            // 
+            // btnCharts
+            // 
+            this.btnCharts.Name = "btnCharts";
+            this.btnCharts.Text = "Charts";
+            this.btnCharts.Click += new System.EventHandler(this.btnCharts_Click);
+            // 
+            // btnSpatialModels
+            // 
+            this.btnSpatialModels.Name = "btnSpatialModels";
+            this.btnSpatialModels.Text = "Spatial models";
+            this.btnSpatialModels.Click += new System.EventHandler(this.btnSpatialModels_Click);
+            // 
+            // btnAlarmsCenter
+            // 
+            this.btnAlarmsCenter.Name = "btnAlarmsCenter";
+            this.btnAlarmsCenter.Text = "Alarms center";
+            this.btnAlarmsCenter.Click += new System.EventHandler(this.btnAlarmsCenter_Click);
+            // 
+            // btnIconInfo
+            // 
+            this.btnIconInfo.Name = "btnIconInfo";
+            this.btnIconInfo.Text = "Icon legend";
+            this.btnIconInfo.Click += new System.EventHandler(this.btnIconInfo_Click);
             // 
             // splitContainer1
             // 
@@ -115,6 +172,14 @@ namespace DetectorThinClient
         #endregion
 
         private System.Windows.Forms.ToolStrip toolStrip1;
+        private System.Windows.Forms.ToolStripButton btnServerReports;
+        private System.Windows.Forms.ToolStripButton btnReports;
+        private System.Windows.Forms.ToolStripButton btnAlertPolicy;
+        private System.Windows.Forms.ToolStripButton btnMonitoredData;
+        private System.Windows.Forms.ToolStripButton btnCharts;
+        private System.Windows.Forms.ToolStripButton btnSpatialModels;
+        private System.Windows.Forms.ToolStripButton btnAlarmsCenter;
+        private System.Windows.Forms.ToolStripButton btnIconInfo;
         private System.Windows.Forms.SplitContainer splitContainer1;
         private System.Windows.Forms.ListView lvModels;
         private System.Windows.Forms.ListView lvLinks;

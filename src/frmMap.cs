@@ -31,6 +31,46 @@ namespace DetectorThinClient
             OneMinuteAction();
         }
 
+        // issue 5: Server reports
+        private void btnServerReports_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 6: Reports
+        private void btnReports_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 7: Detector policy
+        private void btnAlertPolicy_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 8: Monitored data
+        private void btnMonitoredData_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 9: Charts
+        private void btnCharts_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 10: Spatial models
+        private void btnSpatialModels_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 11: Alarms center
+        private void btnAlarmsCenter_Click(object sender, EventArgs e)
+        {
+        }
+
+        // issue 11: Icon legend
+        private void btnIconInfo_Click(object sender, EventArgs e)
+        {
+        }
+
         // The index in Models of the model selected in the list, or -1 (with a message) when none is.
         private int SelectedModelIndex()
         {
