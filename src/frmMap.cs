@@ -64,11 +64,24 @@ namespace DetectorThinClient
         // issue 11: Alarms center
         private void btnAlarmsCenter_Click(object sender, EventArgs e)
         {
+            new frmErrorsCenter(owner).Show();
         }
 
         // issue 11: Icon legend
         private void btnIconInfo_Click(object sender, EventArgs e)
         {
+            int idx = SelectedModelIndex(); if (idx == -1) return;
+            try
+            {
+                // Prefix by StationType in IconInfo's order; suffix by AlarmStatus as Program.eventSeverity (none = ok, Low, Medium, High), then comm, off.
+                Definitions.ModelProperties m = owner.myDataRepository.Models[idx];
+                int status; int.TryParse(m.AlarmStatus, out status);
+                new GUI.IconInfo(new[] { "reg", "bat", "outres", "res", "inres", "red", "pump" }[m.StationType] + new[] { "ok", "low", "med", "high", "comm", "off" }[status]).ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+            }
         }
 
         // The index in Models of the model selected in the list, or -1 (with a message) when none is.
