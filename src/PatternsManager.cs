@@ -48,6 +48,8 @@ namespace DetectorThinClient
 
         Patterns_Runner myPatterns_Runner;
 
+        public enum pfp { AllPatterns, ExcludeBP, ExcludeSMF, ExcludeSCF }
+
         /// <summary>
         /// Constructor 
         /// </summary>

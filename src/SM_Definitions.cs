@@ -50,6 +50,9 @@ namespace DetectorThinClient
         }
 
 
+        public const long NUMBER_OF_SECONDS_IN_WEEK = 604800;
+        public const long NUMBER_OF_TICKS_IN_MINUTE = System.TimeSpan.TicksPerMinute;
+
         public static bool LOGS_TO_DEBUG = true; // if false, will not write to debug log
         public static bool LOGS_PRINT_TO_CONSOLE = true;
 
@@ -86,6 +89,7 @@ namespace DetectorThinClient
         public enum SM_Pair_Prediction_Type
         {
             Shift_Model = 0,
+            Absolute_Shift = Shift_Model,
             Linear_Model = 1,
             Neareast_Neighbours = 2
         }

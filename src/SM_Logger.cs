@@ -13,6 +13,8 @@ namespace DetectorThinClient
     public class SM_Logger
     {
 
+        public enum MessageType { Exception = 4, Warning = 5 }
+
         readonly object QueueLock = new object();
         List<String> MSG_Queue = new List<string>();
 

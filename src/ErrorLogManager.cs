@@ -1,0 +1,7 @@
+namespace DetectorThinClient
+{
+    public class ErrorLogManager
+    {
+        public enum Severity { success = 0, error = 4 }
+    }
+}
