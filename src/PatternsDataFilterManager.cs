@@ -91,7 +91,7 @@ namespace DetectorThinClient
             {
                 connectionStr = "Server = " + owner.owner.ServerName.Trim();
                 connectionStr = connectionStr + "; Initial Catalog = " + DatabaseName;
-                connectionStr = connectionStr + ";UID=MindsetManager;Password=YOUR_PASSWORD;" +
+                connectionStr = connectionStr + ";UID=" + owner.owner.myDBManager.UserName + ";Password=" + owner.owner.myDBManager.Password + ";" +
                                                 "Connection Timeout=60";
             }
             catch (Exception ex)

@@ -369,7 +369,7 @@ namespace DetectorThinClient
             {
                 connectionStr[index] = "Server = " + owner.ServerName.Trim();
                 connectionStr[index] += "; Initial Catalog = " + dbname;
-                connectionStr[index] += ";UID=<db-user>;Password=<db-password>;Connection Timeout=60";
+                connectionStr[index] += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=60";
                
             }
             catch (Exception err)
@@ -729,9 +729,9 @@ namespace DetectorThinClient
                 }
 
                 // Create patterns runner object .. lets RUN IT!!!
-                myPatterns_Runner = new Patterns_Runner(this, baseVal, targetVal, targetTs, PatternsList[patternIndsex].TriggerValue, modelName);
+                myPatterns_Runner = new Patterns_Runner(this, baseVal, targetVal, targetTs, PatternsList[patternIndsex].TriggerValue, TargetDatabase);
 
-                        
+                PatternRunResultSingleDay = new Definitions.PatternTimeSeries[0];
                 // Results are recorded only when the fit succeeds. The session key is built from
                 // the database, the date and the day's peak score to three decimals.
                 if (myPatterns_Runner.calcFit(patternTag) == true)
@@ -805,8 +805,6 @@ namespace DetectorThinClient
                 // written.
                 if (UpdateDatabaseWithResults)
                 {
-                    // When calcFit fails, PatternRunResultSingleDay still holds the previous day's
-                    // results, or the single default entry, and those are what get scanned.
                     for (int i = 0; i < PatternRunResultSingleDay.Length; i++)
                     {
                         // Samples exactly equal to TriggerValue neither open nor close a run.

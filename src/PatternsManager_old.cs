@@ -375,7 +375,7 @@ namespace DetectorThinClient
             {
                 connectionStr[index] = "Server = " + owner.ServerName.Trim();
                 connectionStr[index] += "; Initial Catalog = " + dbname;
-                connectionStr[index] += ";UID=<db-user>;Password=<db-password>;Connection Timeout=60";
+                connectionStr[index] += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=60";
             }
             catch (Exception ex)
             {

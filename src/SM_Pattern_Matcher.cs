@@ -76,7 +76,7 @@ namespace DetectorThinClient
             if (is_lower)
             {
                 dt = (c / e - (percent_match_shift)) * f;
-                returned_value = Math.Max(1, (int)(dt));
+                returned_value = Math.Max(0, (int)(dt));
             }
             else
             {
@@ -106,15 +106,6 @@ namespace DetectorThinClient
             }
 
             d[0, 0] = 0;
-            for (int i = 1; i <= x_len; i++)
-            {
-                int m_lb = get_search_point(i, x_len, y_len, percent_match_shift, true);
-                m_ub = get_search_point(i, x_len, y_len, percent_match_shift, false);
-                for (int j = m_lb; j <= m_ub; j++)
-                {
-                    d[i, j] = 0;
-                }
-            }
 
             double cost;
             double DTW_1, DTW_2, DTW_3;

@@ -107,7 +107,7 @@ namespace DetectorThinClient
             // Pearson on rank variables equals to Spearman
             // https://www.statisticshowto.com/value-for-spearmans-rank-correlation-coefficient/
 
-            return compute_Pearson(V1_rank, V1_available, V2_rank, V2_available, true);
+            return compute_Pearson(V1_rank, V1_available, V2_rank, V2_available);
 
 
 
@@ -187,12 +187,14 @@ namespace DetectorThinClient
             {
                 for (int j = i+1; j < V1.Length; j++)
                 {
-                    if (V1_available[i] && V2_available[j])
+                    if (V1_available[i] && V2_available[i] && V1_available[j] && V2_available[j])
                     {
                         double a = V1[i] - V1[j];
                         double b = V2[i] - V2[j];
                         if (a*b>0)
                             c = c+1;
+                        if (a*b<0)
+                            c = c-1;
 
                         N = N + 1;
                     }
@@ -200,8 +202,7 @@ namespace DetectorThinClient
                 }
             }
 
-            // This divides by the number of pairs that N counted pairs would form.
-            c= c / (N*(N-1)/2.0);
+            c= c / N;
             
 
             return (c, N);

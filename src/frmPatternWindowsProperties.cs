@@ -48,7 +48,7 @@ namespace DetectorThinClient
         /// Maps a field index to a fixed-width label. The list box uses Courier New, so the dot
         /// padding lines up all the values in one column. Indices run 0 to 59 as four groups of
         /// fifteen statistics with suffixes _0 to _3. The group is i / 15 and the statistic is i %
-        /// 15; for example, 17 is group 1, statistic 2, giving Max_1. A new statistic has to be
+        /// 15; for example, 17 is group 1, statistic 2, giving Median_1. A new statistic has to be
         /// added to every group, and every index after it has to be renumbered.
         /// </summary>
         private string getpropertyDescription(int i)
@@ -62,13 +62,13 @@ namespace DetectorThinClient
                     return "STD_0................:";
                     
                 case 2:
-                    return "Max_0................:";
+                    return "Median_0.............:";
                     
                 case 3:
-                    return "Min_0................:";
+                    return "Max_0................:";
                     
                 case 4:
-                    return "Median_0.............:";
+                    return "Min_0................:";
                     
                 case 5:
                     return "High_Normal_0........:";
@@ -107,13 +107,13 @@ namespace DetectorThinClient
                     return "STD_1................:";
                     
                 case 17:
-                    return "Max_1................:";
+                    return "Median_1.............:";
                     
                 case 18:
-                    return "Min_1................:";
+                    return "Max_1................:";
                     
                 case 19:
-                    return "Median_1.............:";
+                    return "Min_1................:";
                     
                 case 20:
                     return "High_Normal_1........:";
@@ -152,13 +152,13 @@ namespace DetectorThinClient
                     return "STD_2................:";
                     
                 case 32:
-                    return "Max_2................:";
+                    return "Median_2.............:";
                     
                 case 33:
-                    return "Min_2................:";
+                    return "Max_2................:";
                     
                 case 34:
-                    return "Median_2.............:";
+                    return "Min_2................:";
                     
                 case 35:
                     return "High_Normal_2........:";
@@ -197,13 +197,13 @@ namespace DetectorThinClient
                     return "STD_3................:";
                     
                 case 47:
-                    return "Max_3................:";
+                    return "Median_3.............:";
                     
                 case 48:
-                    return "Min_3................:";
+                    return "Max_3................:";
                     
                 case 49:
-                    return "Median_3.............:";
+                    return "Min_3................:";
                     
                 case 50:
                     return "High_Normal_3........:";
