@@ -17,9 +17,8 @@ namespace DetectorThinClient.Tests
         // and a pattern row 11:20..11:49 (POSITIVE_SPIKE, M1, Flow).
         static Program Setup(out string server)
         {
-            server = TestHost.NewServer("M1");
-            TestHost.Exec(server, "M1", "ALTER TABLE ModelData ADD COLUMN V1 float; WITH RECURSIVE t(n) AS (SELECT 660 UNION ALL SELECT n+1 FROM t WHERE n<750) " +
-                "INSERT INTO ModelData(TimeStamp,V1) SELECT strftime('%Y-%m-%d %H:%M:%S','2024-01-01','+'||n||' minutes'), CASE WHEN n=700 THEN 30 ELSE 10+(n%3)*0.1 END FROM t;");
+            server = TestHost.NewServer("M1", "M2");
+            TestHost.Exec(server, "M1", Data);
             TestHost.Exec(server, "EDSPatterns", "INSERT INTO PatternsList(Id,PatternTag,Description,ModelName,Measurement,Status,Type,StartTimeStamp,EndTimeStamp) " +
                 "VALUES (1,'POSITIVE_SPIKE','spike','M1','Flow',0,0,'2024-01-01 11:20:00','2024-01-01 11:49:00')");
             Program p = TestHost.LoggedIn(server);
@@ -27,6 +26,9 @@ namespace DetectorThinClient.Tests
             p.myDataRepository.Models[0].Variables = new[] { new Definitions.Variable { Name = "V1", SemanticName = "Flow" } };
             return p;
         }
+
+        const string Data = "ALTER TABLE ModelData ADD COLUMN V1 float; WITH RECURSIVE t(n) AS (SELECT 660 UNION ALL SELECT n+1 FROM t WHERE n<750) " +
+            "INSERT INTO ModelData(TimeStamp,V1) SELECT strftime('%Y-%m-%d %H:%M:%S','2024-01-01','+'||n||' minutes'), CASE WHEN n=700 THEN 30 ELSE 10+(n%3)*0.1 END FROM t;";
 
         static object Scalar(string server, string db, string sql)
         {
@@ -112,8 +114,26 @@ namespace DetectorThinClient.Tests
             Assert.Equal(1L, Scalar(server, "EDSPatterns", "select count(*) from AutoRunResults"));
             Assert.Equal("2024-01-01 11:11:00|2024-01-01 11:41:00|M1|7", Scalar(server, "EDSPatterns",
                 "select StartTimeStamp||'|'||EndTimeStamp||'|'||ModelName||'|'||RelatedEventId from AutoRunResults"));
+            string csv = Directory.GetFiles(".").Where(f => f.Contains("c:\\PatternResults\\Pattern_")).OrderBy(File.GetLastWriteTime).Last();
+            Assert.Contains(File.ReadLines(csv), l => l.StartsWith("2024/01/01 11:11:00,10.") && l.EndsWith(",*"));
             string[] stats = pm.PatternWindowsProperties["2024/01/01 11:11:00"].Split(',');
             Assert.Equal("30.0000", stats[2 + 3]);
+        }
+
+        [Fact]
+        public void FilteredScanVisitsOnlySamplesInsideTheTargetsEvents()
+        {
+            string server;
+            Program p = Setup(out server);
+            TestHost.Exec(server, "M2", Data + "INSERT INTO ModelEvents(Id,EventStatus,PendingTimeStamp,CloseTimeStamp) VALUES " +
+                "(1,4,'2024-01-01 11:30:00','2024-01-01 11:35:00'), (2,2,'2024-01-01 11:11:00','2024-01-01 11:20:00')");
+            PatternsManager pm = new PatternsManager(p);
+            pm.SavePatternToDB(1);
+            pm.DataFilteringOption = (int)PatternsManager.pfp.ExcludeBP;
+            pm.RunPatternFitSession(Day.AddHours(11), Day.AddMinutes(750), 0, "M2");
+            Definitions.PatternTimeSeries[] day = Assert.Single(pm.PatternSessionResults.Values);
+            Assert.Equal(new[] { 30, 31, 32, 33, 34, 35 }, day.Where(x => x.PatternDetect).Select(x => x.TimeStamp.Minute));
+            Assert.Equal(6, pm.PatternWindowsProperties.Count);
         }
 
         [Fact]
@@ -204,6 +224,33 @@ namespace DetectorThinClient.Tests
             Assert.True(a30.GetPatternClass(5));
             Assert.Equal(3 / 0.0001, b10.GetPatternRusult(0), 6);
             Assert.False(b10.GetPatternClass(0));
+        }
+
+        [Fact]
+        public void PairFindsTheLagAndPredictsTheTarget()
+        {
+            int n = 3 * 1440;
+            Random rnd = new Random(1);
+            DateTime[] t = new DateTime[n];
+            double[] src = new double[n], tgt = new double[n];
+            for (int i = 0; i < n; i++)
+            {
+                t[i] = Day.AddMinutes(i);
+                src[i] = 50 + (i == 0 ? 0 : src[i - 1] - 50 + rnd.NextDouble() - 0.5);
+                tgt[i] = 2 * src[Math.Max(0, i - 10)] + 3;
+            }
+            SM_Pair pair = new SM_Pair("A", "B", "Flow", -1e6, 1e6, 600, 1, new SM_Logger());
+            Assert.True(pair.defineFlowRegimeNames(new[] { "R0" }).is_Success);
+            Assert.True(pair.add_Data_Source(t, src, new int[n], new bool[n]).is_Success);
+            Assert.True(pair.add_Data_Target(t, tgt, new int[n], new bool[n]).is_Success);
+            Assert.True(pair.define_FlowTime_Estimation_Parameters(SM_Definitions.SM_Correlation_Type.Pearson, 120, 0, 30, 1, 60, t[0], t[n - 1], 2).is_Success);
+            pair.perform_Fit();
+            Assert.Equal(10, pair.Get_Fit_Results().Selected_Delay_Time_in_Minutes_by_Regime[0]);
+            Assert.True(pair.train_Prediction_Model(SM_Definitions.SM_Pair_Prediction_Type.Linear_Model, t[0], t[n - 1], 100, 0.1, true).is_Success);
+            SM_Pair.SM_Pair_Prediction_Result r = pair.predict_Value_at_Target(t[n - 1], 0.05, 0.95);
+            Assert.True(r.prediction_computed);
+            Assert.Equal(tgt[n - 1], r.Prediction_Value, 1);
+            Assert.True(r.PredictionInterval_Low <= r.Prediction_Value && r.Prediction_Value <= r.PredictionInterval_High);
         }
 
         [Fact]
