@@ -57,8 +57,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=<db-user>;" +
-                    "Password=<db-password>;Connection Timeout=900";
+                connStr += ";UID=" + owner.myDBManager.UserName + ";" +
+                    "Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -132,8 +132,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=<db-user>;" +
-                    "Password=<db-password>;Connection Timeout=900";
+                connStr += ";UID=" + owner.myDBManager.UserName + ";" +
+                    "Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -164,8 +164,6 @@ namespace DetectorThinClient
         private void writeDataToResults(string modelName)
         {
             string[] stV = new string[1];
-            // Reused across all rows of a model and never cleared. A shorter CountPerWeek string
-            // leaves the later weeks from the previous row in place.
             string[] Vals = new string[55];
 
             try
@@ -174,6 +172,7 @@ namespace DetectorThinClient
                 {
                     while (dr.Read())
                     {
+                        Vals = new string[55];
                         Vals[0] = modelName;
                         // An AlarmTypeKey with no matching enum member gives null, which shows as
                         // an empty cell.

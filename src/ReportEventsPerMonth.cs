@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Definitions;
+using static DetectorThinClient.Definitions;
 using System.Threading;
 
 namespace DetectorThinClient
@@ -93,7 +93,7 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900";
+                connStr = connStr + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -694,8 +694,6 @@ namespace DetectorThinClient
                         }
                     }
                 }
-                    // The total covers every counted class, including class 4. In monthly mode
-                    // class 4 has no column, so the visible columns can sum to less than Total.
                     total = other + FP + FN + TP + NN;
                     if (!PerMonth)
                     {
@@ -714,7 +712,7 @@ namespace DetectorThinClient
                     }
                     else
                     {
-                        line = new string[7];
+                        line = new string[8];
                         line[0] = modelName;
                         line[1] = CurrentYear.ToString() + "/" + CurrentMonth.ToString();
                         line[2] = total.ToString();
@@ -722,6 +720,7 @@ namespace DetectorThinClient
                         line[4] = FP.ToString();
                         line[5] = FN.ToString();
                         line[6] = TP.ToString();
+                        line[7] = NN.ToString();
 
                         Results.Rows.Add(line);
                     }
@@ -737,8 +736,7 @@ namespace DetectorThinClient
         private void writeDataToResults2(string modelName)
         {
             // A single array is reused for every row. DataRowCollection.Add copies the values, so
-            // reusing it is harmless. The table has nine columns and the eight values fill the
-            // first eight, which leaves NC empty.
+            // reusing it is harmless. The row takes tot as Total before the five counters.
             string[] line = new string[8];
             string TypeStr;
             int tot = 0;
@@ -754,7 +752,6 @@ namespace DetectorThinClient
                         line[0] = modelName;
                         line[1] = TypeStr;
                         line[2] = ((string)dr["AlertKey"]).ToString();
-                        // tot adds up the counters but is never written to the row.
                         tot = 0;
                         if (dr["History_TP"] != DBNull.Value)
                         {
@@ -801,7 +798,7 @@ namespace DetectorThinClient
                         {
                             line[7] = ("0");
                         }
-                        Results.Rows.Add(line);
+                        Results.Rows.Add(line[0], line[1], line[2], tot.ToString(), line[3], line[4], line[5], line[6], line[7]);
                     }
                 }
             }

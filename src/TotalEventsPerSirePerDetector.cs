@@ -61,7 +61,7 @@ namespace DetectorThinClient
             try {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=<db-user>;Password=<db-password>;Connection Timeout=900";
+                connStr += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
                 con = new System.Data.SqlClient.SqlConnection(connStr);
                 con.Open();
             }
@@ -156,7 +156,7 @@ namespace DetectorThinClient
             try {
                 for (int i = 0; i < owner.myDataRepository.Models.Length; i++) {
                     if (owner.myDataRepository.Models[i].Name != null && owner.myDataRepository.Models[i].Name.Equals(modelName)) {
-                        retval = owner.myDataRepository.getVarScemanticName(owner.myDataRepository.Models[i].Id, varName);
+                        retval = owner.myDataRepository.getVarScemanticName(i, varName);
                     }
                 }
             }

@@ -52,7 +52,7 @@ namespace DetectorThinClient
             try {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=<db-user>;Password=<db-password>;Connection Timeout=900";
+                connStr += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
                 con = new System.Data.SqlClient.SqlConnection(connStr);
                 con.Open();
             }

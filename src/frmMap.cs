@@ -34,6 +34,7 @@ namespace DetectorThinClient
         // issue 5: Server reports
         private void btnServerReports_Click(object sender, EventArgs e)
         {
+            new frmServerReports(owner).Show();
         }
 
         // issue 6: Reports

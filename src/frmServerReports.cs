@@ -10,11 +10,9 @@ using netchartdir;
 using System.Data.SqlClient;
 using System.Data.Common; 
 
-using DetectorThinClient.Controls;
 using System.Reflection;
 using System.Runtime.ConstrainedExecution;
 using DetectorThinClient.Reports;
-using DetectorThinClient.DetectorsMonitoring;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using static DetectorThinClient.Program;
@@ -530,8 +528,10 @@ namespace DetectorThinClient
             try
             {
                 this.Cursor = Cursors.WaitCursor; 
-                if(cmbReportsList.SelectedIndex>=0 && cmbReportsList.SelectedIndex<=4)
+                if(cmbReportsList.SelectedIndex>=0 && cmbReportsList.SelectedIndex<=4 && cmbReportsList.SelectedIndex != 3)
                     owner.myGenerslLib.Export2CSV(repm.Results, txtOutputFolder.Text);
+                if (cmbReportsList.SelectedIndex == 3)
+                    owner.myGenerslLib.Export2CSV(repw.Results, txtOutputFolder.Text);
                 if (cmbReportsList.SelectedIndex ==5)
                     owner.myGenerslLib.Export2CSV(tepspd.Results, txtOutputFolder.Text);
                 if (cmbReportsList.SelectedIndex == 6)

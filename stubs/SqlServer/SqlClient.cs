@@ -129,6 +129,12 @@ namespace System.Data.SqlClient {
             using (var c = Make())
             using (var r = c.ExecuteReader()) return new SqlDataReader(r);
         }
+        // The rows are read at once, so CloseConnection can close the connection right away.
+        public SqlDataReader ExecuteReader(CommandBehavior behavior) {
+            var r = ExecuteReader();
+            if (behavior == CommandBehavior.CloseConnection) conn.Close();
+            return r;
+        }
     }
 
     public class SqlDataAdapter {
