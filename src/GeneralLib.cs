@@ -110,8 +110,6 @@ namespace DetectorThinClient
 				// make the column names in the first rows of the file
 				for(int i = 0; i < dt.Columns.Count; i++)
 				{
-					// The comma is only added when the line is non-empty, so an empty first column
-					// name or value drops a separator and shifts the columns.
 					if(!Line.Equals(""))
 					{
 						Line += ",";
@@ -126,7 +124,7 @@ namespace DetectorThinClient
 					Line = "";
 					for(int j = 0; j < dt.Columns.Count; j++)
 					{
-						if(!Line.Equals(""))
+						if(j > 0)
 						{
 							Line += ",";
 						}

@@ -132,18 +132,26 @@ namespace DetectorThinClient.Tests
             f.Close();
         }
 
-        [Fact]
-        public void ExportWritesTheShownWeekReportToTheOutputFile()
+        static string[] Export(frmServerReports f)
         {
-            frmServerReports f = Open();
-            Run(f, 3, "M2");
             string file = F<TextBox>(f, "txtOutputFolder").Text;
             TestHost.DismissingDialogs(() => Call(f, "btnExport4Excel_Click"));
             string[] lines = File.ReadAllLines(file);
             File.Delete(file);
+            return lines;
+        }
+
+        [Fact]
+        public void ExportWritesTheShownReportToTheOutputFile()
+        {
+            frmServerReports f = Open();
+            Run(f, 3, "M2");
+            string[] lines = Export(f);
             Assert.Equal(2, lines.Length);
             Assert.StartsWith("Model Name,Detector,Variable,1,2,3,", lines[0]);
             Assert.Equal("M2,VAR_OUT_OF_USER_LIMITS,Level,7,7,7", lines[1].TrimEnd(','));
+            Run(f, 0);
+            Assert.Equal(new[] { "Model Name,Total,NC,False,Ignor,Other,True", ",0,0,0,0,0,0" }, Export(f));
             f.Close();
         }
     }
