@@ -44,6 +44,8 @@ namespace DetectorThinClient
         // issue 7: Detector policy
         private void btnAlertPolicy_Click(object sender, EventArgs e)
         {
+            int idx = SelectedModelIndex(); if (idx == -1) return;
+            new GUI.frmAlertPolicy(owner, owner.myDataRepository.Models[idx].Name, idx, "*").ShowDialog(this);
         }
 
         // issue 8: Monitored data

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Xml;
 using System.Threading;
-using DetectorThinClient.DataLayer;
-using DetectorThinClient.Detector;
 
 namespace DetectorThinClient.GUI
 {
@@ -149,7 +147,7 @@ namespace DetectorThinClient.GUI
                 // Details of five bytes or fewer are skipped as too short to hold an alarm entry.
                 ds2 = ds2 + " and DATALENGTH(EventDetails) > 5 ";
 
-                IDX = owner.myDBManager.GetFreeDBConn("getDataReader");
+                IDX = owner.myDBManager.GetFreeDBConn("getDataReader", modelname);
                 if ( IDX == -1 )
                 { return false; }
 

@@ -1,5 +1,3 @@
-using DetectorThinClient.BL;
-using DetectorThinClient.Repository;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -126,6 +124,7 @@ namespace DetectorThinClient.GUI {
                 // is parsed into the model. When Rules is already set, no query runs.
                 if (myMDModelManager.myDataRepository.Models[modelindex].Rules == null)
                 {
+                    myMDModelManager.myDataRepository.Models[modelindex].Variables = new Definitions.Variable[32];
                     iDBConn = myMDModelManager.myDBManager.GetFreeDBConn("GetCurrentModelVariables", modelname);
                         if (iDBConn == -1)
                     {
@@ -233,7 +232,6 @@ namespace DetectorThinClient.GUI {
                         myMDModelManager.myDataRepository.Models[modelindex].myAlertPolicyManager = new AlertPolicyManager(myMDModelManager, modelname, modelindex);
                     }
                     for (int x = 0; x < myMDModelManager.myDataRepository.Models[modelindex].myAlertPolicyManager.alarmPolicyRecords.Length; x++) {
-                        myMDModelManager.myDataRepository.Models[modelindex].myAlertPolicyManager.alarmPolicyRecords[x].Key = detectorkey;
                         if (myMDModelManager.myDataRepository.Models[modelindex].myAlertPolicyManager.alarmPolicyRecords[x].Key != null &&
                             myMDModelManager.myDataRepository.Models[modelindex].myAlertPolicyManager.alarmPolicyRecords[x].AlarmTypeKey.ToString().Equals(cmbAlertType.Text) &&
                                 myMDModelManager.myDataRepository.Models[modelindex].myAlertPolicyManager.alarmPolicyRecords[x].Key.Equals(detectorkey)) {
@@ -1016,9 +1014,8 @@ namespace DetectorThinClient.GUI {
                     return;
                 }
                 lstHistory.Items.Clear();
-                // The history lookup uses the detector key passed to the constructor, not the
-                // current key selection, and the same 2^(index - 1) type key as the save methods.
-                sCmd = "select * from ModelAlertPolicyHistory WITH(NOLOCK) where  AlarmTypeKey = " + Math.Pow(2, cmbAlertType.SelectedIndex - 1) + " and AlertKey = '" + sqlText(detectorkey) + "' order by TimeStamp desc ";
+                // The history lookup uses the current key selection and the same 2^(index - 1) type key as the save methods.
+                sCmd = "select * from ModelAlertPolicyHistory WITH(NOLOCK) where  AlarmTypeKey = " + Math.Pow(2, cmbAlertType.SelectedIndex - 1) + " and AlertKey = '" + sqlText(cmbAlertKey.Text) + "' order by TimeStamp desc ";
                 iDBConn = myMDModelManager.myDBManager.GetFreeDBConn("getDetectorHistory", modelname);
                 myMDModelManager.myDBManager.GetDataReader(sCmd, iDBConn, ref dr);
                 if (dr != null) {

@@ -438,8 +438,8 @@ namespace DetectorThinClient.GUI
                             }
 
                             // Column 0 holds the delay time and columns 1..n hold the counts, in
-                            // the same order as the trigger headers added above.
-                            String[] createdRow = new String[eventCount.Length + 1];
+                            // the same order as the trigger headers added above (one cell per column).
+                            String[] createdRow = new String[CaliberationGrid.Columns.Count];
                             createdRow[0] = time_index.ToString();
 
                             for (int colIndex = 1; colIndex < createdRow.Length; colIndex++)

@@ -238,13 +238,13 @@ namespace DetectorThinClient.GUI
                                             if (current_val == old_value)
                                             {
 
-                                                // A run starts at the first row that matches the
-                                                // previous value. Its start time and the delay time
+                                                // A run starts at the row before the first row that
+                                                // matches the previous value. Its start time and the delay time
                                                 // go into s, and the end time and duration are added
                                                 // when the run closes.
                                                 if (if_start == false)
                                                 {
-                                                    tm = Convert.ToDateTime(dt.Rows[r].Field<DateTime>(0));
+                                                    tm = Convert.ToDateTime(dt.Rows[Math.Max(r - 1, 0)].Field<DateTime>(0));
                                                     s = j + "," + tm+",";
                                                     elapsedtime = TimeSpan.Zero;
                                                     if_start = true;
