@@ -45,7 +45,7 @@ namespace DetectorThinClient
         private void btnAlertPolicy_Click(object sender, EventArgs e)
         {
             int idx = SelectedModelIndex(); if (idx == -1) return;
-            new GUI.frmAlertPolicy(owner, owner.myDataRepository.Models[idx].Name, idx, "*").ShowDialog(this);
+            new GUI.frmAlertPolicy(owner, owner.myDataRepository.Models[idx].Name, idx, "*").Show(this);
         }
 
         // issue 8: Monitored data
