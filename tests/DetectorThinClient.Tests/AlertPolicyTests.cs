@@ -25,15 +25,19 @@ namespace DetectorThinClient.Tests
                 "<Variable><No>1</No><Name>Flow</Name><UserLow>0</UserLow><UserHigh>10</UserHigh><StatisticsLow>2</StatisticsLow><StatisticsHigh>8</StatisticsHigh><DensityVar>true</DensityVar></Variable>" +
                 "<Variable><No>2</No><Name>Pressure</Name><UserLow>0</UserLow><UserHigh>5</UserHigh><DensityVar>true</DensityVar></Variable></Variables>" +
                 "<Rules><Rule><Id>1</Id><Tag>R1</Tag><Logic>Flow &gt; 3</Logic></Rule></Rules></DralaLiaModel>')");
-            TestHost.Exec(server, "MindsetDetectorSystem", "insert into ModelsList (ModelName, ModelStatus) values ('M1', 0)");
+            TestHost.Exec(server, "MindsetDetectorSystem", "insert into ModelsList (ModelName, ModelStatus) values ('M1', 2)");
             p = TestHost.LoggedIn(server);
             p.mySQLManager.UpdateModelsStatus();
         }
 
+        // As the user does: select the model in the main window and click Detector policy.
         void Open(int type = 0, string key = null)
         {
-            TestHost.DismissingDialogs(() => f = new frmAlertPolicy(p, "M1", 0, "*"));
-            f.Show();
+            frmMap map = new frmMap(p);
+            map.Show();
+            Field<ListView>(map, "lvModels").Items[0].Selected = true;
+            Click(map, "btnAlertPolicy_Click");
+            f = map.OwnedForms.OfType<frmAlertPolicy>().Single();
             if (type > 0) Combo("cmbAlertType").SelectedIndex = type;
             if (key != null) Combo("cmbAlertKey").SelectedItem = key;
         }
