@@ -45,6 +45,8 @@ namespace DetectorThinClient
         // issue 7: Detector policy
         private void btnAlertPolicy_Click(object sender, EventArgs e)
         {
+            int idx = SelectedModelIndex(); if (idx == -1) return;
+            new GUI.frmAlertPolicy(owner, owner.myDataRepository.Models[idx].Name, idx, "*").Show(this);
         }
 
         // issue 8: Monitored data
