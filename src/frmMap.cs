@@ -59,6 +59,7 @@ namespace DetectorThinClient
         // issue 10: Spatial models
         private void btnSpatialModels_Click(object sender, EventArgs e)
         {
+            new GUI.frmSpatialModelView(owner).Show();
         }
 
         // issue 11: Alarms center

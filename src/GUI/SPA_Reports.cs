@@ -1,4 +1,4 @@
-using DetectorThinClient.Definitions;
+using static DetectorThinClient.Definitions;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

@@ -1976,7 +1976,7 @@ namespace DetectorThinClient.GUI
                 // server change takes effect on the next historic query.
                 connectionStr = "Server = " + owner.ServerName.Trim();
                 connectionStr += "; Initial Catalog = SpatialModels ";
-                connectionStr += ";UID=<DB_USER>;Password=<DB_PASSWORD>;Connection Timeout=900";
+                connectionStr += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
                 return (true);
             }
             catch (Exception ex)
