@@ -190,7 +190,7 @@ namespace DetectorThinClient.GUI
             string tablereport = "<!DOCTYPE html><html><body> <h1>Spatial Model Report No. 1 </h1><h3>" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "</h3><h2>Objects Parameters Configuration</h2>";
             int myConn,totalRows = 0;
             var reader = (System.Data.SqlClient.SqlDataReader)null;
-            string sql = "select a.Id,SPAObjectType,StationAName,stationBName,StationCName,SPACluster,SPAMeasurement1,SPAMeasurement2,SPAMeasurement3,SPA_Regim,DelayTime from SPAObjects as a, PublishPairs as b";
+            string sql = "select a.Id,SPAObjectType,StationAName,stationBName,StationCName,SPACluster,SPAMeasurement1,SPAMeasurement2,SPAMeasurement3,SPA_Regim,DelayTime from SPAObjects as a left join PublishPairs as b on a.Id = b.id";
 
             #region Filters
             // The first filter that applies starts the WHERE clause and later ones join with AND;
@@ -280,7 +280,7 @@ namespace DetectorThinClient.GUI
                                 tablereport = tablereport + "<td>" + "/" + "</td>";
                                 csv = csv + "/";
                             }
-                            else if (reader[i] != DBNull.Value)
+                            else
                             {
                                 tablereport = tablereport + "<td>" + reader[i].ToString() + "</td>";
                                 csv = csv + reader[i].ToString();
@@ -358,9 +358,7 @@ namespace DetectorThinClient.GUI
                         tablereport = tablereport + "<tr>";
                         for (int i = 0; i < reader.FieldCount; i++)
                         {
-                            // Null fields add no cell and no comma, so rows with nulls have fewer
-                            // csv columns than the header.
-                            if (reader[i] != DBNull.Value)
+                            // A null field gives an empty cell.
                             {
                                 tablereport = tablereport + "<td>" + reader[i].ToString() + "</td>";
                                 csv = csv + reader[i].ToString();
@@ -1131,15 +1129,15 @@ namespace DetectorThinClient.GUI
 
                     if (!StationsAFilter.Equals(""))
                     {
-                        sqls[i] = sqls[i] + " and B.StationA = '" + StationsAFilter + "' ";
+                        sqls[i] = sqls[i] + " and A.StationA = '" + StationsAFilter + "' ";
                     }
                     if (!StationsBFilter.Equals(""))
                     {
-                        sqls[i] = sqls[i] + " and B.StationB = '" + StationsBFilter + "' ";
+                        sqls[i] = sqls[i] + " and A.StationB = '" + StationsBFilter + "' ";
                     }
                     if (!StationsCFilter.Equals(""))
                     {
-                        sqls[i] = sqls[i] + " and B.StationC = '" + StationsCFilter + "' ";
+                        sqls[i] = sqls[i] + " and A.StationC = '" + StationsCFilter + "' ";
                     }
                     if (!ClusterFilter.Equals(""))
                     {
@@ -1147,7 +1145,7 @@ namespace DetectorThinClient.GUI
                     }
                     if (!MeasurmentFilter.Equals(""))
                     {
-                        sqls[i] = sqls[i] + " and A.SPAMeasurement2 = '" + MeasurmentFilter + "' ";
+                        sqls[i] = sqls[i] + " and B.SPAMeasurement2 = '" + MeasurmentFilter + "' ";
                     }
 
                     // Each query adds its own alarm condition to the shared date and filter
@@ -1166,10 +1164,10 @@ namespace DetectorThinClient.GUI
                         case 3:
                             sqls[i] = sqls[i] + " and A.NoData = 1 and (A.LimitsViolation + A.PoorPrediction + A.Triplet_T_Value + A.PoorSPALimits) = 0 ";
                             break;
-                        case 4:
+                        case 5:
                             sqls[i] = sqls[i] + " and (A.Triplet_T_Value + A.LimitsViolation + A.PoorPrediction + A.NoData + A.PoorSPALimits) >= 2 ";
                             break;
-                        case 5:
+                        case 4:
                             sqls[i] = sqls[i] + " and A.[LimitsViolation] = 0 and(A.Triplet_T_Value) > 0 ";
                             break;
                     }
@@ -1284,9 +1282,9 @@ namespace DetectorThinClient.GUI
                 sql = sql + " order by StationB,TimeLen";
 
                 tablereport = tablereport + "<table border=\"1\">";
-                tablereport = tablereport + "<tr>" + "<th></th>" + "<th>" + "0-10" + "</th>" + "<th>" + "11-20" + "</th>" + "<th>" + "21-30" + "</th>" + "<th>" + "31-40" + "</th>"
-                    + "<th>" + "41-50" + "</th>" + "<th>" + "51-60" + "</th>" + "<th>" + "60>" + "</th>" + "<th>" + "Total" + "</th>" + "</tr>";
-                csv = ",0-10,11-20,21-30,31-40,41-50,51-60,60>,Total";
+                tablereport = tablereport + "<tr>" + "<th></th>" + "<th>" + "1-9" + "</th>" + "<th>" + "10-19" + "</th>" + "<th>" + "20-29" + "</th>" + "<th>" + "30-39" + "</th>"
+                    + "<th>" + "40-49" + "</th>" + "<th>" + "50-59" + "</th>" + "<th>" + "60>" + "</th>" + "<th>" + "Total" + "</th>" + "</tr>";
+                csv = ",1-9,10-19,20-29,30-39,40-49,50-59,60>,Total";
                 myConn = myDBManager.GetFreeDBConn("Report_9_sql", this.DBName);
                 write_command_to_file(sql);
                 if (myDBManager.GetDataReader(sql, myConn, ref reader) && reader.HasRows)
@@ -2055,6 +2053,7 @@ namespace DetectorThinClient.GUI
                             Hardlimits = 0;
                             summaryCount = 0;
                             softlimits = 0;
+                            found = true;
                         }
                         reader.Close();
                         myDBManager.FreeDBConn(myConn);

@@ -1120,7 +1120,7 @@ namespace DetectorThinClient.GUI
                         // bins 1, 2 and 3.
                         if (minutes > DelayTime.Value)
                         {
-                            data1[minutes - (int)DelayTime.Value]++;
+                            data1[minutes - (int)DelayTime.Value - 1]++;
                         }
                     }
                     else
@@ -1137,14 +1137,14 @@ namespace DetectorThinClient.GUI
                     System.Windows.Forms.Application.DoEvents();
                 }
 
-                // Trims the histogram to maxMinutes bins and labels each bin with its index. If no
-                // run ever exceeded the delay, both arrays end up empty.
+                // Trims the histogram to maxMinutes bins and labels each bin with its length past the
+                // delay (bin j holds length j + 1). If no run ever exceeded the delay, both arrays end up empty.
                 Array.Resize<string>(ref labels, maxMinutes);
                 Array.Resize<double>(ref data1, maxMinutes);
 
                 for (int j = 0; j < maxMinutes; j++)
                 {
-                    labels[j] = j.ToString();
+                    labels[j] = (j + 1).ToString();
                 }
             }
             catch (Exception err)

@@ -446,9 +446,8 @@ namespace DetectorThinClient.GUI
                         {
                             // Every sample of a long run adds to the bin for its own position past
                             // the delay, so a run of delayed length k adds one to each of bins 1
-                            // to k, not only to bin k. Bin 0 is never filled, since M - DelayTime
-                            // is at least 1 here.
-                            data1[M - (int)this.DelayTime.Value]++;
+                            // to k, not only to bin k. Bin k is kept at index k - 1.
+                            data1[M - (int)this.DelayTime.Value - 1]++;
                         }
 
                     }
@@ -467,14 +466,13 @@ namespace DetectorThinClient.GUI
                     System.Windows.Forms.Application.DoEvents();
                 }
 
-                // Trimming to S keeps indices 0 to S-1, so the bin holding the longest run, index
-                // S, falls outside the kept range; bins start as 1440 entries, matching the
-                // DelayTime maximum.
+                // Trimming to S keeps bins 1 to S at indices 0 to S-1; bins start as 1440 entries,
+                // matching the DelayTime maximum.
                 System.Array.Resize(ref labels, S);
                 System.Array.Resize(ref data1, S);
                 for (int i = 0; i < S; i++)
                 {
-                    labels[i] = i.ToString();
+                    labels[i] = (i + 1).ToString();
                 }
 
                 conn.Close();

@@ -1214,8 +1214,8 @@ namespace DetectorThinClient.GUI
 
                         // get the ID
                         pairsIndex = int.Parse(this.dgSpatialModelTriplets[0, rowIndex].Value.ToString());
-                        // Index 15 refers to the triplets grid's "Last CPU" column by position.
-                        frmSPATripletCharts oSPA = new frmSPATripletCharts(owner, pairsIndex, rowIndex, dgSpatialModelTriplets[15, rowIndex].Value.ToString());
+                        // Index 13 is the triplets grid's "Triplet Description" column.
+                        frmSPATripletCharts oSPA = new frmSPATripletCharts(owner, pairsIndex, rowIndex, dgSpatialModelTriplets[13, rowIndex].Value.ToString());
                         oSPA.Show();
                     }
 
@@ -1561,15 +1561,15 @@ namespace DetectorThinClient.GUI
                         {
                             // The three timestamp fields are reformatted to yyyy/MM/dd HH:mm:ss.
                             // The other fields are copied as text.
-                            objRow[i] = Convert.ToDateTime(dr[i].ToString()).ToString("yyyy/MM/dd HH:mm:ss");
+                            objRow[i < 5 ? i : i + 1] = Convert.ToDateTime(dr[i].ToString()).ToString("yyyy/MM/dd HH:mm:ss");
                         }
                         else
                         {
-                            objRow[i] = dr[i].ToString();
+                            objRow[i < 5 ? i : i + 1] = dr[i].ToString();
                         }
                     }
-                    // Column 5 is the End Time column. A current alarm has not ended, so "-"
-                    // replaces whatever field landed there by position.
+                    // Column 5 is the End Time column, which the query has no field for; fields
+                    // from AlarmAge on fill the columns after it. A current alarm has not ended.
                     objRow[5] = "-";
 
                     dgSPACurrentAlarms.Rows.Add(objRow);
