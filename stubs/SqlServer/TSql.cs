@@ -26,7 +26,7 @@ namespace System.Data.SqlClient {
                 t = Regex.Replace(t, @"\bwith\s*\(\s*nolock\s*\)", "", I);
                 t = Regex.Replace(t, @"\bselect\s+top\s+(\d+)", x => { top = int.Parse(x.Groups[1].Value); return "select"; }, I);
                 t = Regex.Replace(t, @"\[?(\w+)\]?\.\[?dbo\]?\.", x => c.Attach(x.Groups[1].Value), I);
-                t = Regex.Replace(t, @"(?<!\w)\[?dbo\]?\.", "", I);
+                t = Regex.Replace(t, @"\[dbo\]\.|(?<!\w)dbo\.", "", I);
                 t = Regex.Replace(t, @"\b(datediff|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", I);
                 t = Regex.Replace(t, @"\bnvarchar\s*\(\s*max\s*\)", "text", I);
                 t = Regex.Replace(t, @"\bcollate\s+\w+", "COLLATE NOCASE", I);
