@@ -1204,7 +1204,7 @@ namespace DetectorThinClient.GUI
                         pairsIndex = int.Parse(this.dgSpatialModelPairs[0, rowIndex].Value.ToString());
                         string VarSensor = this.dgSpatialModelPairs[7, rowIndex].Value.ToString();
                         // open new window to get data
-                        frmSPACharts oSPA = new frmSPACharts(owner, pairsIndex, rowIndex, SA, VarSensor, this.dgSpatialModelPairs[4, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[5, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[7, rowIndex].Value.ToString(), this.dgSpatialModelPairs[9, rowIndex].Value.ToString(), this.SPA_Last_Screen_Update.Text, SB);
+                        frmSPACharts oSPA = new frmSPACharts(owner, pairsIndex, rowIndex, SA, VarSensor, this.dgSpatialModelPairs[4, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[5, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[7, rowIndex].Value.ToString(), this.dgSpatialModelPairs[9, rowIndex].Value.ToString(), System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), SB);
                         oSPA.Show();
                     }
 

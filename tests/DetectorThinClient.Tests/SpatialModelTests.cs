@@ -172,10 +172,13 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
         public void PairChartsDrawEachKindAndTheViolationHistograms()
         {
             frmSpatialModelView v = Opened(Logged());
-            F<ToolStripStatusLabel>(v, "SPA_Last_Screen_Update").Text = "2026/11/06 00:00:00";
             Click(v, "btnSPACharts_Click");
             frmSPACharts c = OpenedForm<frmSPACharts>();
             Assert.Equal("M1 | M2 | Flow", F<TextBox>(c, "txtLinkDetails").Text);
+            Assert.Equal(7, (F<DateTimePicker>(c, "dtEnddate").Value - F<DateTimePicker>(c, "dtStartTime").Value).TotalDays, 3);
+            F<DateTimePicker>(c, "dtStartTime").Value = new DateTime(2026, 11, 1);
+            F<DateTimePicker>(c, "dtEnddate").Value = new DateTime(2026, 11, 8);
+            Click(c, "btnGenerateCharts_Click");
             Assert.Equal(new double[] { 15, 25, 26, 15, 15, 20, 15, 15, 15, 19 }, F<double[]>(c, "data1"));
             Assert.NotNull(F<ChartDirector.WinChartViewer>(c, "theChart").Chart);
 
