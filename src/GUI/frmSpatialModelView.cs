@@ -2323,8 +2323,6 @@ namespace DetectorThinClient.GUI
         // open a detailed panel for the selected pair
         private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            int rowIndex2 = PairsSelection.CurrentRow.Index;
-            string rowIndexvalue = PairsSelection[0, rowIndex2].Value.ToString();
             int conNo;
             int i2 = 0;
             int i3 = 0;
@@ -2335,6 +2333,8 @@ namespace DetectorThinClient.GUI
 
             try
             {
+                int rowIndex2 = PairsSelection.CurrentRow.Index;
+                string rowIndexvalue = PairsSelection[0, rowIndex2].Value.ToString();
 
                 // Panels are capped. Above 10 the whole set and its id list are cleared, and above
                 // 8 the oldest panel (index 0) is disposed before the new one is added. Disposing

@@ -100,6 +100,9 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
             Assert.Equal(new[] { "1", "2" }, Column(list, 0));
             FlowLayoutPanel panels = F<FlowLayoutPanel>(v, "flpSPAObjects");
 
+            list.CurrentCell = list[1, 2];
+            Call(v, "dataGridView1_CellContentClick", list, new DataGridViewCellEventArgs(1, 2));
+            Assert.Empty(panels.Controls);
             list.CurrentCell = list[1, 1];
             Call(v, "dataGridView1_CellContentClick", list, new DataGridViewCellEventArgs(1, 1));
             Call(v, "dataGridView1_CellContentClick", list, new DataGridViewCellEventArgs(1, 1));
