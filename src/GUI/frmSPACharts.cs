@@ -909,7 +909,7 @@ namespace DetectorThinClient.GUI
                 sqlString = sqlString + " and TimeStamp <=@EndTime";
                 sqlString = sqlString + " order by TimeStamp";
 
-                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900");
+                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 dataconnection.Open();
                 System.Data.SqlClient.SqlCommand dataCommand = new System.Data.SqlClient.SqlCommand(sqlString, dataconnection);
@@ -1018,7 +1018,7 @@ namespace DetectorThinClient.GUI
                     sqlString = sqlString + " and PredictedValue <@StatLow";
                 }
                 sqlString = sqlString + " group by AlarmAgeMinutes order by AlarmAgeMinutes ";
-                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900");
+                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 dataconnection.Open();
                 System.Data.SqlClient.SqlCommand dataCommand = new System.Data.SqlClient.SqlCommand(sqlString, dataconnection);
@@ -1090,7 +1090,7 @@ namespace DetectorThinClient.GUI
                 sqlString = sqlString + " where TimeStamp >=@StartTime";
                 sqlString = sqlString + " and TimeStamp <=@EndTime";
                 sqlString = sqlString + " order by TimeStamp asc ";
-                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900");
+                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 dataconnection.Open();
                 System.Data.SqlClient.SqlCommand dataCommand = new System.Data.SqlClient.SqlCommand(sqlString, dataconnection);
@@ -1120,7 +1120,7 @@ namespace DetectorThinClient.GUI
                         // bins 1, 2 and 3.
                         if (minutes > DelayTime.Value)
                         {
-                            data1[minutes - (int)DelayTime.Value]++;
+                            data1[minutes - (int)DelayTime.Value - 1]++;
                         }
                     }
                     else
@@ -1137,14 +1137,14 @@ namespace DetectorThinClient.GUI
                     System.Windows.Forms.Application.DoEvents();
                 }
 
-                // Trims the histogram to maxMinutes bins and labels each bin with its index. If no
-                // run ever exceeded the delay, both arrays end up empty.
+                // Trims the histogram to maxMinutes bins and labels each bin with its length past the
+                // delay (bin j holds length j + 1). If no run ever exceeded the delay, both arrays end up empty.
                 Array.Resize<string>(ref labels, maxMinutes);
                 Array.Resize<double>(ref data1, maxMinutes);
 
                 for (int j = 0; j < maxMinutes; j++)
                 {
-                    labels[j] = j.ToString();
+                    labels[j] = (j + 1).ToString();
                 }
             }
             catch (Exception err)

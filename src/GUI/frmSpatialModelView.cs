@@ -1204,7 +1204,7 @@ namespace DetectorThinClient.GUI
                         pairsIndex = int.Parse(this.dgSpatialModelPairs[0, rowIndex].Value.ToString());
                         string VarSensor = this.dgSpatialModelPairs[7, rowIndex].Value.ToString();
                         // open new window to get data
-                        frmSPACharts oSPA = new frmSPACharts(owner, pairsIndex, rowIndex, SA, VarSensor, this.dgSpatialModelPairs[4, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[5, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[7, rowIndex].Value.ToString(), this.dgSpatialModelPairs[9, rowIndex].Value.ToString(), this.SPA_Last_Screen_Update.Text, SB);
+                        frmSPACharts oSPA = new frmSPACharts(owner, pairsIndex, rowIndex, SA, VarSensor, this.dgSpatialModelPairs[4, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[5, rowIndex].Value.ToString() + " | " + this.dgSpatialModelPairs[7, rowIndex].Value.ToString(), this.dgSpatialModelPairs[9, rowIndex].Value.ToString(), System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), SB);
                         oSPA.Show();
                     }
 
@@ -1214,8 +1214,8 @@ namespace DetectorThinClient.GUI
 
                         // get the ID
                         pairsIndex = int.Parse(this.dgSpatialModelTriplets[0, rowIndex].Value.ToString());
-                        // Index 15 refers to the triplets grid's "Last CPU" column by position.
-                        frmSPATripletCharts oSPA = new frmSPATripletCharts(owner, pairsIndex, rowIndex, dgSpatialModelTriplets[15, rowIndex].Value.ToString());
+                        // Index 13 is the triplets grid's "Triplet Description" column.
+                        frmSPATripletCharts oSPA = new frmSPATripletCharts(owner, pairsIndex, rowIndex, dgSpatialModelTriplets[13, rowIndex].Value.ToString());
                         oSPA.Show();
                     }
 
@@ -1561,15 +1561,15 @@ namespace DetectorThinClient.GUI
                         {
                             // The three timestamp fields are reformatted to yyyy/MM/dd HH:mm:ss.
                             // The other fields are copied as text.
-                            objRow[i] = Convert.ToDateTime(dr[i].ToString()).ToString("yyyy/MM/dd HH:mm:ss");
+                            objRow[i < 5 ? i : i + 1] = Convert.ToDateTime(dr[i].ToString()).ToString("yyyy/MM/dd HH:mm:ss");
                         }
                         else
                         {
-                            objRow[i] = dr[i].ToString();
+                            objRow[i < 5 ? i : i + 1] = dr[i].ToString();
                         }
                     }
-                    // Column 5 is the End Time column. A current alarm has not ended, so "-"
-                    // replaces whatever field landed there by position.
+                    // Column 5 is the End Time column, which the query has no field for; fields
+                    // from AlarmAge on fill the columns after it. A current alarm has not ended.
                     objRow[5] = "-";
 
                     dgSPACurrentAlarms.Rows.Add(objRow);
@@ -1976,7 +1976,7 @@ namespace DetectorThinClient.GUI
                 // server change takes effect on the next historic query.
                 connectionStr = "Server = " + owner.ServerName.Trim();
                 connectionStr += "; Initial Catalog = SpatialModels ";
-                connectionStr += ";UID=<DB_USER>;Password=<DB_PASSWORD>;Connection Timeout=900";
+                connectionStr += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
                 return (true);
             }
             catch (Exception ex)
@@ -2323,8 +2323,6 @@ namespace DetectorThinClient.GUI
         // open a detailed panel for the selected pair
         private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            int rowIndex2 = PairsSelection.CurrentRow.Index;
-            string rowIndexvalue = PairsSelection[0, rowIndex2].Value.ToString();
             int conNo;
             int i2 = 0;
             int i3 = 0;
@@ -2335,6 +2333,8 @@ namespace DetectorThinClient.GUI
 
             try
             {
+                int rowIndex2 = PairsSelection.CurrentRow.Index;
+                string rowIndexvalue = PairsSelection[0, rowIndex2].Value.ToString();
 
                 // Panels are capped. Above 10 the whole set and its id list are cleared, and above
                 // 8 the oldest panel (index 0) is disposed before the new one is added. Disposing
