@@ -198,7 +198,7 @@ namespace DetectorThinClient
                     // silently ignored, and unbalanced parentheses can still make the SQL invalid.
                     if (Regex.IsMatch(classificationFilter, @"^[\d\s,()]+$"))
                     {
-                        strSQL = strSQL + " and EventStatus in " + classificationFilter;
+                        strSQL = strSQL + " and UserClassification In " + classificationFilter;
                     }
                 }
 

@@ -32,7 +32,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
         }
         public void initHistogram()
@@ -43,7 +43,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
         }
         public bool RunReport(DateTime fromDate, DateTime toDate, List<string> DetectorsTypeList, string userClassification, string groups)
@@ -138,7 +138,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
 
@@ -177,7 +177,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
         }
@@ -299,7 +299,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
         }
@@ -330,7 +330,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
         }
@@ -360,7 +360,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
         }
         private void displayHistogram()
@@ -406,7 +406,7 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
-                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)LogManager.LogManager.LogsType.error, System.Threading.Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
         }
     }

@@ -1,5 +1,5 @@
 using System;
-using Definitions;
+using static DetectorThinClient.Definitions;
 using System.Data.SqlClient;
 using System.Xml;
 using System.Threading;
@@ -10,7 +10,7 @@ namespace DetectorThinClient
 {
     /// <summary>
     /// Writes an HTML table with one row per saved model version inside the date range, showing
-    /// each variable's statistical and user low/high limits, and then opens it in a viewer form.
+    /// each variable's statistical low/high limits and tail sizes, and then opens it in a viewer form.
     /// </summary>
     public class StatisticalLimitsByTime
     {
@@ -273,7 +273,7 @@ namespace DetectorThinClient
                             if (nod.Name.Equals("StatisticsLow"))
                             {
                                 // double.Parse throws on an empty or non-numeric StatisticsLow,
-                                // which aborts the rest of the row. The user limits use TryParse
+                                // which aborts the rest of the row. The tail sizes use TryParse
                                 // and keep their old value instead.
                                 y = double.Parse(nod.InnerText.Trim());
                                 for ( int ii= 0; ii< varNames.Length; ii++)
@@ -289,7 +289,7 @@ namespace DetectorThinClient
                                 }
                             }
 
-                            if (nod.Name.Equals("UserLow"))
+                            if (nod.Name.Equals("TailLow"))
                                 if (double.TryParse(nod.InnerText.Trim(), out z))
                                 {
                                     for (int ii = 0; ii < varNames.Length; ii++)
@@ -320,7 +320,7 @@ namespace DetectorThinClient
                                 }
                             }
 
-                            if (nod.Name.Equals("UserHigh"))
+                            if (nod.Name.Equals("TailHigh"))
                                 if (double.TryParse(nod.InnerText.Trim(), out w))
                                 {
                                     for (int ii = 0; ii < varNames.Length; ii++)

@@ -39,6 +39,8 @@ namespace DetectorThinClient
         // issue 6: Reports
         private void btnReports_Click(object sender, EventArgs e)
         {
+            int idx = SelectedModelIndex(); if (idx == -1) return;
+            new GUI.ReportsForm(owner, idx, owner.myDataRepository.Models[idx].Name).Show();
         }
 
         // issue 7: Detector policy

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Definitions;
+using static DetectorThinClient.Definitions;
 
 using System.Xml;
 using System.Data.SqlClient;

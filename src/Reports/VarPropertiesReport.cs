@@ -160,7 +160,7 @@ namespace DetectorThinClient.Reports
             {
                 for (int mi = 0; mi < owner.myDataRepository.Models[ModelIndex].Variables.Length; mi++)
                 {
-                    if (owner.myDataRepository.Models[ModelIndex].Variables[mi].Name.Equals(varname))
+                    if (varname.Equals(owner.myDataRepository.Models[ModelIndex].Variables[mi].Name))
                     {
                         minval = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserLow;
                         maxval = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserHigh;
@@ -178,7 +178,7 @@ namespace DetectorThinClient.Reports
             {
                 for (int mi = 0; mi < owner.myDataRepository.Models[ModelIndex].Variables.Length; mi++)
                 {
-                    if (owner.myDataRepository.Models[ModelIndex].Variables[mi].Name.Equals(varname))
+                    if (varname.Equals(owner.myDataRepository.Models[ModelIndex].Variables[mi].Name))
                     {
                         minval = owner.myDataRepository.Models[ModelIndex].Variables[mi].ValidLow;
                         maxval = owner.myDataRepository.Models[ModelIndex].Variables[mi].ValidHigh;
@@ -359,7 +359,7 @@ namespace DetectorThinClient.Reports
                 vardatastd = Math.Sqrt(avg);
                 for (int mi = 0; mi < owner.myDataRepository.Models[ModelIndex].Variables.Length; mi++)
                 {
-                    if (owner.myDataRepository.Models[ModelIndex].Variables[mi].Name.Equals(ivar))
+                    if (ivar.Equals(owner.myDataRepository.Models[ModelIndex].Variables[mi].Name))
                     {
                         varUserMin = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserLow;
                         varUserMax = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserHigh;

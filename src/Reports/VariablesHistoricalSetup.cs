@@ -243,9 +243,9 @@ namespace DetectorThinClient.Reports
                                 userLow = Double.Parse(aNode.InnerText.Trim());
                             if (aNode.Name.Equals("UserHigh"))
                                 userHigh = Double.Parse(aNode.InnerText.Trim());
-                            if (aNode.Name.Equals("ValidationLow"))
+                            if (aNode.Name.Equals("ValidLow"))
                                 varlow = Double.Parse(aNode.InnerText.Trim());
-                            if (aNode.Name.Equals("ValidationHigh"))
+                            if (aNode.Name.Equals("ValidHigh"))
                                 varhigh = Double.Parse(aNode.InnerText.Trim());
                             if (aNode.Name.Equals("TopologyType"))
                                 varTopology = (aNode.InnerText.Trim());
