@@ -210,8 +210,8 @@ namespace DetectorThinClient.Reports
                 // or brackets form a valid identifier.
                 string col = "[" + ivar.Replace("]", "]]") + "]";
                 SQLcmd = "Select " + col + " from ModelData ";
-                SQLcmd = SQLcmd + "with(nolock) where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                SQLcmd = SQLcmd + "with(nolock) where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
                 SQLcmd = SQLcmd + " and " + col + " IS NOT NULL ";
                 // Valid limits are used only when they form a proper range (low < high). Otherwise
                 // the user limits filter the rows, and with both left at 0 only exact zeros
@@ -283,8 +283,8 @@ namespace DetectorThinClient.Reports
             try
             {
                 SQLcmd = "Select count(*) as NN from [dbo].[ModelData] with(nolock)";
-                SQLcmd = SQLcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                SQLcmd = SQLcmd + " where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
                 SQLcmd = SQLcmd + " and [" + ivar.Replace("]", "]]") + "] is not null";
                 connidx = owner.myDBManager.GetFreeDBConn("getRecordsCount", ModelName);
 
