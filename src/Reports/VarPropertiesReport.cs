@@ -160,7 +160,7 @@ namespace DetectorThinClient.Reports
             {
                 for (int mi = 0; mi < owner.myDataRepository.Models[ModelIndex].Variables.Length; mi++)
                 {
-                    if (owner.myDataRepository.Models[ModelIndex].Variables[mi].Name.Equals(varname))
+                    if (varname.Equals(owner.myDataRepository.Models[ModelIndex].Variables[mi].Name))
                     {
                         minval = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserLow;
                         maxval = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserHigh;
@@ -178,7 +178,7 @@ namespace DetectorThinClient.Reports
             {
                 for (int mi = 0; mi < owner.myDataRepository.Models[ModelIndex].Variables.Length; mi++)
                 {
-                    if (owner.myDataRepository.Models[ModelIndex].Variables[mi].Name.Equals(varname))
+                    if (varname.Equals(owner.myDataRepository.Models[ModelIndex].Variables[mi].Name))
                     {
                         minval = owner.myDataRepository.Models[ModelIndex].Variables[mi].ValidLow;
                         maxval = owner.myDataRepository.Models[ModelIndex].Variables[mi].ValidHigh;
@@ -210,8 +210,8 @@ namespace DetectorThinClient.Reports
                 // or brackets form a valid identifier.
                 string col = "[" + ivar.Replace("]", "]]") + "]";
                 SQLcmd = "Select " + col + " from ModelData ";
-                SQLcmd = SQLcmd + "with(nolock) where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                SQLcmd = SQLcmd + "with(nolock) where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
                 SQLcmd = SQLcmd + " and " + col + " IS NOT NULL ";
                 // Valid limits are used only when they form a proper range (low < high). Otherwise
                 // the user limits filter the rows, and with both left at 0 only exact zeros
@@ -283,8 +283,8 @@ namespace DetectorThinClient.Reports
             try
             {
                 SQLcmd = "Select count(*) as NN from [dbo].[ModelData] with(nolock)";
-                SQLcmd = SQLcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                SQLcmd = SQLcmd + " where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
                 SQLcmd = SQLcmd + " and [" + ivar.Replace("]", "]]") + "] is not null";
                 connidx = owner.myDBManager.GetFreeDBConn("getRecordsCount", ModelName);
 
@@ -359,7 +359,7 @@ namespace DetectorThinClient.Reports
                 vardatastd = Math.Sqrt(avg);
                 for (int mi = 0; mi < owner.myDataRepository.Models[ModelIndex].Variables.Length; mi++)
                 {
-                    if (owner.myDataRepository.Models[ModelIndex].Variables[mi].Name.Equals(ivar))
+                    if (ivar.Equals(owner.myDataRepository.Models[ModelIndex].Variables[mi].Name))
                     {
                         varUserMin = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserLow;
                         varUserMax = owner.myDataRepository.Models[ModelIndex].Variables[mi].UserHigh;
