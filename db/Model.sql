@@ -17,6 +17,6 @@ CREATE TABLE ModelAlerts (TimeStamp datetime NOT NULL, AlertKey nvarchar(100), A
 CREATE TABLE ModelVersions (Id integer PRIMARY KEY, TimeStamp datetime, ModelXML ntext);
 CREATE TABLE ModelParameters (ParameterId int, ParameterDescription nvarchar(100), ParameterValue nvarchar(255));
 CREATE TABLE ModelMulti (TimeStamp datetime NOT NULL, Combination nvarchar(100), BM float, PR float, LH float,
-  Distance float, Similarity int, Topology float, RelativeSimilarity float);
+  Distance float, Similarity int, Topology float, RelativeSimilarity float, BADDistance float);
 CREATE TABLE ModelDensity (RelativeSimilarity float);
 CREATE TABLE ManualQualitySamples (TimeStamp datetime NOT NULL, SampleCount int, FreeCL float, TotalCL float, Turbidity float);

@@ -627,7 +627,7 @@ namespace DetectorThinClient
         /// with alpha dropped; for example, red gives "0xff0000". It returns an empty string only
         /// if formatting throws.
         /// </summary>
-        private string HexConverter(Color c)
+        public string HexConverter(Color c)
         {
             string result = string.Empty;
             try

@@ -54,6 +54,22 @@ namespace DetectorThinClient
         // issue 9: Charts
         private void btnCharts_Click(object sender, EventArgs e)
         {
+            int idx = SelectedModelIndex();
+            if (idx == -1) return;
+            try
+            {
+                // The panel reads the model's variables and rules, loaded from its XML on first use.
+                if (owner.myDataRepository.Models[idx].Variables == null)
+                    owner.myDataRepository.getVarScemanticName(idx, "*");
+                owner.RequestForChart = false;
+                Form f = new Form { Text = "Charts - " + owner.myDataRepository.Models[idx].Name, Size = new System.Drawing.Size(1220, 870) };
+                f.Controls.Add(new DralaLia.Panels.ChartsViewer(owner, owner.myDataRepository.Models[idx].Name, idx) { Dock = DockStyle.Fill });
+                f.Show();
+            }
+            catch (Exception ex)
+            {
+                owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+            }
         }
 
         // issue 10: Spatial models

@@ -9,35 +9,8 @@ using System.Threading;
 
 namespace DralaLia.Panels
 {
-    public class ChartsViewer : UserControl
+    public partial class ChartsViewer : UserControl
     {
-        private DetectorThinClient.Program owner;
-        private bool stopReport;
-        private DateTime ChartStartDate;
-        private DateTime ChartEndDate;
-        private string modelname;
-        private int modelindex;
-        private WinChartViewer theChart;
-        private NumericUpDown LastXDays;
-        private NumericUpDown LastXHoures;
-        private DateTimePicker dtEnddate;
-        private DateTimePicker dtStartTime;
-        private RadioButton rbOnLineChart;
-        private Label lblLoadingMsg;
-        private CheckedListBox clbVars;
-        private TextBox txtRecords;
-        private SaveFileDialog saveFileDialog1;
-        private TextBox txtLowM;
-        private TextBox txtHighM;
-        private ComboBox cmbCombinations;
-        private CheckBox cbManualY;
-        private CheckBox cbShowValidOnly;
-        private CheckBox cbHistogramALData;
-        private CheckBox cbShowAbsolutCases;
-        private CheckBox cbShowDistancetoCluster;
-        private CheckBox cbShowTopolog;
-        private SortedList<string, string> EventToMarkDate;
-        private double[] HistogramBins;
 
 
         /// <summary>

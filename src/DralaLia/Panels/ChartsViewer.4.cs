@@ -56,7 +56,7 @@ namespace DralaLia.Panels
             }
             catch (Exception ex)
             {
-                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, DetectorUtils.LogManager.LogMsgType.Error, Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
             }
             return _l;
 
@@ -346,7 +346,7 @@ namespace DralaLia.Panels
             {
                 this.Cursor = Cursors.Default;
                 owner.myDBManager.FreeDBConn(tempCon);
-                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, DetectorUtils.LogManager.LogMsgType.Error, Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 lblLoadingMsg.Text = "Error.";
             }
 
@@ -535,7 +535,7 @@ namespace DralaLia.Panels
             {
                 this.Cursor = Cursors.Default;
                 owner.myDBManager.FreeDBConn(tempCon);
-                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, DetectorUtils.LogManager.LogMsgType.Error, Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 lblLoadingMsg.Text = "Error.";
             }
 
@@ -690,7 +690,7 @@ namespace DralaLia.Panels
             {
                 this.Cursor = Cursors.Default;
                 owner.myDBManager.FreeDBConn(tempCon);
-                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, DetectorUtils.LogManager.LogMsgType.Error, Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 lblLoadingMsg.Text = "Error.";
             }
 
@@ -837,7 +837,7 @@ namespace DralaLia.Panels
             {
                 this.Cursor = Cursors.Default;
                 owner.myDBManager.FreeDBConn(tempCon);
-                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, DetectorUtils.LogManager.LogMsgType.Error, Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 lblLoadingMsg.Text = "Error.";
             }
 
@@ -968,7 +968,7 @@ namespace DralaLia.Panels
             {
                 this.Cursor = Cursors.Default;
                 owner.myDBManager.FreeDBConn(tempCon);
-                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, DetectorUtils.LogManager.LogMsgType.Error, Thread.CurrentThread.Name);
+                owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 lblLoadingMsg.Text = "Error.";
             }
 

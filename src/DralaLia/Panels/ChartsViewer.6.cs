@@ -10,7 +10,7 @@ using System.Xml;
 using System.Xml.Linq;
 using ChartDirector;
 using DetectorThinClient;
-using DetectorThinClient.Definitions;
+using static DetectorThinClient.Definitions;
 
 namespace DralaLia.Panels
 {
