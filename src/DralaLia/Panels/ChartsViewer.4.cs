@@ -376,7 +376,7 @@ namespace DralaLia.Panels
                 this.Cursor = Cursors.WaitCursor;
 
                 Chart.setLicenseCode("XXXX-XXXX-XXXX-XXXX-XXXX-XXXX");
-                tempCon = owner.myDBManager.GetFreeDBConn("displayDistanceToBadChart");
+                tempCon = owner.myDBManager.GetFreeDBConn("displayDistanceToBadChart", modelname);
                 if (tempCon == -1)
                 {
                     MessageBox.Show("Unable to get free database connection");
@@ -401,7 +401,7 @@ namespace DralaLia.Panels
                 dr.Close();
 
 
-                SQL = "Select TimeStamp,BM, LH from ModelMulti  with(nolock) ";
+                SQL = "Select TimeStamp,BM, LH, BADDistance from ModelMulti  with(nolock) ";
                 if (rbOnLineChart.Checked)
                 {
                     ts = owner.myDataRepository.Models[modelindex].LastRecordTimeStamp;
@@ -429,7 +429,7 @@ namespace DralaLia.Panels
                 SQL = SQL + " order by TimeStamp";
 
 
-                tempCon = owner.myDBManager.GetFreeDBConn("displayDistanceToBadChart");
+                tempCon = owner.myDBManager.GetFreeDBConn("displayDistanceToBadChart", modelname);
                 if (tempCon == -1)
                 {
                     MessageBox.Show("Unable to get free database connection");
@@ -459,9 +459,6 @@ namespace DralaLia.Panels
                     }
 
                     timeStamps[l_numRecords - 1] = ((DateTime)dr["TimeStamp"]).ToString("yyyy/MM/dd HH:mm:ss");
-                    // This reads a column named BADDistance, but the select list only returns
-                    // TimeStamp, BM and LH. A missing column name makes the indexer throw
-                    // IndexOutOfRangeException on the first row, which goes to the catch.
                     if (dr["BADDistance"] != DBNull.Value)
                     {
                         DTBArray[l_numRecords - 1] = (double)dr["BADDistance"];

@@ -1395,8 +1395,8 @@ namespace DralaLia.Panels
                 }
 
 
-                // The scale selector is shown only for chart type 17.
-                if (this.cmbChartType.SelectedIndex == 17)
+                // The scale selector is shown only for chart type 18, the one that reads it.
+                if (this.cmbChartType.SelectedIndex == 18)
                 {
                     dcScale.Visible = true;
                 }
