@@ -214,18 +214,13 @@ namespace DralaLia.Panels
                         if (sqlrdr["FreeCL"] != DBNull.Value)
                         {
 
-                            // FreeCL and TotalCL are read only when SampleCount is present.
-                            // Otherwise the value carried over from the previous row is formatted
-                            // again.
-                            if (sqlrdr["SampleCount"] != DBNull.Value)
-                                tFreeCLValue = (double)sqlrdr["FreeCL"];
+                            tFreeCLValue = (double)sqlrdr["FreeCL"];
                             fields[2] = tFreeCLValue.ToString("0.00");
                         }
                         if (sqlrdr["TotalCL"] != DBNull.Value)
                         {
 
-                            if (sqlrdr["SampleCount"] != DBNull.Value)
-                                tTotalCLValue = (double)sqlrdr["TotalCL"];
+                            tTotalCLValue = (double)sqlrdr["TotalCL"];
                             fields[3] = tTotalCLValue.ToString("0.00");
                         }
                         if (sqlrdr["Turbidity"] != DBNull.Value)

@@ -568,13 +568,13 @@ namespace DralaLia.Panels
 
 
                 }
-                // The density and dynamic charts always load manual samples before drawing,
-                // whatever the checkbox says.
+                // The density and dynamic charts always load manual samples, for the window they
+                // have just drawn, whatever the checkbox says.
                 if (cmbChartType.SelectedIndex == 1)
                 {
-                    getManualSamples();
                     updateMarksList();
                     displayDensityChart(makePDF);
+                    getManualSamples();
 
                     displayEventsBar();
 
@@ -583,9 +583,9 @@ namespace DralaLia.Panels
 
                 if (cmbChartType.SelectedIndex == 2)
                 {
-                    getManualSamples();
                     updateMarksList();
                     displayDynamicChart(makePDF);
+                    getManualSamples();
 
                     displayEventsBar();
 
