@@ -133,6 +133,20 @@ namespace DetectorThinClient.Tests
         }
 
         [Fact]
+        public void OnlineTrendEndsAtTheModelsLastRecord()
+        {
+            string server = NewModel();
+            TestHost.Exec(server, "MindsetDetectorSystem", "update ModelsList set LastProcessedTimeStamp = '2024-01-01 10:04:00'");
+            Program p;
+            ChartsViewer v = Open(server, out p);
+            G<NumericUpDown>(v, "LastXDays").Value = 0;
+            G<NumericUpDown>(v, "LastXHoures").Value = 1;
+            TestHost.DismissingDialogs(() => Do(v, "btnRefershChart_Click", null, EventArgs.Empty));
+
+            Assert.Equal(PH.Take(5), Sets(v)[0]);
+        }
+
+        [Fact]
         public void EventTimelineShowsTheShownEventsOnly()
         {
             Program p;
