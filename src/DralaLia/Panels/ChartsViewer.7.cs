@@ -14,6 +14,12 @@ namespace DralaLia.Panels
             return owner.myDataRepository.HexConverter(c);
         }
 
+        // Every read loop checks stopReport; the Stop button is what sets it.
+        private void btnStop_Click(object sender, EventArgs e)
+        {
+            stopReport = true;
+        }
+
         private void setColorArray()
         {
             for (int k = 0; k < colors.Length; k++)

@@ -458,6 +458,7 @@ namespace DralaLia.Panels
             this.btnStop.Size = new System.Drawing.Size(60, 26);
             this.btnStop.Text = "Stop";
             this.btnStop.UseVisualStyleBackColor = true;
+            this.btnStop.Click += new System.EventHandler(this.btnStop_Click);
             // 
             // btnCreatePDF
             // 
