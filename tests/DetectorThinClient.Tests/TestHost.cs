@@ -5,6 +5,8 @@ using Mono.Data.Sqlite;
 using System.Windows.Forms;
 using DetectorThinClient;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DetectorThinClient.Tests
 {
     // Builds a Program as Continue() does, without the windows, and closes the message boxes the code shows.
