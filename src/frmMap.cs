@@ -49,6 +49,14 @@ namespace DetectorThinClient
         // issue 8: Monitored data
         private void btnMonitoredData_Click(object sender, EventArgs e)
         {
+            int idx = SelectedModelIndex(); if (idx == -1) return;
+            string name = owner.myDataRepository.Models[idx].Name;
+            owner.myDataRepository.getVarScemanticName(idx, "*"); // loads the model's variables once
+            GUI.MonitoredData md = new GUI.MonitoredData(owner, name, idx);
+            Form f = new Form { Text = "Monitored data - " + name, ClientSize = md.Size };
+            md.Dock = DockStyle.Fill;
+            f.Controls.Add(md);
+            f.Show();
         }
 
         // issue 9: Charts

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Definitions;
+using static DetectorThinClient.Definitions;
 using System.Data.SqlClient;
 using DetectorThinClient.GUI;
 using DralaLia.GUI;
@@ -349,7 +349,7 @@ namespace DetectorThinClient.GUI
                         return;
                     }
                     //Bring info to form
-                    ArrayList arrParameters = f.VarsList;
+                    int arrParameters = f.VarsList;
 
                     this.Cursor = Cursors.WaitCursor;
                     this.Cursor = Cursors.Default;
