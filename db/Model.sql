@@ -1,6 +1,6 @@
 -- Template of a model database (one per model, named after ModelsList.ModelName).
 -- ModelData and ModelDensity also get one float column per model variable (named as in the model XML).
-CREATE TABLE ModelData (Id integer PRIMARY KEY, TimeStamp datetime NOT NULL, LastProcessTime datetime, Status int, UserTag int);
+CREATE TABLE ModelData (Id integer PRIMARY KEY, TimeStamp datetime NOT NULL, LastProcessTime datetime, Status int, UserTag int, LastUpdate datetime);
 CREATE TABLE ModelEvents (Id integer PRIMARY KEY, PendingTimeStamp datetime, TriggerTimeStamp datetime, CloseTimeStamp datetime,
   LastUpdateTimeStamp datetime, CLassificationTimeStamp datetime, AlarmFlages int, EventStatus int, EventSeverity int,
   EventDetails ntext, EventGroupClassification int, SystemEventGroupClassification int, SystemClassification int,

@@ -151,7 +151,7 @@ namespace DetectorThinClient.GUI
                     {
                         // The first variable that equals the column name and has a Name supplies
                         // the format. An empty Format leaves the column unchanged.
-                        if ((owner.myDataRepository.Models[ModelIndex].Variables[j].Equals(dgMonitoredData.Columns[n].Name))&&
+                        if ((owner.myDataRepository.Models[ModelIndex].Variables[j].Name == dgMonitoredData.Columns[n].Name)&&
                            (owner.myDataRepository.Models[ModelIndex].Variables[j].Name != null))
                         {
                             idx = j; 
@@ -205,12 +205,11 @@ namespace DetectorThinClient.GUI
                         }
                     }
                 }
-                // This runs after the variable formats are applied, so every column from index 6
-                // on ends up as "0.00", and a Format set above survives only on columns 2 to 5.
+                // Columns from index 6 on that got no variable format above show "0.00".
                 for (int m = 0; m < dgMonitoredData.ColumnCount; m++)
                 {
                     dgMonitoredData.Columns[m].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-                    if(m >= iColValues)
+                    if(m >= iColValues && string.IsNullOrEmpty(dgMonitoredData.Columns[m].DefaultCellStyle.Format))
                     {
                         dgMonitoredData.Columns[m].DefaultCellStyle.Format = "0.00";
                     }
