@@ -51,7 +51,7 @@ namespace DetectorThinClient
         {
             int idx = SelectedModelIndex(); if (idx == -1) return;
             string name = owner.myDataRepository.Models[idx].Name;
-            owner.myDataRepository.getVarScemanticName(idx, "*"); // loads the model's variables once
+            owner.myDataRepository.getVarScemanticName(idx, "*"); // loads the model's variables from its XML
             GUI.MonitoredData md = new GUI.MonitoredData(owner, name, idx);
             Form f = new Form { Text = "Monitored data - " + name, ClientSize = md.Size };
             md.Dock = DockStyle.Fill;
