@@ -31,27 +31,23 @@ namespace DetectorThinClient
             OneMinuteAction();
         }
 
-        // issue 5: Server reports
         private void btnServerReports_Click(object sender, EventArgs e)
         {
             new frmServerReports(owner).Show();
         }
 
-        // issue 6: Reports
         private void btnReports_Click(object sender, EventArgs e)
         {
             int idx = SelectedModelIndex(); if (idx == -1) return;
             new GUI.ReportsForm(owner, idx, owner.myDataRepository.Models[idx].Name).Show();
         }
 
-        // issue 7: Detector policy
         private void btnAlertPolicy_Click(object sender, EventArgs e)
         {
             int idx = SelectedModelIndex(); if (idx == -1) return;
             new GUI.frmAlertPolicy(owner, owner.myDataRepository.Models[idx].Name, idx, "*").Show(this);
         }
 
-        // issue 8: Monitored data
         private void btnMonitoredData_Click(object sender, EventArgs e)
         {
             int idx = SelectedModelIndex(); if (idx == -1) return;
@@ -64,16 +60,13 @@ namespace DetectorThinClient
             f.Show();
         }
 
-        // issue 9: Charts
         private void btnCharts_Click(object sender, EventArgs e)
         {
             int idx = SelectedModelIndex();
             if (idx == -1) return;
             try
             {
-                // The panel reads the model's variables and rules, loaded from its XML on first use.
-                if (owner.myDataRepository.Models[idx].Variables == null)
-                    owner.myDataRepository.getVarScemanticName(idx, "*");
+                owner.myDataRepository.getVarScemanticName(idx, "*"); // loads the model's variables and rules from its XML
                 owner.RequestForChart = false;
                 Form f = new Form { Text = "Charts - " + owner.myDataRepository.Models[idx].Name, Size = new System.Drawing.Size(1220, 870) };
                 f.Controls.Add(new DralaLia.Panels.ChartsViewer(owner, owner.myDataRepository.Models[idx].Name, idx) { Dock = DockStyle.Fill });
@@ -85,19 +78,16 @@ namespace DetectorThinClient
             }
         }
 
-        // issue 10: Spatial models
         private void btnSpatialModels_Click(object sender, EventArgs e)
         {
             new GUI.frmSpatialModelView(owner).Show();
         }
 
-        // issue 11: Alarms center
         private void btnAlarmsCenter_Click(object sender, EventArgs e)
         {
             new frmErrorsCenter(owner).Show();
         }
 
-        // issue 11: Icon legend
         private void btnIconInfo_Click(object sender, EventArgs e)
         {
             int idx = SelectedModelIndex(); if (idx == -1) return;
