@@ -15,17 +15,30 @@ namespace System.Data.SqlClient {
     public class SqlConnection {
         static SqlConnection() { TSql.Register(); }
         internal SqliteConnection Lite;
-        internal string Dir, Database;
+        internal string Dir, Database, LiteFile;
         readonly HashSet<string> attached = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        // Closed connections go back to a pool per database file, as SqlClient pools them.
+        static readonly Dictionary<string, Stack<SqliteConnection>> pool = new Dictionary<string, Stack<SqliteConnection>>();
         public SqlConnection() { }
         public SqlConnection(string connectionString) { ConnectionString = connectionString; }
         public string ConnectionString { get; set; }
         public ConnectionState State { get; private set; }
 
         static SqliteConnection OpenFile(string file) {
+            lock (pool) {
+                Stack<SqliteConnection> idle;
+                if (pool.TryGetValue(file, out idle) && idle.Count > 0) return idle.Pop();
+            }
             var c = new SqliteConnection("Data Source=" + file);
             c.Open();
             return c;
+        }
+
+        static void Release(string file, SqliteConnection c) {
+            lock (pool) {
+                if (!pool.ContainsKey(file)) pool[file] = new Stack<SqliteConnection>();
+                pool[file].Push(c);
+            }
         }
 
         public void Open() {
@@ -36,22 +49,32 @@ namespace System.Data.SqlClient {
             if (!File.Exists(Path.Combine(Dir, "master.db")))
                 throw new SqlException("A network-related or instance-specific error occurred while establishing a connection to SQL Server. The server was not found or was not accessible.");
             string user = get("UID", "User ID");
-            using (var m = OpenFile(Path.Combine(Dir, "master.db")))
-            using (var q = m.CreateCommand()) {
-                q.CommandText = "select count(*) from syslogins where name = @n collate nocase and password = @p";
-                q.Parameters.AddWithValue("@n", user);
-                q.Parameters.AddWithValue("@p", get("Password", "Pwd"));
-                if (Convert.ToInt32(q.ExecuteScalar()) == 0) throw new SqlException("Login failed for user '" + user + "'.");
-            }
+            string master = Path.Combine(Dir, "master.db");
+            var m = OpenFile(master);
+            try {
+                using (var q = m.CreateCommand()) {
+                    q.CommandText = "select count(*) from syslogins where name = @n collate nocase and password = @p";
+                    q.Parameters.AddWithValue("@n", user);
+                    q.Parameters.AddWithValue("@p", get("Password", "Pwd"));
+                    if (Convert.ToInt32(q.ExecuteScalar()) == 0) throw new SqlException("Login failed for user '" + user + "'.");
+                }
+            } finally { Release(master, m); }
             Database = get("Initial Catalog", "Database");
             string file = DbFile(Database);
             if (file == null) throw new SqlException("Cannot open database \"" + Database + "\" requested by the login. The login failed.");
-            Lite = OpenFile(file);
+            Lite = OpenFile(LiteFile = file);
             State = ConnectionState.Open;
         }
 
         public void Close() {
-            Lite?.Close();
+            if (Lite != null) {
+                foreach (string name in attached)
+                    using (var c = Lite.CreateCommand()) {
+                        c.CommandText = "DETACH DATABASE [" + name + "]";
+                        c.ExecuteNonQuery();
+                    }
+                Release(LiteFile, Lite);
+            }
             Lite = null;
             attached.Clear();
             State = ConnectionState.Closed;
