@@ -46,10 +46,10 @@ namespace System.Data.SqlClient {
                 .ToDictionary(p => p.Substring(0, p.IndexOf('=')).Trim(), p => p.Substring(p.IndexOf('=') + 1).Trim(), StringComparer.OrdinalIgnoreCase);
             Func<string, string, string> get = (a, b) => d.ContainsKey(a) ? d[a] : d.ContainsKey(b) ? d[b] : null;
             Dir = Path.Combine(Environment.GetEnvironmentVariable("DTC_SQLSERVER") ?? ".", get("Server", "Data Source") ?? "");
-            if (!File.Exists(Path.Combine(Dir, "master.db")))
+            string master = Path.Combine(Dir, "master.db");
+            if (!File.Exists(master))
                 throw new SqlException("A network-related or instance-specific error occurred while establishing a connection to SQL Server. The server was not found or was not accessible.");
             string user = get("UID", "User ID");
-            string master = Path.Combine(Dir, "master.db");
             var m = OpenFile(master);
             try {
                 using (var q = m.CreateCommand()) {
