@@ -312,8 +312,8 @@ namespace DetectorThinClient
         }
 
         /// <summary>
-        /// Counts events flagged by this detector, grouped by UserClassification. results[c]
-        /// receives the count for classification c, and a NULL classification is counted as 0 (Not
+        /// Counts events flagged by this detector, grouped by UserClassification. results[c] adds
+        /// up the counts for classification c, and a NULL classification is counted as 0 (Not
         /// classified). A classification value outside 0..4 throws IndexOutOfRange, which is
         /// logged, and the method returns false without freeing the connection.
         /// </summary>
@@ -365,7 +365,7 @@ namespace DetectorThinClient
                     // The nCount column is cast directly to int; this relies on COUNT(*) returning
                     // SQL int.
                     nCount = (int)dr["nCount"];
-                    results[classification] = nCount;
+                    results[classification] += nCount;
 
                 }
                 owner.myDBManager.FreeDBConn(conn);

@@ -177,10 +177,9 @@ namespace DetectorThinClient
                         iYear = fromYear;
                         iMonth = fromMonth;
 
-                        // The months are counted as year*12+month. The end month is excluded: from
-                        // 2023/11 to 2024/02 gives 2023/11, 2023/12 and 2024/01. If both dates
-                        // fall in the same month, no row is produced at all.
-                        while (iYear * 12 + iMonth < toYear * 12 + toMonth)
+                        // The months are counted as year*12+month. The end month is included: from
+                        // 2023/11 to 2024/02 gives 2023/11, 2023/12, 2024/01 and 2024/02.
+                        while (iYear * 12 + iMonth <= toYear * 12 + toMonth)
                         {
                             // The month is handed to the query through fields, because
                             // getDataReader reads CurrentYear and CurrentMonth when it binds

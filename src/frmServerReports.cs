@@ -245,6 +245,10 @@ namespace DetectorThinClient
                     return;
                 }
                 lblReportTitle.Text = "Report number:" + cmbReportsList.SelectedItem.ToString();
+                // Scrolls the last report back to its first cell before the grid is rebound; a grid
+                // left scrolled across a wide report fails to paint the next, narrower one.
+                if (dgReport.ColumnCount > 0 && dgReport.RowCount > 0)
+                    dgReport.CurrentCell = dgReport[0, 0];
 
                 // CreateDirectory is only reached when the folder is missing. The folder is made
                 // before any report runs, so an export never targets a folder that does not exist.
@@ -629,10 +633,12 @@ namespace DetectorThinClient
                     dgReport.Columns[i].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
                 }
 
-                // Picks the column for the current week by day-of-year. Example: day 45 gives 1 +
-                // 45 / 7 = 1 + 6 = 7, so column 7 is shaded.
-                int k = 1 + (DateTime.Now.DayOfYear / 7);
-                dgReport.Columns[k].DefaultCellStyle.BackColor = Color.LightGray;
+                // Picks the column for the current week by day-of-year. Week w is column w + 2,
+                // after Model Name, Detector and Variable. Example: day 45 gives week 1 + 45 / 7 = 7,
+                // so column 9 ("7") is shaded. Week 53 has no column.
+                int k = 2 + 1 + (DateTime.Now.DayOfYear / 7);
+                if (k < dgReport.Columns.Count)
+                    dgReport.Columns[k].DefaultCellStyle.BackColor = Color.LightGray;
                 // Painting reads the cell values now in the grid. It has to run after the
                 // DataSource is bound and the sort is applied, and any later re-sort or rebinding
                 // drops these cell styles.

@@ -83,7 +83,7 @@ namespace DetectorThinClient.Tests
 
         [Theory]
         [InlineData(0, "M1,5,1,1,1,1,1", "M2,2,0,1,0,0,1")]
-        [InlineData(1, "M1,2026/9,0,0,0,0,0,0", "M1,2026/10,2,0,1,0,0,1", "M1,2026/11,2,1,0,1,0,0", "M2,2026/9,1,0,1,0,0,0", "M2,2026/10,0,0,0,0,0,0", "M2,2026/11,0,0,0,0,0,0")]
+        [InlineData(1, "M1,2026/9,0,0,0,0,0,0", "M1,2026/10,2,0,1,0,0,1", "M1,2026/11,2,1,0,1,0,0", "M1,2026/12,1,0,0,0,1,0", "M2,2026/9,1,0,1,0,0,0", "M2,2026/10,0,0,0,0,0,0", "M2,2026/11,0,0,0,0,0,0", "M2,2026/12,1,0,0,0,0,1")]
         [InlineData(2, "M1,VAR_OUT_OF_USER_LIMITS,Flow,6,3,1,0,0,2", "M1,VAR_OUT_OF_USER_LIMITS,Pressure,0,0,0,0,0,0", "M1,VAR_ROC,Flow,5,1,1,1,1,1", "M2,VAR_OUT_OF_USER_LIMITS,Level,9,2,2,1,4,0")]
         [InlineData(3, "M1,VAR_OUT_OF_USER_LIMITS,Flow,1,2,3,4", "M1,VAR_ROC,Flow,5,6", "M2,VAR_OUT_OF_USER_LIMITS,Level,7,7,7")]
         [InlineData(4, "M1,6,1,1,1,1,2", "M2,2,0,1,0,0,1")]
@@ -146,11 +146,19 @@ namespace DetectorThinClient.Tests
         {
             frmServerReports f = Open();
             Run(f, 3, "M2");
+            DataGridView grid = F<DataGridView>(f, "dgReport");
+            // This week's column is shaded: week 1 + DayOfYear / 7 after the three label columns.
+            string week = (1 + DateTime.Now.DayOfYear / 7).ToString();
+            Assert.Equal(grid.Columns.Contains(week) ? new[] { week } : new string[0],
+                grid.Columns.Cast<DataGridViewColumn>().Where(c => c.DefaultCellStyle.BackColor == System.Drawing.Color.LightGray).Select(c => c.HeaderText));
+            grid.CurrentCell = grid[grid.ColumnCount - 1, 0]; // scrolled to the right end
             string[] lines = Export(f);
             Assert.Equal(2, lines.Length);
             Assert.StartsWith("Model Name,Detector,Variable,1,2,3,", lines[0]);
             Assert.Equal("M2,VAR_OUT_OF_USER_LIMITS,Level,7,7,7", lines[1].TrimEnd(','));
             Run(f, 0);
+            // The narrow report after the scrolled wide one paints.
+            grid.DrawToBitmap(new System.Drawing.Bitmap(grid.Width, grid.Height), grid.ClientRectangle);
             Assert.Equal(new[] { "Model Name,Total,NC,False,Ignor,Other,True", ",0,0,0,0,0,0" }, Export(f));
             f.Close();
         }
