@@ -623,7 +623,7 @@ namespace DetectorThinClient
                         if (owner.myDataRepository.Models[i].Variables == null)
                         {
                             // Variables are loaded on first use for that model.
-                            owner.myDataRepository.getVarScemanticName(i, "");
+                            owner.myDataRepository.getVarScemanticName(i, "*");
                         }
                         for (int j = 0; j < owner.myDataRepository.Models[i].Variables.Length; j++)
                         {

@@ -21,10 +21,8 @@ namespace DetectorThinClient
 
 
         /// <summary>
-        /// Returns the Name of the first variable, across all models in array order, whose
-        /// SemanticName equals SemanticName; modelName is never read, so a semantic name that
-        /// appears in two models resolves to the earlier model. Returns "" when nothing matches or
-        /// on any exception.
+        /// Returns the Name of the first variable of the model named modelName whose SemanticName
+        /// equals SemanticName. Returns "" when nothing matches or on any exception.
         /// </summary>
         public string getVarNameForSemanticName(string modelName, string SemanticName) //get semantic name
         {
@@ -32,9 +30,12 @@ namespace DetectorThinClient
             {
                 for (int i=0;i< owner.myDataRepository.Models.Length;i++)
                 {
-                    if (owner.myDataRepository.Models[i].Name != null)
+                    if (owner.myDataRepository.Models[i].Name != null && owner.myDataRepository.Models[i].Name.Equals(modelName))
                     {
                         int kVar = 0;
+                        // The model's variables are loaded from its XML on first use.
+                        if (owner.myDataRepository.Models[i].Variables == null)
+                            owner.myDataRepository.getVarScemanticName(i, "*");
 
                         while (kVar < owner.myDataRepository.Models[i].Variables.Length)
                         {
@@ -42,7 +43,7 @@ namespace DetectorThinClient
                             // index before the check below; if it stays null, the variable is
                             // skipped.
                             if (owner.myDataRepository.Models[i].Variables[kVar].SemanticName == null)
-                                owner.myDataRepository.getVarScemanticName(i, "");
+                                owner.myDataRepository.getVarScemanticName(i, "*");
 
                             if (owner.myDataRepository.Models[i].Variables[kVar].SemanticName != null)
                                 if (owner.myDataRepository.Models[i].Variables[kVar].SemanticName.Equals(SemanticName))
@@ -69,9 +70,9 @@ namespace DetectorThinClient
 
         /// <summary>
         /// Returns six values in a fixed order: ValidHigh, ValidLow, UserHigh, UserLow,
-        /// StatisticsHigh, StatisticsLow. Like the semantic lookup, it ignores modelName and takes
-        /// the first match by Name in any model. When nothing matches, all six stay 0, which
-        /// callers cannot tell apart from real zero limits.
+        /// StatisticsHigh, StatisticsLow, of the variable varName of the model named modelName.
+        /// When nothing matches, all six stay 0, which callers cannot tell apart from real zero
+        /// limits.
         /// </summary>
         public double[] getLimitsForVarName(string modelName, string varName)
         {
@@ -80,14 +81,16 @@ namespace DetectorThinClient
             {
                 for (int i = 0; i < owner.myDataRepository.Models.Length; i++)
                 {
-                    if (owner.myDataRepository.Models[i].Name != null)
+                    if (owner.myDataRepository.Models[i].Name != null && owner.myDataRepository.Models[i].Name.Equals(modelName))
                     {
                         int kVar = 0;
+                        if (owner.myDataRepository.Models[i].Variables == null)
+                            owner.myDataRepository.getVarScemanticName(i, "*");
 
                         while (kVar < owner.myDataRepository.Models[i].Variables.Length)
                         {
                             if (owner.myDataRepository.Models[i].Variables[kVar].SemanticName == null)
-                                owner.myDataRepository.getVarScemanticName(i, "");
+                                owner.myDataRepository.getVarScemanticName(i, "*");
 
                             // Variables whose SemanticName is still null are never matched here,
                             // even when their Name equals varName.

@@ -61,11 +61,22 @@ namespace DetectorThinClient.Tests
         [Fact]
         public void SavePatternToDBCapturesTheModelSamples()
         {
+            // From a fresh login, with M1 (column V1) and M2 (column V2) both naming a variable Flow: a pattern of M2 takes M2's dip and limits.
             string server;
-            PatternsManager pm = new PatternsManager(Setup(out server));
+            Setup(out server);
+            TestHost.Exec(server, "M2", Data.Replace("V1", "V2").Replace("THEN 30", "THEN 3"));
+            TestHost.Exec(server, "MindsetDetectorSystem", "insert into ModelsList (ModelName, ModelStatus) values ('M1', 1), ('M2', 1)");
+            foreach (string m in new[] { "1", "2" })
+                TestHost.Exec(server, "M" + m, "insert into ModelVersions (ModelXML) values ('<DralaLiaModel><Header><InputDataFile>x</InputDataFile></Header><Variables><Variable><No>1</No><Name>V" + m +
+                    "</Name><SemanticName>Flow</SemanticName><ValidHigh>" + m + "00</ValidHigh></Variable></Variables></DralaLiaModel>')");
+            TestHost.Exec(server, "EDSPatterns", "UPDATE PatternsList SET ModelName = 'M2'");
+            Program p = TestHost.LoggedIn(server);
+            p.mySQLManager.UpdateModelsStatus();
+            PatternsManager pm = new PatternsManager(p);
             Assert.True(pm.SavePatternToDB(1));
             Assert.Equal(30L, Scalar(server, "EDSPatterns", "select count(*) from P_00001"));
-            Assert.Equal(30.0, Scalar(server, "EDSPatterns", "select max(TheVal) from P_00001"));
+            Assert.Equal(3.0, Scalar(server, "EDSPatterns", "select min(TheVal) from P_00001"));
+            Assert.Equal(200, pm.PatternsList[0].ValidHigh);
             Assert.False(pm.SavePatternToDB(9));
             Assert.Equal("Pattern Id is unknown", pm.LastSavePatternResults);
         }
