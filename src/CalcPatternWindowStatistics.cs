@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using ChartDirector;
@@ -125,7 +126,7 @@ namespace DetectorThinClient
 			try
 			{
 				ResultsSW.Write(currentTime.ToString("yyyy/MM/dd HH:mm:ss") + ",");
-				ResultsSW.Write(data.ToString("0.000") + ",");
+				ResultsSW.Write(data.ToString("0.000", CultureInfo.InvariantCulture) + ",");
 				for (int k = 0; k <= 3; k++)
 				{
 					// CV1 is recomputed here from the sample passed in, overwriting whatever
@@ -134,16 +135,16 @@ namespace DetectorThinClient
 						myPatternWindowStatistics[k].W_CV1 = myPatternWindowStatistics[k].W_Std / data;
 					else
 						myPatternWindowStatistics[k].W_CV1 = myPatternWindowStatistics[k].W_Std / 0.0001;
-					ResultsSW.Write(myPatternWindowStatistics[k].W_Avg.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_Std.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_Median.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_Max.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_Min.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_HighPointNormal.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_LowPointNormal.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_RatioAreaAboveBelow.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_FirstDerivative.ToString("0.0000") + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_SecondDerivative.ToString("0.0000") + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_Avg.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_Std.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_Median.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_Max.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_Min.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_HighPointNormal.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_LowPointNormal.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_RatioAreaAboveBelow.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_FirstDerivative.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_SecondDerivative.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
 					// Direction flags are written as 1 or 0 so the CSV stays numeric.
 					if (myPatternWindowStatistics[k].PositiveToNegativeDerivative == true)
 						ResultsSW.Write("1" + ",");
@@ -161,7 +162,7 @@ namespace DetectorThinClient
 						ResultsSW.Write("1" + ",");
 					else
 						ResultsSW.Write("0" + ",");
-					ResultsSW.Write(myPatternWindowStatistics[k].W_CV1.ToString("0.0000") + ",");
+					ResultsSW.Write(myPatternWindowStatistics[k].W_CV1.ToString("0.0000", CultureInfo.InvariantCulture) + ",");
 				}
 				// The trailing asterisk fills the Class column of the header.
 				ResultsSW.WriteLine("*");
@@ -178,7 +179,7 @@ namespace DetectorThinClient
 		{
 			try
 			{
-				string SD = currentTime.ToString("yyyy/MM/dd HH:mm:ss") + "," + data.ToString("0.0000") + ",";
+				string SD = currentTime.ToString("yyyy/MM/dd HH:mm:ss") + "," + data.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
 				for (int k = 0; k <= 3; k++)
 				{
 					// Same recomputation as the file writer, so memory rows match file rows for
@@ -187,16 +188,16 @@ namespace DetectorThinClient
 						myPatternWindowStatistics[k].W_CV1 = myPatternWindowStatistics[k].W_Std / data;
 					else
 						myPatternWindowStatistics[k].W_CV1 = myPatternWindowStatistics[k].W_Std / 0.0001;
-					SD += myPatternWindowStatistics[k].W_Avg.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_Std.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_Median.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_Max.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_Min.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_HighPointNormal.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_LowPointNormal.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_RatioAreaAboveBelow.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_FirstDerivative.ToString("0.0000") + ",";
-					SD += myPatternWindowStatistics[k].W_SecondDerivative.ToString("0.0000") + ",";
+					SD += myPatternWindowStatistics[k].W_Avg.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_Std.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_Median.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_Max.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_Min.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_HighPointNormal.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_LowPointNormal.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_RatioAreaAboveBelow.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_FirstDerivative.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
+					SD += myPatternWindowStatistics[k].W_SecondDerivative.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
 					if (myPatternWindowStatistics[k].PositiveToNegativeDerivative == true)
 						SD += "1" + ",";
 					else
@@ -213,7 +214,7 @@ namespace DetectorThinClient
 						SD += "1" + ",";
 					else
 						SD += "0" + ",";
-					SD += myPatternWindowStatistics[k].W_CV1.ToString("0.0000") + ",";
+					SD += myPatternWindowStatistics[k].W_CV1.ToString("0.0000", CultureInfo.InvariantCulture) + ",";
 				}
 				// Rows are keyed by the timestamp to the second, so a second row with the same
 				// second makes Add throw and the row is dropped with only lastError set.
