@@ -75,8 +75,8 @@ namespace DetectorThinClient
 						}
 					}
 				}
-				// When a read throws, neither the reader nor the connection is closed, because
-				// these closes are skipped.
+				// When a read throws, the reader and the connection are closed in the finally
+				// block instead.
 				dr.Close();
 				con.Close() ;
 				// This trims the array to the row count plus one, leaving a trailing empty entry
@@ -87,6 +87,11 @@ namespace DetectorThinClient
 			{
 				owner.myLogManager.AddLine2LogFile(ex.Message,this.GetType().Name,MethodBase.GetCurrentMethod().Name,(int)(Definitions.Enumerators.eLogging.Error),System.Threading.Thread.CurrentThread.Name);
 
+			}
+			finally
+			{
+				if(dr!=null) dr.Close();
+				if(con!=null) con.Close();
 			}
 			
 		}
