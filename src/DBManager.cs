@@ -122,7 +122,10 @@ namespace DetectorThinClient {
                 conStr = conStr + "; Initial Catalog =" + DBNames[conIdx].Trim();
                 // Credentials come from the parameters, not from the stored UserName and Password,
                 // so this can test a login without changing the manager's settings.
-                conStr = conStr + ";UID=" + username + ";Password=" + password + ";Connection Timeout=900; Max Pool Size = 1000";
+                SqlConnectionStringBuilder credBuilder = new SqlConnectionStringBuilder();
+                credBuilder.UserID = username;
+                credBuilder.Password = password;
+                conStr = conStr + ";" + credBuilder.ConnectionString + ";Connection Timeout=900; Max Pool Size = 1000";
                 PublicConStr = conStr;
                 if (dbConns[conIdx] == null)
                     dbConns[conIdx] = new SqlConnection(conStr);
@@ -179,7 +182,10 @@ namespace DetectorThinClient {
                     }
                 }
                 conStr = conStr + "; Initial Catalog =" + DBNames[conIdx].Trim();
-                conStr = conStr + ";UID=" + UserName + ";Password=" + Password + ";Connection Timeout=900; Max Pool Size = 1000";
+                SqlConnectionStringBuilder credBuilder = new SqlConnectionStringBuilder();
+                credBuilder.UserID = UserName;
+                credBuilder.Password = Password;
+                conStr = conStr + ";" + credBuilder.ConnectionString + ";Connection Timeout=900; Max Pool Size = 1000";
                 PublicConStr = conStr;
                 if (dbConns[conIdx] == null)
                     dbConns[conIdx] = new SqlConnection(conStr);
@@ -347,6 +353,8 @@ namespace DetectorThinClient {
             System.Data.SqlClient.SqlCommand cmd = null;
             try {
                 cmd = new SqlCommand(sqlcmd, dbConns[connIdx]);
+                if (dbTran[connIdx] != null && dbTran[connIdx].Connection == dbConns[connIdx])
+                    cmd.Transaction = dbTran[connIdx];
                 // Commands on a caller-held slot time out after 30 seconds. The connection is left
                 // open for the caller, who must free it.
                 cmd.CommandTimeout = 30;
@@ -424,7 +432,8 @@ namespace DetectorThinClient {
                     dbConns[connIdx].Close();
                     dbConns[connIdx].Open();
                 }
-                owner.myDBManager.GetDataReader(sqlcmd, connIdx, ref dr);
+                if (!owner.myDBManager.GetDataReader(sqlcmd, connIdx, ref dr))
+                    return false;
                 owner.fMap.LastConnection = System.DateTime.Now;
                 owner.fMap.LastConnectionStatus = true;
                 return true;

@@ -42,9 +42,8 @@ namespace System.Data.SqlClient {
         }
 
         public void Open() {
-            var d = (ConnectionString ?? "").Split(';').Where(p => p.Contains("="))
-                .ToDictionary(p => p.Substring(0, p.IndexOf('=')).Trim(), p => p.Substring(p.IndexOf('=') + 1).Trim(), StringComparer.OrdinalIgnoreCase);
-            Func<string, string, string> get = (a, b) => d.ContainsKey(a) ? d[a] : d.ContainsKey(b) ? d[b] : null;
+            var d = new DbConnectionStringBuilder { ConnectionString = ConnectionString ?? "" };
+            Func<string, string, string> get = (a, b) => d.ContainsKey(a) ? d[a].ToString() : d.ContainsKey(b) ? d[b].ToString() : null;
             Dir = Path.Combine(Environment.GetEnvironmentVariable("DTC_SQLSERVER") ?? ".", get("Server", "Data Source") ?? "");
             string master = Path.Combine(Dir, "master.db");
             if (!File.Exists(master))
@@ -80,7 +79,7 @@ namespace System.Data.SqlClient {
             State = ConnectionState.Closed;
         }
 
-        public SqlTransaction BeginTransaction() { return new SqlTransaction(Lite.BeginTransaction()); }
+        public SqlTransaction BeginTransaction() { return new SqlTransaction(Lite.BeginTransaction(), this); }
         public static void ClearPool(SqlConnection connection) { }
 
         internal string DbFile(string name) {
@@ -111,9 +110,11 @@ namespace System.Data.SqlClient {
 
     public class SqlTransaction {
         readonly SqliteTransaction t;
-        internal SqlTransaction(SqliteTransaction t) { this.t = t; }
-        public void Commit() { t.Commit(); }
-        public void Rollback() { t.Rollback(); }
+        internal SqlTransaction(SqliteTransaction t, SqlConnection c) { this.t = t; Connection = c; }
+        // As in SqlClient, a committed or rolled back transaction has no connection.
+        public SqlConnection Connection { get; private set; }
+        public void Commit() { t.Commit(); Connection = null; }
+        public void Rollback() { t.Rollback(); Connection = null; }
     }
 
     public class SqlParameter {
@@ -136,6 +137,9 @@ namespace System.Data.SqlClient {
         readonly SqlConnection conn;
         public SqlCommand() { }
         public SqlCommand(string cmdText, SqlConnection connection) { sql = cmdText; conn = connection; }
+        public SqlCommand(string cmdText, SqlConnection connection, SqlTransaction transaction) : this(cmdText, connection) { Transaction = transaction; }
+        // SQLite runs every command of a connection inside its open transaction.
+        public SqlTransaction Transaction { get; set; }
         public int CommandTimeout { get; set; } = 30;
         public SqlParameterCollection Parameters { get; } = new SqlParameterCollection();
 
