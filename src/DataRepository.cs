@@ -109,7 +109,7 @@ namespace DetectorThinClient
             int result = -1;
             for (int i = 0; i < owner.myDataRepository.Models.Length; i++)
             {
-                if (owner.myDataRepository.Models[i].Name.Equals(name))
+                if (name.Equals(owner.myDataRepository.Models[i].Name))
                 {
                     result = i;
                     break;
@@ -150,7 +150,10 @@ namespace DetectorThinClient
                     {
                         owner.DBIsOpen = false;
                     }
-                    owner.DBIsOpen = true;
+                    else
+                    {
+                        owner.DBIsOpen = true;
+                    }
                     // The query returns the newest ModelVersions row without filtering by model.
                     // If several rows were read, the last non-null one would be the one loaded.
                     if (owner.myDBManager.GetDataReader(
@@ -229,7 +232,10 @@ namespace DetectorThinClient
                     {
                         owner.DBIsOpen = false;
                     }
-                    owner.DBIsOpen = true;
+                    else
+                    {
+                        owner.DBIsOpen = true;
+                    }
                     if (owner.myDBManager.GetDataReader(
                         "SELECT top 1 ModelXML from ModelVersions with(nolock) order by Id desc", reader, ref result))
                     {
