@@ -9,6 +9,7 @@ using System.Reflection;
 using DetectorThinClient.Reports;
 using System.Data.SqlClient;
 using System.Xml;
+using System.Globalization;
 
 
 namespace DetectorThinClient
@@ -197,11 +198,12 @@ namespace DetectorThinClient
             try
             {
                 // The range bounds are strict (> and <), so events exactly on fromDate or toDate
-                // are excluded. The dates are embedded as yyyy/MM/dd HH:mm:ss literals, which the
-                // server must parse under its own date settings.
+                // are excluded. The dates are embedded as ISO 8601 literals formatted with the
+                // invariant culture, which the server parses regardless of its date settings.
+                connidx = -1;
                 strSQL = "Select Min(PendingTimeStamp) as MinDate, Max(PendingTimeStamp) as MaxDate from [dbo].[ModelEvents] with(nolock) where Eventstatus = 4 ";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5";
 
@@ -228,6 +230,15 @@ namespace DetectorThinClient
             {
                 owner.myLogManager.AddLine2LogFile(exc.Message, this.GetType().Name,
                    System.Reflection.MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+                if (dr != null && !dr.IsClosed)
+                {
+                    dr.Close();
+                }
+                if (connidx != -1)
+                {
+                    owner.myDBManager.FreeDBConn(connidx);
+                    connidx = -1;
+                }
                 return false;
             }
         }

@@ -10,7 +10,7 @@ namespace System.Data.SqlClient {
         const string Canon = "yyyy-MM-dd HH:mm:ss";
         const RegexOptions I = RegexOptions.IgnoreCase;
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        static readonly Regex DateText = new Regex(@"^\s*\d{1,4}[/-]\d{1,2}[/-]\d{1,4}(\s+\d{1,2}:\d\d(:\d\d(\.\d+)?)?(\s*[AP]M)?)?\s*$", I);
+        static readonly Regex DateText = new Regex(@"^\s*\d{1,4}[/-]\d{1,2}[/-]\d{1,4}((\s+|T)\d{1,2}:\d\d(:\d\d(\.\d+)?)?(\s*[AP]M)?)?\s*$", I);
         static readonly Regex CanonText = new Regex(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d$");
 
         internal static void Register() {
