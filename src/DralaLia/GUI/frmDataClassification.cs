@@ -110,6 +110,8 @@ namespace DralaLia.GUI
                 strSQL = "select ParameterValue from ModelParameters where ParameterDescription like 'LAST_MAINTENANCE_TIMESTAMP'";
                 SqlDataReader dar = null;
                 db_i = owner.myDBManager.GetFreeDBConn("checkMaintenanceDate_" + this.ModelName, ModelName);
+                try
+                {
                 if (owner.myDBManager.GetDataReader(strSQL, db_i, ref dar))
                 {
                     if (dar.HasRows == true)
@@ -132,6 +134,15 @@ namespace DralaLia.GUI
                     {
                         return true;
                     }
+                }
+                }
+                finally
+                {
+                    if (dar != null)
+                    {
+                        dar.Close();
+                    }
+                    owner.myDBManager.FreeDBConn(db_i);
                 }
             }
             catch (Exception e)
