@@ -325,7 +325,7 @@ namespace DralaLia.Panels
                         }
                         else 
                         {
-                            if ((double)myReader[FieldNames[0]] <= FieldValidHighs[0] && (double)myReader[FieldNames[0]] >= FieldValidLows[0])
+                            if (myReader[FieldNames[0]] != DBNull.Value && (double)myReader[FieldNames[0]] <= FieldValidHighs[0] && (double)myReader[FieldNames[0]] >= FieldValidLows[0])
                                 myVar1Values[j - 1] = (double)myReader[FieldNames[0]];
                             else
                                 myVar1Values[j - 1] = Double.NaN;
@@ -496,12 +496,11 @@ namespace DralaLia.Panels
                 //for the gaps
                 layer.setGapColor(c.dashLineColor(0xC3C3C3));
 
-                // The upper and lower band series use the full, unthinned arrays even when
-                // sampling is on.
+                // The upper and lower band series use the thinned arrays when sampling is on.
                 if (cbShowAvgLimit5s.Checked)
                 {
-                    layer.addDataSet(myVar1ULValues, 0, "Statistical Zone");
-                    layer.addDataSet(myVar1LLValues, 0);
+                    layer.addDataSet(cbSampleData.Checked ? myVar1ULValuesSub : myVar1ULValues, 0, "Statistical Zone");
+                    layer.addDataSet(cbSampleData.Checked ? myVar1LLValuesSub : myVar1LLValues, 0);
 
                 }
                 c.yAxis().setTickDensity(10);
@@ -645,21 +644,22 @@ namespace DralaLia.Panels
                 }
 
 
-                // The label step is a fifth of the full series length, aiming at about five date
+                // The label step is a fifth of the plotted series length, aiming at about five date
                 // labels. A series under five points gives a step of 0.
-                c.xAxis().setLabelStep(myTimeStamps.Length / 5);
+                string[] shownTimeStamps = cbSampleData.Checked ? myTimeStampsSub : myTimeStamps;
+                c.xAxis().setLabelStep(shownTimeStamps.Length / 5);
 
 
                 c.setRoundedFrame();
 
-                // Event marks go at the index of the matching full-series label. Padded entries
+                // Event marks go at the index of the matching plotted-series label. Padded entries
                 // have empty labels and never match.
-                for (int i3 = 0; i3 < myTimeStamps.Length; i3++)
+                for (int i3 = 0; i3 < shownTimeStamps.Length; i3++)
                 {
                     temp = "";
-                    if (EventToMarkDate.ContainsKey(myTimeStamps[i3].ToString().Trim()))
+                    if (EventToMarkDate.ContainsKey(shownTimeStamps[i3].ToString().Trim()))
                     {
-                        EventToMarkDate.TryGetValue(myTimeStamps[i3].ToString().Trim(), out temp);
+                        EventToMarkDate.TryGetValue(shownTimeStamps[i3].ToString().Trim(), out temp);
                         Mark m = c.xAxis().addMark(i3, 0xff0000, "ID:" + temp);
                         m.setAlignment(Chart.Left);
                         m.setFontAngle(90);
@@ -669,14 +669,14 @@ namespace DralaLia.Panels
                 string tempTimeStamp = "";
                 string temppreviousTS = "";
 
-                for (int i1 = 0; i1 < myTimeStamps.Length; i1++)
+                for (int i1 = 0; i1 < shownTimeStamps.Length; i1++)
 
                 {
                     // The first 10 characters of a label are its yyyy/MM/dd date. Empty padded
                     // labels are skipped by the length test.
-                    if (myTimeStamps[i1].ToString().Length >= 10)
+                    if (shownTimeStamps[i1].ToString().Length >= 10)
                     {
-                        tempTimeStamp = myTimeStamps[i1].ToString().Substring(0, 10);
+                        tempTimeStamp = shownTimeStamps[i1].ToString().Substring(0, 10);
                         if (SamplesToMarkDate.ContainsKey(tempTimeStamp))
                         {
            
@@ -723,7 +723,7 @@ namespace DralaLia.Panels
                 {
                     
                     // Rule zones come from the same query text. Start and end are turned into
-                    // minute labels and located by exact match in the full series, and IndexOf
+                    // minute labels and located by exact match in the plotted series, and IndexOf
                     // gives -1 when there is no match.
                     Dictionary<string, string> totalzones = MarkbyRule(QueryString);
                     if (totalzones.Count > 0)
@@ -733,8 +733,8 @@ namespace DralaLia.Panels
                         {
                             string Zstart = Convert.ToDateTime(entry.Key).ToString("yyyy/MM/dd HH:mm");
                             string Zend = Convert.ToDateTime(entry.Value).ToString("yyyy/MM/dd HH:mm");
-                            int m_start = Array.IndexOf(myTimeStamps, Zstart);
-                            int m_end = Array.IndexOf(myTimeStamps, Zend);
+                            int m_start = Array.IndexOf(shownTimeStamps, Zstart);
+                            int m_end = Array.IndexOf(shownTimeStamps, Zend);
                             c.xAxis().addZone(m_start, m_end, 0xa8a8a8);
                         }
                     }
@@ -1014,6 +1014,7 @@ namespace DralaLia.Panels
 
                 theChart.Chart = c;
                 theChart.ImageMap = c.getHTMLImageMap("clickable", "", "title='{xLabel}: {value}'");
+                owner.myDBManager.FreeDBConn(i);
 
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
