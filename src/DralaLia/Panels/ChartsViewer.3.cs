@@ -71,8 +71,7 @@ namespace DralaLia.Panels
                 }
 
 
-                // The connection index is freed only in the catch block. On a normal exit it is
-                // still held.
+                // The connection index is freed in the catch block, or once the chart is shown.
                 connection2 = owner.myDBManager.GetFreeDBConn("displayBarDistributionChart", modelname);
                 if (connection2 == -1)
                 {
@@ -226,6 +225,7 @@ namespace DralaLia.Panels
                 theChart.Chart = c1 ;
                 theChart.ImageMap = c1.getHTMLImageMap("clickable", "",
      									"title='{xLabel}: {value}'");
+                owner.myDBManager.FreeDBConn(connection2);
 
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
@@ -437,6 +437,7 @@ namespace DralaLia.Panels
 
                 //  Display the chart on WinChartViewer
                 theChart.Chart = c;
+                owner.myDBManager.FreeDBConn(connection);
 
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
@@ -489,9 +490,9 @@ namespace DralaLia.Panels
                 this.Cursor = Cursors.WaitCursor;
                 Chart.setLicenseCode("YOUR-CHARTDIRECTOR-LICENSE-CODE");
 
-                // Every item in the list is taken whether it is checked or not, and more than ten
-                // items overflow xx1.
-                for (int i = 0; i < clbVars.Items.Count; i++)
+                // Every item in the list is taken whether it is checked or not, and only the first
+                // ten items fit in xx1.
+                for (int i = 0; i < clbVars.Items.Count && var_count < xx1.Length; i++)
                 {
 
                     xx1[var_count] = clbVars.Items[i].ToString();
@@ -821,6 +822,7 @@ namespace DralaLia.Panels
                 theChart.Chart = c;
                 theChart.ImageMap = c.getHTMLImageMap("clickable", "",
                     											"title='{xLabel} ({dataSetName}): {bottom} to {top} points'");
+                owner.myDBManager.FreeDBConn(connection);
 
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
@@ -1093,10 +1095,8 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    // Cancelling the dialog can leave the previous file name in place, and
                     // makeChart picks the image format from the file extension.
-                    if (!string.IsNullOrEmpty(saveFileDialog1.FileName))
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(saveFileDialog1.FileName))
                     {
 
                         c.makeChart(saveFileDialog1.FileName);
