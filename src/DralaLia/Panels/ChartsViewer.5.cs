@@ -204,6 +204,8 @@ namespace DralaLia.Panels
                         ap.makeChart(saveFileDialog1.FileName);
                     }
                 }
+                myReader.Close();
+                owner.myDBManager.FreeDBConn(MM_DBCon_id);
 
 
 
@@ -436,6 +438,9 @@ namespace DralaLia.Panels
                         dataMax = dataZ[z];
                     }
                 }
+                myReader.Close();
+                owner.myDBManager.FreeDBConn(MM_DBCon_id);
+                MM_DBCon_id = -1;
 
                 this.theChart.Chart = view;
 
@@ -681,6 +686,8 @@ namespace DralaLia.Panels
                         surfaceChart.makeChart(saveFileDialog1.FileName);
                     }
                 }
+                myReader.Close();
+                owner.myDBManager.FreeDBConn(MM_DBCon_id);
 
 
 
@@ -816,8 +823,12 @@ namespace DralaLia.Panels
                     }
 
                     // Values outside the user range are clamped to its nearest limit, so a single
-                    // spike cannot stretch the change range. The NULL test comes after the casts,
-                    // so a NULL row throws before the test is reached.
+                    // spike cannot stretch the change range. A NULL row is skipped.
+                    if (myReader[clmQuery] == DBNull.Value)
+                    {
+                        MM_DBCon = MM_DBCon - 1;
+                        continue;
+                    }
                     if ((double)myReader[clmQuery]  >= dLow && (double)myReader[clmQuery] <= dHigh && myReader[clmQuery] != DBNull.Value)
                     {
 
