@@ -71,8 +71,10 @@ namespace DetectorThinClient
                 // The processData call depends on the reader this step stores in the dr field. If
                 // this step fails, dr stays null, processData logs the exception and returns
                 // false, and the report is written with zero counts.
-                getDataReader(fromDate, toDate, LowLimitTime, UpperLimitTime,classificationFilter);
+                bool gotReader = getDataReader(fromDate, toDate, LowLimitTime, UpperLimitTime,classificationFilter);
                 processData();
+                if (gotReader)
+                    owner.myDBManager.FreeDBConn(connidx);
                 writeTableHeader();
                 writeResults2html();
                 closeTable();
@@ -135,6 +137,10 @@ namespace DetectorThinClient
             }
             catch (Exception exc)
             {
+                if (dr != null)
+                    dr.Close();
+                if (connidx != -1)
+                    owner.myDBManager.FreeDBConn(connidx);
                 owner.myLogManager.AddLine2LogFile(exc.Message, this.GetType().Name,
                    System.Reflection.MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 return false;
