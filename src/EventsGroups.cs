@@ -145,6 +145,14 @@ namespace DetectorThinClient
                 {
                     htmlfile.Close();
                 }
+                if (dr != null && !dr.IsClosed)
+                {
+                    dr.Close();
+                }
+                if (conIdx != -1)
+                {
+                    owner.myDBManager.FreeDBConn(conIdx);
+                }
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 return false;
             }
@@ -948,7 +956,7 @@ namespace DetectorThinClient
             catch
             {
                 owner.myDBManager.FreeDBConn(CI);
-                return "";
+                return "'-1'";
             }
         }
 
