@@ -117,8 +117,10 @@ namespace DetectorThinClient
                     if (EventFilter(xml, FiltersList))
                     {
 
-                        // The quality window keeps its previous values when this event has no
-                        // density alarm, so an earlier event's times can carry over.
+                        // The quality window is reset for each event, so an event with no density
+                        // alarm shows the default times.
+                        dataQualityTime_trigger63 = new DateTime();
+                        dataQualityTime_clear63 = new DateTime();
                         getQualityTime(xml, ref dataQualityTime_trigger63, ref dataQualityTime_clear63);
                         count++;
                         _shtml = _shtml + "<hr>";
@@ -369,6 +371,7 @@ namespace DetectorThinClient
                 // The data reader is closed before its connection is returned to the pool.
                 dr.Close();
                 owner.myDBManager.FreeDBConn(httpconidx);
+                httpconidx = -1;
 
                 // The window is shown without blocking, so this method returns while the report is
                 // still open.
@@ -385,6 +388,14 @@ namespace DetectorThinClient
                 if (htmlfile != null)
                 {
                     htmlfile.Close();
+                }
+                if (dr != null && !dr.IsClosed)
+                {
+                    dr.Close();
+                }
+                if (httpconidx != -1)
+                {
+                    owner.myDBManager.FreeDBConn(httpconidx);
                 }
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name,
                                      MethodBase.GetCurrentMethod().Name, (int)Definitions.eLogType.CRITICAL, Thread.CurrentThread.Name);
@@ -780,14 +791,20 @@ namespace DetectorThinClient
                      return false;
                  }
 
-                // When no rows match, MIN and MAX return NULL, the DateTime cast throws, and the
-                // caller falls back to the requested range. In that case the connection is not
-                // freed.
+                // When no rows match, MIN and MAX return NULL, and the caller falls back to the
+                // requested range.
                 drr.Read();
+                if (drr["MinDate"] == DBNull.Value || drr["MaxDate"] == DBNull.Value)
+                {
+                    drr.Close();
+                    owner.myDBManager.FreeDBConn(connidx);
+                    return false;
+                }
                 minDate = (DateTime)drr["MinDate"];
                 maxDate = (DateTime)drr["MaxDate"];
 
 
+                drr.Close();
                 owner.myDBManager.FreeDBConn(connidx);
                 return true;
             }
