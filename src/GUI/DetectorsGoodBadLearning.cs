@@ -65,13 +65,17 @@ namespace DetectorThinClient.GUI
             try
             {
                 zeroCounters( key, detector );
-                getEventsDR( ref conidx );
+                if( !getEventsDR( ref conidx ) )
+                { return; }
                 doCalcStatistics( key, detector );
                 doUpdateDB(key, detector);
                 owner.myDBManager.FreeDBConn(conidx);
+                conidx = -1;
             }
             catch ( Exception exc )
             {
+                if( conidx != -1 )
+                { owner.myDBManager.FreeDBConn(conidx); }
                 owner.myLogManager.AddLine2LogFile( exc.Message,
                                         GetType().Name,
                                         System.Reflection.MethodBase.GetCurrentMethod().Name,
@@ -174,7 +178,7 @@ namespace DetectorThinClient.GUI
 
         /// <summary>
         /// Scans every event row and adds to the counters of the rule matching key and detector. An
-        /// exception ends the scan, and the counts gathered so far are kept.
+        /// exception ends the scan and is passed on to the caller after being logged.
         /// </summary>
         private void doCalcStatistics( string key, string detector )
         {
@@ -267,6 +271,7 @@ namespace DetectorThinClient.GUI
                                         System.Reflection.MethodBase.GetCurrentMethod().Name,
                                         4,
                                         Thread.CurrentThread.Name );
+                throw;
             }
         }
 
@@ -345,6 +350,8 @@ namespace DetectorThinClient.GUI
                                     4,
                                     Thread.CurrentThread.Name );
                         }
+                        if( selidx != -1 )
+                        { owner.myDBManager.FreeDBConn(selidx); }
                      }
                 }
             }
