@@ -101,9 +101,10 @@ namespace DetectorThinClient.GUI
                 
                 //Get DB connection
                 i = owner.myDBManager.GetFreeDBConn("GetParameter", ModelName);
-                if (i < -1)
+                if (i < 0)
                 {
                     MessageBox.Show("No free connections!");
+                    this.Cursor = Cursors.Default;
                     return;
                 }
 
