@@ -46,6 +46,7 @@ namespace DetectorThinClient.GUI
                     if (i == -1)
                     {
                         owner.DBIsOpen = false;
+                        owner.myDataRepository.Models[ModelIndex].Variables = null;
                         return;
                     }
 
