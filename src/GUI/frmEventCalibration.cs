@@ -331,6 +331,13 @@ namespace DetectorThinClient.GUI
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
             }
+            finally
+            {
+                if (myreader != null)
+                    myreader.Close();
+                if (Conn != -1)
+                    owner.myDBManager.FreeDBConn(Conn);
+            }
         }
         
         private void getHistoricalEvents()
