@@ -469,6 +469,11 @@ namespace DetectorThinClient.GUI
             {
                 owner.myLogManager.AddLine2LogFile(err.Message, GetType().Name, MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
+            finally
+            {
+                if (myReader != null && !myReader.IsClosed) myReader.Close();
+                if (iFreeDBConn != -1) owner.myDBManager.FreeDBConn(iFreeDBConn);
+            }
         }
 
         void getHistoricalEvents()
