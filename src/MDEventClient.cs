@@ -225,7 +225,7 @@ namespace DetectorThinClient
                         if (myReader["EventSeverity"] != null)
                             Severity = (int)myReader["EventSeverity"];
 
-                        if (myReader["EventDetails"] != null)
+                        if (myReader["EventDetails"] != System.DBNull.Value)
                             EventDescription = (string)myReader["EventDetails"];
 
                         //fetch db xml
@@ -810,8 +810,13 @@ namespace DetectorThinClient
                 connindex = owner.myDBManager.GetFreeDBConn("NNCount");
                 owner.myDBManager.GetDataReader(strCmd, connindex, ref myReader);
 
-                while (myReader.Read())
-                    return myReader.HasRows;
+                int count = 0;
+                if (myReader != null && myReader.Read())
+                    count = (int)myReader["NNCount"];
+                if (myReader != null)
+                    myReader.Close();
+                owner.myDBManager.FreeDBConn(connindex);
+                return count > 0;
             }
             catch (Exception ex)
             {
@@ -889,9 +894,10 @@ namespace DetectorThinClient
 
                 strCmd = strCmd + " where PendingTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
 
-                owner.myDBManager.GetFreeDBConn("updateEventsInDB");
+                int connindex = owner.myDBManager.GetFreeDBConn("updateEventsInDB");
 
                 owner.myDBManager.ExeCmd(strCmd, ref rowCount, ModelName);
+                owner.myDBManager.FreeDBConn(connindex);
                 return true;
             }
             catch (Exception ex)
@@ -958,8 +964,10 @@ namespace DetectorThinClient
             {
                 strCmd = "Select * from ModelEvents with(nolock) where PendingTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
 
-                owner.myDBManager.GetFreeDBConn("getEventId");
-                if (owner.myDBManager.GetDataTable(strCmd, ref aDT, ""))
+                int connindex = owner.myDBManager.GetFreeDBConn("getEventId");
+                bool gotTable = owner.myDBManager.GetDataTable(strCmd, ref aDT, "");
+                owner.myDBManager.FreeDBConn(connindex);
+                if (gotTable)
                 {
                     // The first column of the first matching row is taken as the Id. This depends
                     // on Id being the first column returned by select *.
