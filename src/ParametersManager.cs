@@ -298,10 +298,11 @@ namespace DetectorThinClient {
             string comm = "";
 
             int t = 0;
+            int myOwnDbConnection = -1;
 
             try {
 
-                int myOwnDbConnection = this.owner.myDBManager.GetFreeDBConn(
+                myOwnDbConnection = this.owner.myDBManager.GetFreeDBConn(
                                                 MethodBase.GetCurrentMethod().Name, this.ModelName);
 
                 comm = "Update ModelParameters set [ParameterValue] = '" +
@@ -309,12 +310,15 @@ namespace DetectorThinClient {
 
                 this.owner.myDBManager.ExeCmd(comm, myOwnDbConnection, ref t);
 
+                this.owner.myDBManager.FreeDBConn(myOwnDbConnection);
+
                 if (t > 0) {
                     return true;
                 } else {
                     return false;
                 }
             } catch (Exception excep) {
+                this.owner.myDBManager.FreeDBConn(myOwnDbConnection);
                 this.owner.myLogManager.AddLine2LogFile(excep.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 //0 - Info, 1 - Warning, 2 - Error,3- Fatal, 4- Exception
                 return false;
