@@ -387,6 +387,8 @@ namespace DetectorThinClient
         {
             try
             {
+                if (con[index] != null)
+                    con[index].Close();
                 con[index] = new SqlConnection(connectionStr[index]);
                 con[index].Open();
                 // Removes this connection's pool after it opens.
@@ -518,6 +520,7 @@ namespace DetectorThinClient
 
                 }
                 dr[1].Close();
+                con[1].Close();
                 Array.Resize(ref PatternRawData, index);
 
                 return true;
@@ -565,6 +568,7 @@ namespace DetectorThinClient
 
                 }
                 dr[2].Close();
+                con[2].Close();
                 Array.Resize(ref ModelRawData, index);
 
                 return true;
@@ -659,7 +663,7 @@ namespace DetectorThinClient
                 for (int i = 0; i < owner.myDataRepository.Models.Length; i++)
                 {
 
-                    if (owner.myDataRepository.Models[i].Name != null)
+                    if (owner.myDataRepository.Models[i].Name != null && owner.myDataRepository.Models[i].Variables != null)
                     {
 
                         for (int j = 0; j < owner.myDataRepository.Models[i].Variables.Length; j++)
@@ -981,9 +985,9 @@ namespace DetectorThinClient
                 modelName = PatternsList[index].ModelName;
                 varName = getVarNameForSemanticName(modelName, measurment);
 
-                // Its return value is not checked. On failure the table is rebuilt from whatever
-                // PatternRawData already holds.
-                LoadPatternBaseDataFromSource(index, PatternsList[index].EventStartTimeStamp, PatternsList[index].EventEndTimeStamp, measurment);
+                // On failure the existing table is left untouched.
+                if (!LoadPatternBaseDataFromSource(index, PatternsList[index].EventStartTimeStamp, PatternsList[index].EventEndTimeStamp, measurment))
+                    return false;
                 varVals = new double[PatternRawData.Length];
                 timestamps = new DateTime[PatternRawData.Length];
                 for (int i = 0; i < varVals.Length; i++)
@@ -1043,6 +1047,7 @@ namespace DetectorThinClient
             string SQL;
 
 
+            SqlTransaction tran = null;
             try
             {
 
@@ -1055,7 +1060,8 @@ namespace DetectorThinClient
                 SQL = "drop table P_" + patternId.ToString("00000");
                 BuildConStr(0, "EDSPatterns");
                 openDB(0);
-                com[0] = new SqlCommand(SQL, con[0]);
+                tran = con[0].BeginTransaction();
+                com[0] = new SqlCommand(SQL, con[0], tran);
                 try { com[0].ExecuteNonQuery(); }
                 catch { }
 
@@ -1066,7 +1072,7 @@ namespace DetectorThinClient
                 SQL = SQL + "[TheVal] [float] NOT NULL";
                 SQL = SQL + ") ON [PRIMARY]";
 
-                com[0] = new SqlCommand(SQL, con[0]);
+                com[0] = new SqlCommand(SQL, con[0], tran);
                 com[0].ExecuteNonQuery();
 
 
@@ -1074,13 +1080,13 @@ namespace DetectorThinClient
                 {
 
                     // Only the first two fields are used. A line with fewer than two fields
-                    // throws, and the rows inserted so far stay in the table.
+                    // throws, and the whole import is rolled back.
                     words = line.Split(',');
 
                     SQL = "insert into [dbo].[P_" + patternId.ToString("00000") + "]([TimeStamp],[TheVal]) values (";
                     SQL = SQL + "@TimeStamp,@TheVal)";
 
-                    com[0] = new SqlCommand(SQL, con[0]);
+                    com[0] = new SqlCommand(SQL, con[0], tran);
                     com[0].Parameters.AddWithValue("@TimeStamp", words[0]);
                     // Both values are passed as strings, so SQL Server converts them to datetime
                     // and float. An unconvertible value throws.
@@ -1089,6 +1095,7 @@ namespace DetectorThinClient
                 }
 
 
+                tran.Commit();
                 con[0].Close();
                 reader.Close();
                 return true;
@@ -1098,6 +1105,8 @@ namespace DetectorThinClient
             }
             catch (Exception ex)
             {
+                try { if (tran != null) tran.Rollback(); }
+                catch { }
                 owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)SM_Logger.MessageType.Warning, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
