@@ -223,6 +223,10 @@ namespace DetectorThinClient.Reports
             }
             catch (Exception err)
             {
+                if (connidx != -1)
+                {
+                    owner.myDBManager.FreeDBConn(connidx);
+                }
                 owner.myLogManager.AddLine2LogFile(err.Message, GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 return false;
             }
