@@ -81,6 +81,7 @@ namespace DetectorThinClient.Reports
                 writeTableHeader();
                 writeResults2html();
                 closeTable();
+                htmlfile.Close();
                 //
                 frmXMLDisplay frm = new frmXMLDisplay(htmlfileName, true, owner);
                 frm.Show();
@@ -129,9 +130,17 @@ namespace DetectorThinClient.Reports
 
                 dr.Read();
 
+                if (dr["MinDate"] is DBNull || dr["MaxDate"] is DBNull)
+                {
+                    dr.Close();
+                    owner.myDBManager.FreeDBConn(connidx);
+                    return false;
+                }
+
                 minDate = (DateTime)dr["MinDate"];
                 maxDate = (DateTime)dr["MaxDate"];
 
+                dr.Close();
                 owner.myDBManager.FreeDBConn(connidx);
                 return true;
             }
@@ -249,10 +258,16 @@ namespace DetectorThinClient.Reports
                 }
                 // The reader is closed once every row has been counted.
                 dr.Close();
+                owner.myDBManager.FreeDBConn(connidx);
                 return true;
             }
             catch (Exception err)
             {
+                if (dr != null && !dr.IsClosed)
+                {
+                    dr.Close();
+                    owner.myDBManager.FreeDBConn(connidx);
+                }
                 owner.myLogManager.AddLine2LogFile(err.Message, GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 return false;
             }
