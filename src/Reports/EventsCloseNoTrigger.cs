@@ -81,7 +81,8 @@ namespace DetectorThinClient.Reports
                 {
                     data = new double[5];
                     getModelData1(modelNameIndex);
-                    writeDataToResults(modelsList[modelNameIndex]);
+                    if (data != null)
+                        writeDataToResults(modelsList[modelNameIndex]);
                 }
                 return Results;
             }
@@ -117,6 +118,12 @@ namespace DetectorThinClient.Reports
             catch (Exception Ex)
             {
                 owner.myLogManager.AddLine2LogFile(Ex.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, "");
+                data = null;
+            }
+            finally
+            {
+                if (con != null)
+                    con.Close();
             }
         }
         private void getOpenConnection(string modelName)
