@@ -154,15 +154,29 @@ namespace DetectorThinClient.Reports
                     owner.myDBManager.FreeDBConn(connidx);
                     return false;
                 }
-                dr.Read();
+                if (!dr.Read() || dr["MinDate"] == DBNull.Value || dr["MaxDate"] == DBNull.Value)
+                {
+                    dr.Close();
+                    owner.myDBManager.FreeDBConn(connidx);
+                    return false;
+                }
                 minDate = (DateTime)dr["MinDate"];
                 maxDate = (DateTime)dr["MaxDate"];
+                dr.Close();
                 owner.myDBManager.FreeDBConn(connidx);
                 return true;
             }
             catch (Exception Ex)
             {
                 owner.myLogManager.AddLine2LogFile(Ex.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+                if (dr != null)
+                {
+                    dr.Close();
+                }
+                if (connidx != -1)
+                {
+                    owner.myDBManager.FreeDBConn(connidx);
+                }
                 return false;
             }
         }
