@@ -179,7 +179,7 @@ namespace DetectorThinClient.Reports
                 htmlfile.WriteLine("</html>");
                 htmlfile.Flush();
                 htmlfile.Close();
-                // The reader's connection is released only on this path.
+                // The reader's connection is released here, or in the catch below on failure.
                 owner.myDBManager.FreeDBConn(conIdx);
                 return true;
             }
@@ -190,6 +190,14 @@ namespace DetectorThinClient.Reports
                 if (htmlfile != null)
                 {
                     htmlfile.Close();
+                }
+                if (conIdx != -1)
+                {
+                    if (dr != null && !dr.IsClosed)
+                    {
+                        dr.Close();
+                    }
+                    owner.myDBManager.FreeDBConn(conIdx);
                 }
                 owner.myLogManager.AddLine2LogFile(ex.Message,
                 GetType().Name,
