@@ -102,6 +102,8 @@ namespace DetectorThinClient.Reports
                     if (EventFilter(xml, FiltersList) == true)
                     {
                         // Get Quality total begin and end
+                        QTOTALSTART = new DateTime();
+                        QTOTALEND = new DateTime();
                         getQualityTime(xml, ref QTOTALSTART, ref QTOTALEND); 
                         // Write event header
                         indx++;
@@ -727,6 +729,7 @@ namespace DetectorThinClient.Reports
         {
             string sql = "";
             SqlDataReader sqldr = null;
+            connidx = -1;
                 try
                 {
                 sql = "Select Min(PendingTimeStamp) as MinDate, Max(PendingTimeStamp) as MaxDate from [dbo].[ModelEvents] with(nolock) where Eventstatus = 4 ";
@@ -749,7 +752,7 @@ namespace DetectorThinClient.Reports
                 }
                 sqldr.Read();
                 // Min and Max are null when no event matches; the cast then throws, the catch logs
-                // it and returns false without freeing the connection.
+                // it, frees the connection and returns false.
                 minDate = (DateTime)sqldr["MinDate"];
                 maxDate = (DateTime)sqldr["MaxDate"];
                 owner.myDBManager.FreeDBConn(connidx);
@@ -760,6 +763,11 @@ namespace DetectorThinClient.Reports
                     owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name,
                         MethodBase.GetCurrentMethod().Name,
                         4, Thread.CurrentThread.Name);
+                    if (connidx != -1)
+                    {
+                        owner.myDBManager.FreeDBConn(connidx);
+                        connidx = -1;
+                    }
                     return false;
                 }
             
