@@ -35,9 +35,8 @@ namespace DetectorThinClient.Reports
         }
 
         /// <summary>
-        /// The method returns true even when no connection or reader was obtained, because the
-        /// result of getdataReader is ignored. In that case createReport fails, the error is
-        /// logged, and the page is left with no table rows.
+        /// The method returns false when no connection or reader was obtained by getdataReader.
+        /// In that case the file is closed and no viewer is shown.
         /// </summary>
         public Boolean RunReport(DateTime fromDate, DateTime toDate)
         {
@@ -47,7 +46,11 @@ namespace DetectorThinClient.Reports
             {
                 htmlfile = new StreamWriter(htmlfileName);
                 printHeader(fromDate, toDate);
-                getdataReader(fromDate, toDate, ref conIndex);
+                if (!getdataReader(fromDate, toDate, ref conIndex))
+                {
+                    htmlfile.Close();
+                    return false;
+                }
                 createReport();
                 htmlfile.WriteLine("</table>");
                 htmlfile.WriteLine("</html>");
@@ -61,8 +64,8 @@ namespace DetectorThinClient.Reports
                 frmdis.StartPosition = FormStartPosition.CenterScreen;
                 frmdis.BringToFront();
 
-                // conIndex is -1 whenever getdataReader failed, so FreeDBConn can receive -1. If
-                // any earlier step throws, the connection is not freed here at all.
+                // conIndex holds the connection obtained by getdataReader. If any earlier step
+                // throws, the connection is not freed here at all.
                 owner.myDBManager.FreeDBConn(conIndex);
                 return true;
             }
