@@ -106,6 +106,7 @@ namespace DetectorThinClient.Reports
                     getModelData3(modelIndex);
                     writeDataToResults(modelsList[modelIndex]);
                 }
+                if (con != null) con.Close();
                 return Results;
             }
             catch (Exception ex)
@@ -185,13 +186,14 @@ namespace DetectorThinClient.Reports
         }
 
         /// <summary>
-        /// Each call opens a new connection, to the database named after the model, and replaces
-        /// the previous reference without closing it.
+        /// Each call opens a new connection, to the database named after the model, and closes
+        /// the previous one first.
         /// </summary>
         private void getOpenConnection(string modelName)
         {
             try
             {
+                if (con != null) con.Close();
                 connStr = "Server = " + owner.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
                 connStr = connStr + ";UID=ReportUser;Password=YOUR_PASSWORD;Connection Timeout=900";
