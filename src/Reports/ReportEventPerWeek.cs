@@ -127,6 +127,13 @@ namespace DetectorThinClient.Reports
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name,  MethodBase.GetCurrentMethod().Name, (int)Definitions.LogType.Event, "");
             }
+            finally
+            {
+                if (con != null)
+                {
+                    con.Dispose();
+                }
+            }
         }
         
         private void getOpenConnection(string modelName)
@@ -161,8 +168,8 @@ namespace DetectorThinClient.Reports
         private void writeDataToResults(string modelName)
         {
             string[] dataSet = new string[1];
-            // This buffer is reused for every row. If a row has fewer '|' parts than the row
-            // before, the trailing week cells keep the previous row's values.
+            // This buffer is reused for every row. The week cells are cleared before each row
+            // is filled.
             string[] ss = new string[55];
 
  
@@ -185,6 +192,7 @@ namespace DetectorThinClient.Reports
                           if ( dr["CountPerWeek"] != DBNull.Value)
                           {
                              dataSet = ((string)dr["CountPerWeek"]).Split('|');
+                             Array.Clear(ss, 3, ss.Length - 3);
                              for (int i = 0; i < dataSet.Length; i++)
                               {
                                   // Parts beyond the 52nd are dropped. Week i+1 goes into column
