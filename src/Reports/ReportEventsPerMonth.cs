@@ -146,11 +146,11 @@ namespace DetectorThinClient.Reports
                         year = fromYear;
                         month = fromMonth;
                         // Months are compared as year*12+month so the range can cross year
-                        // boundaries. The comparison is strict, so the month of ToDate itself is
-                        // not queried. For example, FromDate 2020-11 and ToDate 2021-02 give 24251
-                        // to 24254 and query Nov, Dec and Jan. If both dates fall in the same
-                        // month, no query runs.
-                        while ((year * 12 + month) < (toYear * 12 + toMonth))
+                        // boundaries. The comparison is inclusive, so the month of ToDate itself is
+                        // queried. For example, FromDate 2020-11 and ToDate 2021-02 give 24251
+                        // to 24254 and query Nov, Dec, Jan and Feb. If both dates fall in the same
+                        // month, that one month is queried.
+                        while ((year * 12 + month) <= (toYear * 12 + toMonth))
                         {
                             CurrentYear = year;
                             CurrentMonth = month;
@@ -259,7 +259,7 @@ namespace DetectorThinClient.Reports
                     {
                         year = fromYear;
                         month = fromMonth;
-                        while ((year * 12 + month) < (toYear * 12 + toMonth))
+                        while ((year * 12 + month) <= (toYear * 12 + toMonth))
                         {
                             CurrentYear = year;
                             CurrentMonth = month;
@@ -316,7 +316,7 @@ namespace DetectorThinClient.Reports
                     {
                         year = fromYear;
                         month = fromMonth;
-                        while ((year * 12 + month) < (toYear * 12 + toMonth))
+                        while ((year * 12 + month) <= (toYear * 12 + toMonth))
                         {
                             CurrentYear = year;
                             CurrentMonth = month;
@@ -471,6 +471,10 @@ namespace DetectorThinClient.Reports
                 connStr = "Server = " + owner.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
                 connStr = connStr + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900";
+                if (dr != null && !dr.IsClosed)
+                    dr.Close();
+                if (con != null)
+                    con.Dispose();
                 con = new SqlConnection(connStr);
                 con.Open();
             }
