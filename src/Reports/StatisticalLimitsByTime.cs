@@ -54,11 +54,17 @@ namespace DetectorThinClient.Reports
                 htmlfile = new StreamWriter(htmlfileName);
                 printHeader(fromDate,toDate);
 
-                // The return value is ignored. If no connection or reader was obtained,
+                // The return value only decides whether the reader and connection are released.
+                // If no connection or reader was obtained,
                 // createReport throws on the null reader, logs it, and the page still gets closed
                 // and shown with only its header.
-                getdataReader(fromDate, toDate);
+                bool gotReader = getdataReader(fromDate, toDate);
                 createReport();
+                if (gotReader)
+                {
+                    if (dr != null) dr.Close();
+                    owner.myDBManager.FreeDBConn(connidx);
+                }
 
                 htmlfile.WriteLine("</table>");
                 htmlfile.WriteLine("</html>");
@@ -129,7 +135,7 @@ namespace DetectorThinClient.Reports
                 sqlcmd += " Order by id ";
 
                 // On success the connection stays reserved at connidx and the reader stays open in
-                // dr. Neither is released in this class once reading ends.
+                // dr. RunReport releases both once reading ends.
                 connidx = owner.myDBManager.GetFreeDBConn(string.Concat("getMinMaxDates"), ModelName);
                 if (connidx == -1)
                 {
@@ -191,8 +197,7 @@ namespace DetectorThinClient.Reports
 
         /// <summary>
         /// The arrays are sized to every variable slot, but only named variables are stored.
-        /// Unnamed slots leave null entries at the end of varNames, and buildRow's Equals call on a
-        /// null entry throws.
+        /// Unnamed slots leave null entries at the end of varNames, which buildRow never matches.
         /// </summary>
         private void buildHeader(XmlDocument xmlDoc)
         {
@@ -296,7 +301,7 @@ namespace DetectorThinClient.Reports
                                 varLow = double.Parse(childnode.InnerText.Trim());
                                 for (int ind = 0; ind < varNames.Length; ind++)
                                 {
-                                    if (varNames[ind].Equals(varName))
+                                    if (varName.Equals(varNames[ind]))
                                     {
                                         low[ind] = varLow;
                                     }
@@ -309,7 +314,7 @@ namespace DetectorThinClient.Reports
                                 {
                                     for (int ind = 0; ind < varNames.Length; ind++)
                                     {
-                                        if (varNames[ind].Equals(varName))
+                                        if (varName.Equals(varNames[ind]))
                                         {
                                             tailLow[ind] = varTailLow;
                                         }
@@ -322,7 +327,7 @@ namespace DetectorThinClient.Reports
                                 varHigh = double.Parse(childnode.InnerText.Trim());
                                 for (int ind = 0; ind < varNames.Length; ind++)
                                 {
-                                    if (varNames[ind].Equals(varName))
+                                    if (varName.Equals(varNames[ind]))
                                     {
                                         high[ind] = varHigh;
                                     }
@@ -335,7 +340,7 @@ namespace DetectorThinClient.Reports
                                 {
                                     for (int ind = 0; ind < varNames.Length; ind++)
                                     {
-                                        if (varNames[ind].Equals(varName))
+                                        if (varName.Equals(varNames[ind]))
                                         {
                                             tailHigh[ind] = varTailHigh;
                                         }
