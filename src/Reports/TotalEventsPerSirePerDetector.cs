@@ -122,8 +122,12 @@ namespace DetectorThinClient.Reports
                         // matched by key, so the order does not decide where a total lands.
                         sqlcmd = "select [AlarmTypeKey],[AlertKey],[History_TP],[History_FP],[History_FN],[History_OT],[History_NC] from ModelAlertPolicy with(nolock) order by [AlarmTypeKey],[AlertKey]";
                         getOpenConnection(modelsList[ind]);
+                        dr = null;
                         getDataReader();
-                        writeDataToResults(modelsList[ind]);
+                        if (dr != null)
+                        {
+                            writeDataToResults(modelsList[ind]);
+                        }
                     }
                 }
             }
