@@ -64,6 +64,7 @@ namespace DetectorThinClient.Reports
             catch (Exception refEx)
             {
                 owner.myLogManager.AddLine2LogFile(refEx.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, (int)LogType.LOG_DBUG, "");
+                con = null;
             }
         }
 
@@ -115,7 +116,15 @@ namespace DetectorThinClient.Reports
                         sqlcmd = sqlcmd + " and EventDetails is not null and DATALENGTH(EventDetails) > 5 ";
                         sqlcmd += " Group by [EventGroupClassification]";
                         getOpenConnection(modelsList[ind]);
+                        if (con == null)
+                        {
+                            continue;
+                        }
                         getDataReader();
+                        if (dr == null)
+                        {
+                            continue;
+                        }
                         writeDataToResults(modelsList[ind]);
                     }
                 }
@@ -144,6 +153,8 @@ namespace DetectorThinClient.Reports
             catch (Exception refEx)
             {
                 owner.myLogManager.AddLine2LogFile(refEx.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, (int)LogType.LOG_DBUG, "");
+                dr = null;
+                con.Close();
             }
         }
 
@@ -177,7 +188,9 @@ namespace DetectorThinClient.Reports
                     }
 
                     columnIndex = groupNumber + 2;
-                    Results.Rows[rowIndex][columnIndex] = totalPerGroup.ToString();
+                    int previous;
+                    int.TryParse(Results.Rows[rowIndex][columnIndex].ToString(), out previous);
+                    Results.Rows[rowIndex][columnIndex] = (previous + totalPerGroup).ToString();
                     
                 }
                 // A site that returned no rows gets no row at all, so it does not appear in the
