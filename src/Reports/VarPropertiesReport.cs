@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 using static System.Math;
 
 namespace DetectorThinClient.Reports
@@ -92,7 +93,7 @@ namespace DetectorThinClient.Reports
         /// <summary>
         /// Narrows the requested range to the first and last ModelData timestamps inside it. If no
         /// rows match, the aggregate is NULL and the cast throws. The catch then leaves both dates
-        /// at their default values, and the connection is not released.
+        /// at their default values, and the reader and connection are released.
         /// </summary>
         private bool getMinMaxDates(DateTime fromDate, DateTime toDate, ref DateTime minDate, ref DateTime maxDate)
         {
@@ -118,6 +119,7 @@ namespace DetectorThinClient.Reports
                 dr.Read();
                 minDate = (DateTime)dr["MinDate"];
                 maxDate = (DateTime)dr["MaxDate"];
+                dr.Close();
                 owner.myDBManager.FreeDBConn(connidx);
                 return true;
 
@@ -125,6 +127,7 @@ namespace DetectorThinClient.Reports
 
             catch (Exception ex)
             {
+                if (dr != null && !dr.IsClosed) { dr.Close(); owner.myDBManager.FreeDBConn(connidx); }
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
@@ -218,15 +221,15 @@ namespace DetectorThinClient.Reports
                 // remain.
                 if (varLow < varHigh)         // For identify a var the limits have been defined. Then use them to filter.
                 {
-                    // The limits go in through double.ToString under the current culture, so a
-                    // comma decimal separator would break the SQL.
-                    SQLcmd = SQLcmd + " and " + col + " >= " + varLow.ToString();
-                    SQLcmd = SQLcmd + " and " + col + " <= " + varHigh.ToString();
+                    // The limits go in through double.ToString under the invariant culture, so the
+                    // decimal separator is always a point.
+                    SQLcmd = SQLcmd + " and " + col + " >= " + varLow.ToString(CultureInfo.InvariantCulture);
+                    SQLcmd = SQLcmd + " and " + col + " <= " + varHigh.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    SQLcmd = SQLcmd + " and " + col + " >= " + varUlow.ToString();
-                    SQLcmd = SQLcmd + " and " + col + " <= " + varUhigh.ToString();
+                    SQLcmd = SQLcmd + " and " + col + " >= " + varUlow.ToString(CultureInfo.InvariantCulture);
+                    SQLcmd = SQLcmd + " and " + col + " <= " + varUhigh.ToString(CultureInfo.InvariantCulture);
                 }
 
                 connidx = owner.myDBManager.GetFreeDBConn("getVarVals", ModelName);
@@ -248,9 +251,8 @@ namespace DetectorThinClient.Reports
                     {
                         Array.Resize(ref varvals, varvals.Length + 10000);  // if there are 100 M records this routine is heavy
                     }
-                    // The cast needs the column to come back as SQL float. Any other numeric type
-                    // throws here and ends the read.
-                    varvals[rcount] = (double)dr[0];
+                    // The value is converted to double, so any numeric column type is accepted.
+                    varvals[rcount] = Convert.ToDouble(dr[0]);
                     rcount++;
                 }
                 dr.Close();
@@ -267,6 +269,9 @@ namespace DetectorThinClient.Reports
 
             catch (Exception ex)
             {
+                if (dr != null && !dr.IsClosed) { dr.Close(); owner.myDBManager.FreeDBConn(connidx); }
+                varvals = new double[0];
+                vardatasum = 0;
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
         }
@@ -320,8 +325,8 @@ namespace DetectorThinClient.Reports
 
         /// <summary>
         /// Percentiles are taken by index with no interpolation, at floor(p*(n-1)). For n=101 the
-        /// 5% value is varvals[5] and the median is varvals[50]. An empty array throws at the first
-        /// index, and the catch leaves the earlier statistics in place.
+        /// 5% value is varvals[5] and the median is varvals[50]. For an empty array the statistics
+        /// are set to zero and only the user limits are loaded.
         /// </summary>
         private void calclimits(string ivar)
         {
@@ -330,6 +335,12 @@ namespace DetectorThinClient.Reports
 
             try
             {
+                vardataMin = vardataMax = vardata001 = vardata005 = vardatamedian = vardata095 = vardata099 = vardataavg = vardatastd = 0;
+                varUserMin = varUserMax = 0;
+                getVarUserLimits(ivar, ref varUserMin, ref varUserMax);
+                outofLimits = 0;
+                if (varvals.Length == 0)
+                    return;
                 vardataMin = varvals[0];
                 vardataMax = varvals[varvals.Length - 1];
                 ix = (int)(0.01 * (varvals.Length - 1));
