@@ -2,6 +2,7 @@ using DetectorThinClient;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -55,8 +56,14 @@ namespace DetectorThinClient.Reports
 
                 printHeader(fromDate, toDate);
 
-                getdataReader(fromDate, toDate);
+                if (getdataReader(fromDate, toDate) == false)
+                {
+                    htmlfile.Close();
+                    return false;
+                }
                 createReport();
+                dr.Close();
+                owner.myDBManager.FreeDBConn(connidx);
 
                 // This closes the last table a second time, since createReport already ends every
                 // version table with its own closing tag.
@@ -117,8 +124,8 @@ namespace DetectorThinClient.Reports
                 SQLcmd = "Select * from ModelVersions with(nolock) ";
                 // Both bounds are exclusive, so versions stamped exactly at fromDate or toDate are
                 // left out.
-                SQLcmd = SQLcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                SQLcmd = SQLcmd + " where TimeStamp >'" + fromDate.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 // Ascending id sets the order in which versions are compared. Yellow highlighting
                 // depends on each version being read after the one before it.
