@@ -60,10 +60,9 @@ namespace DetectorThinClient
                         try{
                             DateTimeResult = DateTime.ParseExact(values_res[indexTimeStamp], CONST_TIMESTAMP_FORMAT, CultureInfo.InvariantCulture);
                             
-                            // Double.Parse uses the current culture, so the decimal separator
-                            // depends on the machine's locale. Only the timestamp is parsed in the
-                            // invariant culture.
-                            doubleResult = Double.Parse(values_res[indexMeasurement]);
+                            // Both the timestamp and the value are parsed in the invariant culture,
+                            // so the decimal separator does not depend on the machine's locale.
+                            doubleResult = Double.Parse(values_res[indexMeasurement], CultureInfo.InvariantCulture);
                             rowAccepted = true;
 
                         }
@@ -105,7 +104,7 @@ namespace DetectorThinClient
             for (int i = 0; i < arr.Length; i++)
             {
                 // Writes one row per element, as "index,value".
-                String line = i + "," + arr[i];
+                String line = i + "," + Convert.ToString(arr[i], CultureInfo.InvariantCulture);
                 str.Add(line);
             }
 
