@@ -424,6 +424,7 @@ namespace DetectorThinClient
                 if (!SM_State.Parameters_Defined || !SM_State.Regimes_Defined || !SM_State.Source_Data_Defined || !SM_State.Target_Data_Defined)
                 {
                     this.Logger.Log(Pair_Name_for_Logger + "Cannot perform_Fit: Parameters,state, source or target undefined. Check object state.", SM_Definitions.SM_Log_Entry_Type.Error);
+                    return;
                 }
 
                 DateTime start_time = DateTime.Now;
@@ -782,6 +783,11 @@ namespace DetectorThinClient
                 }
                 this.Fit_Results_Obj.Selected_Delay_Time_Set_Manually[flow_regime_id] = true;
                 this.Fit_Results_Obj.Selected_Delay_Time_in_Minutes_by_Regime[flow_regime_id] = flowtime_in_minutes;
+                if (this.Source_is_Primary && this.Fit_Results_Obj_Regimes_by_Source != null)
+                {
+                    this.Fit_Results_Obj_Regimes_by_Source.Selected_Delay_Time_Set_Manually[flow_regime_id] = true;
+                    this.Fit_Results_Obj_Regimes_by_Source.Selected_Delay_Time_in_Minutes_by_Regime[flow_regime_id] = flowtime_in_minutes;
+                }
                 return new SM_Definitions.SM_OperationResult(true, "Manual flow time set successfully");
             }
             catch (Exception exp)
