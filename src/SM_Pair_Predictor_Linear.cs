@@ -93,7 +93,7 @@ namespace DetectorThinClient
 
                 double r = num / (den1 * den2);  // correlation 
 
-                b1 = r * den2 / den1; // slope
+                b1 = num / (den1 * den1); // slope
                 b0 = sumy / n - b1 * sumx / n;    // intercept
 
                 // compute errors on training data
