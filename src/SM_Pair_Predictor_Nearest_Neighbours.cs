@@ -112,6 +112,8 @@ namespace DetectorThinClient
                             BandWidth_in_Percent = SM_Definitions.MODEL_NN_FALLBACK_BINWIDTH_VALUE;
                             Second_call_in_progress = true;
                             (this as SM_Pair_Predictor).predict(X, alpha_L, alpha_U, out Y, out CI_L, out CI_U);
+                            if (Y == Double.MaxValue)
+                                throw new Exception("In Kernel regression - prediction with fallback bandwidth failed");
                             Second_call_in_progress = false;
                         }
                         catch (Exception ex)
