@@ -92,10 +92,12 @@ namespace DetectorThinClient
                          realcount++;
                     }
                 }
-                // Keeps realcount + 1 entries, leaving one empty slot (Name null) that
-                // getFirstEmptyLocation can hand to a new model on the next pass. Index-list
-                // entries for slots past this size are not removed.
-                Array.Resize(ref owner.myDataRepository.Models, realcount + 1);
+                // Keeps enough entries to cover every stored index, plus one slot that
+                // getFirstEmptyLocation can hand to a new model on the next pass.
+                int maxIdx = -1;
+                foreach (int storedIdx in owner.myDataRepository.ModelsIndexList.Values)
+                    if (storedIdx > maxIdx) maxIdx = storedIdx;
+                Array.Resize(ref owner.myDataRepository.Models, Math.Max(realcount, maxIdx + 1) + 1);
             }
             catch (Exception e)
             {

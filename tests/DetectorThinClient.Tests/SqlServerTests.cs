@@ -44,6 +44,13 @@ namespace DetectorThinClient.Tests
             TestHost.Exec(server, "MindsetDetectorSystem", "insert into ModelsList (ModelName, ModelStatus) values ('M3', 1)");
             p.mySQLManager.UpdateModelsStatus();
             Assert.Equal("M3", p.myDataRepository.Models[2].Name);
+
+            // Models that stop leave M3 at its index for the next refresh.
+            TestHost.Exec(server, "MindsetDetectorSystem", "update ModelsList set ModelStatus = 0 where ModelName in ('M1','M2')");
+            p.mySQLManager.UpdateModelsStatus();
+            TestHost.Exec(server, "MindsetDetectorSystem", "update ModelsList set ModelStatus = 2 where ModelName = 'M3'");
+            p.mySQLManager.UpdateModelsStatus();
+            Assert.Equal(2, p.myDataRepository.Models[2].Status);
         }
     }
 }
