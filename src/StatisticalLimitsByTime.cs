@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Xml;
 using System.Threading;
 using System.IO;
+using System.Globalization;
 using DetectorThinClient.Reports;
 
 namespace DetectorThinClient
@@ -58,7 +59,11 @@ namespace DetectorThinClient
             {
                 htmlfile = new StreamWriter(htmlfileName);
                 printHeader(fromDate, toDate);
-                getdataReader(fromDate,toDate);
+                if (!getdataReader(fromDate,toDate))
+                {
+                    htmlfile.Close();
+                    return false;
+                }
                 createReport();
                 // Written even when no version matched; in that case no table was opened.
                 htmlfile.WriteLine("</table>");
@@ -122,12 +127,12 @@ namespace DetectorThinClient
             try
             {
                 tcmd = "Select * from ModelVersions with(nolock)";
-                tcmd = tcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                tcmd = tcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                tcmd = tcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                tcmd = tcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 tcmd = tcmd + " Order by id ";
 
-                // The pooled connection is only released on the failure path, and createReport
-                // does not release it either.
+                // The pooled connection is released here on the failure path, and by
+                // createReport once the rows have been read.
                 connidx = owner.myDBManager.GetFreeDBConn("getMinMaxDates", ModelName);
                 if (connidx == -1)
                 {
@@ -176,6 +181,14 @@ namespace DetectorThinClient
             catch (Exception ex)
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+            }
+            finally
+            {
+                if (dr != null)
+                {
+                    dr.Close();
+                }
+                owner.myDBManager.FreeDBConn(connidx);
             }
         }
 
