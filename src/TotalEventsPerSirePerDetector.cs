@@ -137,6 +137,7 @@ namespace DetectorThinClient
             }
         }
         private void getDataReader() {
+            dr = null;
             try {
                 com = new System.Data.SqlClient.SqlCommand(sqlcmd, con);
                 dr = com.ExecuteReader();
@@ -263,7 +264,9 @@ namespace DetectorThinClient
                 owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name,
                              System.Reflection.MethodBase.GetCurrentMethod().Name,
                              (int)Definitions.LogMsgType.Error, "");
-                dr.Close();
+                if (dr != null) {
+                    dr.Close();
+                }
             }
         }
         /// <summary>
