@@ -121,6 +121,7 @@ namespace DetectorThinClient
             }
         }
         private void getDataReader() {
+            dr = null;
             try {
                 com = new System.Data.SqlClient.SqlCommand(sqlcmd, con);
                 // FromDate and ToDate go in as DateTime2 parameters, so unset DateTime.MinValue
@@ -163,7 +164,9 @@ namespace DetectorThinClient
                     }
                     //3. Write value
                     colID = NNGroup + 2;
-                    Results.Rows[rowID][colID] = NN.ToString();
+                    int previous;
+                    int.TryParse(Results.Rows[rowID][colID].ToString(), out previous);
+                    Results.Rows[rowID][colID] = (previous + NN).ToString();
                 }
                 if (rowID != -1) {
                     // Written only when at least one group row was read, so rowID stays -1 for an
@@ -177,7 +180,9 @@ namespace DetectorThinClient
                 owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name,
                              System.Reflection.MethodBase.GetCurrentMethod().Name,
                              (int)Definitions.LogMsgType.Error, "");
-                dr.Close();
+                if (dr != null) {
+                    dr.Close();
+                }
             }
         }
         private int getRowIndex(string modelname) {

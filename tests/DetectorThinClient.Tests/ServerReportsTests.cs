@@ -58,9 +58,9 @@ namespace DetectorThinClient.Tests
         static void Call(object o, string name) { o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty }); }
 
         // Opens the screen as the main window's button does.
-        static frmServerReports Open()
+        static frmServerReports Open(string server = null)
         {
-            Program p = TestHost.LoggedIn(Server);
+            Program p = TestHost.LoggedIn(server ?? Server);
             p.mySQLManager.UpdateModelsStatus();
             frmServerReports f = new frmServerReports(p);
             f.Show();
@@ -107,6 +107,17 @@ namespace DetectorThinClient.Tests
         {
             frmServerReports f = Open();
             Assert.Equal(rows, Run(f, idx, "M1", "M2"));
+            f.Close();
+        }
+
+        [Fact]
+        public void SubgroupsCountUnclassifiedEventsWithGroupZero()
+        {
+            string s = TestHost.NewServer("M3");
+            TestHost.Exec(s, "MindsetDetectorSystem", "insert into ModelsList (ModelName, ModelStatus) values ('M3',1)");
+            TestHost.Exec(s, "M3", Ev + E("2026-10-05 10:00:00", 4, "4", "0", "0", D(A("VAR_ROC", "Flow"))) + "," + E("2026-10-06 10:00:00", 4, "4", "null", "null", D(A("VAR_ROC", "Flow"))));
+            frmServerReports f = Open(s);
+            Assert.Equal("M3,2,2", Run(f, 6, "M3")[0]);
             f.Close();
         }
 
