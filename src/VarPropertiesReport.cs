@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
@@ -49,15 +50,15 @@ namespace DetectorThinClient
             try
             {
                 htmlfile = new StreamWriter(htmlfileName);
-                // The per-variable queries use the actual first and last timestamps found inside
-                // the range, not the requested bounds. If this call fails, both dates keep the
+                // The per-variable queries use the requested bounds with the same strict
+                // comparison as this query. If this call fails, both dates keep the
                 // default DateTime value.
                 getMinMaxDates(fromDate, toDate, ref MinDate, ref MaxDate);
                 printHeader(fromDate, toDate, VarList.Count);
                 foreach (string var in VarList)
                 {
                     if ( var.Equals("*") == false )
-                    processVar(var, MinDate, MaxDate);
+                    processVar(var, fromDate, toDate);
                 }
                 printFooter();
                 // The writer must be closed before the viewer opens the file, or the last buffered
@@ -115,11 +116,16 @@ namespace DetectorThinClient
                 RecordSet1.Read();
                 minDate = (DateTime)RecordSet1["MinDate"];
                 maxDate = (DateTime)RecordSet1["MaxDate"];
+                RecordSet1.Close();
                 owner.myDBManager.FreeDBConn(connidx);
                 return true;
             }
             catch (Exception e)
             {
+                if (RecordSet1 != null && !RecordSet1.IsClosed)
+                    RecordSet1.Close();
+                if (connidx != -1)
+                    owner.myDBManager.FreeDBConn(connidx);
                 owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name,
                     MethodBase.GetCurrentMethod().Name, (int)Definitions.LoggingLevel.Medium, Thread.CurrentThread.Name);
                 return false;
@@ -133,8 +139,8 @@ namespace DetectorThinClient
         {
             try
             {
-                // MinDate and MaxDate are passed on, and the queries are strict on both ends, so
-                // rows at exactly the first and last timestamps are not counted.
+                // The requested bounds are passed on, and the queries are strict on both ends,
+                // matching the range used by getMinMaxDates.
                 getRecordsCount(var, fromDate, toDate);
                 getVarVals(var, fromDate, toDate);
                 calclimits(var);
@@ -228,20 +234,22 @@ namespace DetectorThinClient
                 // reach the statistics.
                 if (validMin < validMax)
                 {
-                    // double.ToString() follows the current culture, so under a comma-decimal
-                    // culture it would produce text that SQL cannot parse.
-                    SqlQry += " and " + column + " >= " + validMin.ToString();
-                    SqlQry += " and " + column + " <= " + validMax.ToString();
+                    // The limits are formatted with the invariant culture, so the decimal
+                    // separator is always a period that SQL can parse.
+                    SqlQry += " and " + column + " >= " + validMin.ToString(CultureInfo.InvariantCulture);
+                    SqlQry += " and " + column + " <= " + validMax.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    SqlQry += " and " + column + " >= " + userMin.ToString();
-                    SqlQry += " and " + column + " <= " + userMax.ToString();
+                    SqlQry += " and " + column + " >= " + userMin.ToString(CultureInfo.InvariantCulture);
+                    SqlQry += " and " + column + " <= " + userMax.ToString(CultureInfo.InvariantCulture);
                 }
 
+                varvals = new double[0];
+                vardatasum = 0;
                 connidx = owner.myDBManager.GetFreeDBConn("getVarVals", ModelName);
-                // On either early return, varvals still holds the previous variable's data, and
-                // that data will be reported under this variable's name.
+                // On either early return, varvals is left empty, so no earlier variable's data is
+                // reported under this variable's name.
                 if (connidx == -1) return;
                 if (!owner.myDBManager.GetDataReader(SqlQry, connidx, ref RecordSet1))
                 {
@@ -276,6 +284,12 @@ namespace DetectorThinClient
                     MethodBase.GetCurrentMethod().Name, (int)Definitions.LoggingLevel.Medium, Thread.CurrentThread.Name);
 
 
+                varvals = new double[0];
+                vardatasum = 0;
+                if (RecordSet1 != null && !RecordSet1.IsClosed)
+                    RecordSet1.Close();
+                if (connidx != -1)
+                    owner.myDBManager.FreeDBConn(connidx);
             }
         }
         private void getRecordsCount(string var, DateTime fromDate, DateTime toDate)
@@ -321,7 +335,7 @@ namespace DetectorThinClient
         /// <summary>
         /// Percentiles use the floor of p*(n-1) on the sorted array. For example, with n = 201, the
         /// 95% index is (int)(0.95*200) = 190. When n is 0, the varvals[0] read throws and the
-        /// fields keep their old values.
+        /// statistics fields stay NaN.
         /// </summary>
         private void calclimits(string var)
         {
@@ -330,6 +344,10 @@ namespace DetectorThinClient
 
             try
             {
+                vardataMin = vardataMax = vardata001 = vardata005 = vardatamedian = double.NaN;
+                vardata095 = vardata099 = vardataavg = vardatastd = double.NaN;
+                outofLimits = 0;
+                getVarUserLimits(var, ref varUserMin, ref varUserMax);
                 vardataMin = varvals[0];
                 vardataMax = varvals[varvals.Length - 1];
                 // 1%
