@@ -49,8 +49,13 @@ namespace DetectorThinClient
                 
                 this.htmlfile = new StreamWriter(this.htmlfileName);
                 printHeader(fromDate,toDate);
-                getdataReader(fromDate,toDate);
+                if (!getdataReader(fromDate,toDate)) {
+                    htmlfile.Close();
+                    return false;
+                }
                 createReport();
+                dr.Close();
+                owner.myDBManager.FreeDBConn(connidx);
                 htmlfile.WriteLine("</table>");
                 htmlfile.WriteLine("</html>");
                 htmlfile.Close();
