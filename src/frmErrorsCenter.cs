@@ -88,8 +88,12 @@ namespace DetectorThinClient
 						continue;
 					}
 					frmProgress.SetProgressBarValue(modelNum,owner.myDataRepository.Models[modelNum].Name);
-					// A single index variable is reused for every model and only the last one is
-					// freed after the loop.
+					// A single index variable is reused for every model; the previous connection is
+					// freed before taking the next, and the last one is freed after the loop.
+					if(DbIndex!=-1)
+					{
+						owner.myDBManager.FreeDBConn(DbIndex );
+					}
 					DbIndex = owner.myDBManager.GetFreeDBConn("ErrorsFindser",owner.myDataRepository.Models[modelNum].Name);
 					if(DbIndex==-1)
 					{
