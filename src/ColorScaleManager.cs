@@ -270,7 +270,7 @@ namespace DetectorThinClient
 			{
 				// A new connection is created on each call; if opening fails, the callers' next
 				// command throws and is caught by their own handlers.
-				this.con = new SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog =MindsetDetectorSystem;UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password);
+				this.con = new SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog =MindsetDetectorSystem;" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString);
 				this.con.Open() ;
 				this.dbCoonectionOpen = true ;
 				return ;

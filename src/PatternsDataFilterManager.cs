@@ -91,7 +91,7 @@ namespace DetectorThinClient
             {
                 connectionStr = "Server = " + owner.owner.ServerName.Trim();
                 connectionStr = connectionStr + "; Initial Catalog = " + DatabaseName;
-                connectionStr = connectionStr + ";UID=" + owner.owner.myDBManager.UserName + ";Password=" + owner.owner.myDBManager.Password + ";" +
+                connectionStr = connectionStr + ";" + new SqlConnectionStringBuilder { UserID = owner.owner.myDBManager.UserName, Password = owner.owner.myDBManager.Password }.ConnectionString + ";" +
                                                 "Connection Timeout=60";
             }
             catch (Exception ex)

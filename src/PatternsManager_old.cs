@@ -375,7 +375,7 @@ namespace DetectorThinClient
             {
                 connectionStr[index] = "Server = " + owner.ServerName.Trim();
                 connectionStr[index] += "; Initial Catalog = " + dbname;
-                connectionStr[index] += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=60";
+                connectionStr[index] += ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=60";
             }
             catch (Exception ex)
             {

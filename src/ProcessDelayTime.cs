@@ -60,8 +60,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=" + owner.myDBManager.UserName + ";" +
-                    "Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connStr += ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString +
+                    ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -190,8 +190,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=" + owner.myDBManager.UserName + ";" +
-                    "Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connStr += ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString +
+                    ";Connection Timeout=900";
 
                 // Each query opens a new connection. CloseConnection on the reader closes it when
                 // dr.Close runs.

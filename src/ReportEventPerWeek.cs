@@ -57,8 +57,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=" + owner.myDBManager.UserName + ";" +
-                    "Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connStr += ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString +
+                    ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -132,8 +132,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=" + owner.myDBManager.UserName + ";" +
-                    "Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connStr += ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString +
+                    ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();

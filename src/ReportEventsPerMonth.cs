@@ -93,7 +93,7 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -599,8 +599,8 @@ namespace DetectorThinClient
             {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";UID=" + user;
-                connStr = connStr + ";Password=" + password;
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = user }.ConnectionString;
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { Password = password }.ConnectionString;
                 connStr = connStr + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);

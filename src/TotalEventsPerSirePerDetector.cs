@@ -61,7 +61,7 @@ namespace DetectorThinClient
             try {
                 connStr = "Server = " + owner.myDBManager.ServerName.Trim();
                 connStr += "; Initial Catalog =" + modelName.Trim();
-                connStr += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connStr += ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
                 con = new System.Data.SqlClient.SqlConnection(connStr);
                 con.Open();
             }

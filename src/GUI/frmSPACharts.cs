@@ -909,7 +909,7 @@ namespace DetectorThinClient.GUI
                 sqlString = sqlString + " and TimeStamp <=@EndTime";
                 sqlString = sqlString + " order by TimeStamp";
 
-                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
+                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 dataconnection.Open();
                 System.Data.SqlClient.SqlCommand dataCommand = new System.Data.SqlClient.SqlCommand(sqlString, dataconnection);
@@ -1018,7 +1018,7 @@ namespace DetectorThinClient.GUI
                     sqlString = sqlString + " and PredictedValue <@StatLow";
                 }
                 sqlString = sqlString + " group by AlarmAgeMinutes order by AlarmAgeMinutes ";
-                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
+                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 dataconnection.Open();
                 System.Data.SqlClient.SqlCommand dataCommand = new System.Data.SqlClient.SqlCommand(sqlString, dataconnection);
@@ -1090,7 +1090,7 @@ namespace DetectorThinClient.GUI
                 sqlString = sqlString + " where TimeStamp >=@StartTime";
                 sqlString = sqlString + " and TimeStamp <=@EndTime";
                 sqlString = sqlString + " order by TimeStamp asc ";
-                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
+                dataconnection = new System.Data.SqlClient.SqlConnection("Server = " + owner.myDBManager.ServerName.Trim() + "; Initial Catalog = SpatialModels " + ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 dataconnection.Open();
                 System.Data.SqlClient.SqlCommand dataCommand = new System.Data.SqlClient.SqlCommand(sqlString, dataconnection);

@@ -141,7 +141,7 @@ namespace DetectorThinClient.GUI
             try
             {
                 string sql = "Select * from FlowRegims with(NoLock) order by FlowId ";
-                conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " + "SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
+                conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " + "SpatialModels " + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 conn.Open();
                 SqlCommand thisCommand = new SqlCommand(sql, conn);
                 reader = thisCommand.ExecuteReader();
@@ -187,7 +187,7 @@ namespace DetectorThinClient.GUI
             try
             {
                 string sql = "Select * from SpecialDates with(NoLock) order by SpecialDate ";
-                conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " + "SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
+                conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " + "SpatialModels " + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 conn.Open();
                 SqlCommand thisCommand = new SqlCommand(sql, conn);
                 reader = thisCommand.ExecuteReader();
@@ -287,7 +287,7 @@ namespace DetectorThinClient.GUI
                 string cond3 = " and TimeStamp <='";
                 sql = cond2 + cond3 + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "'";
                 sql += " order by TimeStamp";
-                conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog =" + chart_DBName.Trim() + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900");
+                conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog =" + chart_DBName.Trim() + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";
                 conn.Open();
                 SqlCommand thisCommand = new SqlCommand(sql, conn);

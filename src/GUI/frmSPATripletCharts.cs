@@ -147,7 +147,7 @@ namespace DetectorThinClient.GUI
                " where TimeStamp >=@StartTime" +
               " and TimeStamp <=@EndTime" + " order by TimeStamp";
                 conn = new System.Data.SqlClient.SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " + 
-                    "SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900"  ); // Create a connection
+                    "SpatialModels " + ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900"  ); // Create a connection
                 this.lblLoadingMsg.Text = "Going to database...";
                 conn.Open();
                 System.Data.SqlClient.SqlCommand cmdFirstRows = new System.Data.SqlClient.SqlCommand(query, conn);
@@ -352,7 +352,7 @@ namespace DetectorThinClient.GUI
               " and TimeStamp <=@EndTime" + " group by AlarmAgeMinutes order by AlarmAgeMinutes ";
 
                 conn = new System.Data.SqlClient.SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " +
-                   "SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900"); // Create a connection
+                   "SpatialModels " + ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900"); // Create a connection
                 this.lblLoadingMsg.Text = "Going to database...";
                 conn.Open();
                 System.Data.SqlClient.SqlCommand cmdFirstRows = new System.Data.SqlClient.SqlCommand(query, conn);
@@ -419,7 +419,7 @@ namespace DetectorThinClient.GUI
               " where TimeStamp >=@StartTime" +
               " and TimeStamp <=@EndTime" + " order by TimeStamp asc ";
                 conn = new System.Data.SqlClient.SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog = " +
-                   "SpatialModels " + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900"); // Create a connection
+                   "SpatialModels " + ";" + new System.Data.SqlClient.SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900"); // Create a connection
                 this.lblLoadingMsg.Text = "Going to database...";
                 conn.Open();
                 System.Data.SqlClient.SqlCommand cmdFirstRows = new System.Data.SqlClient.SqlCommand(query, conn);

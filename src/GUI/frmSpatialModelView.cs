@@ -1976,7 +1976,7 @@ namespace DetectorThinClient.GUI
                 // server change takes effect on the next historic query.
                 connectionStr = "Server = " + owner.ServerName.Trim();
                 connectionStr += "; Initial Catalog = SpatialModels ";
-                connectionStr += ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=900";
+                connectionStr += ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
                 return (true);
             }
             catch (Exception ex)

@@ -32,7 +32,7 @@ namespace DetectorThinClient.Reports
             try
             {
                 con = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog =" + modelName.Trim() +
-                    ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=60");
+                    ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=60");
                 con.Open();
                 return true;
             }

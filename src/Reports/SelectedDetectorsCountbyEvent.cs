@@ -48,7 +48,7 @@ namespace DetectorThinClient.Reports
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
                 // This class uses a 60 second connection timeout, shorter than the 900 seconds in
                 // ReportEventsPerMonth.
-                connStr = connStr + ";UID=" + owner.myDBManager.UserName + ";Password=" + owner.myDBManager.Password + ";Connection Timeout=60";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=60";
                 con = new SqlConnection(connStr);
                 con.Open();
                 return true;
