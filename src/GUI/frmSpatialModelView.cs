@@ -1238,10 +1238,8 @@ namespace DetectorThinClient.GUI
         {
             try
             {
-                saveFileDialog1.ShowDialog();
-
-                // An empty name means the dialog returned without a file.
-                if (saveFileDialog1.FileName.Equals(""))
+                // A cancelled dialog or an empty name exports nothing.
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK || saveFileDialog1.FileName.Equals(""))
                 {
                     return;
                 }

@@ -58,13 +58,13 @@ namespace DetectorThinClient.Tests
             return (ChartsViewer)f.Controls[0];
         }
 
-        static ChartsViewer Draw(ChartsViewer v, int type, string handler = "btnRefershChart_Click")
+        static ChartsViewer Draw(ChartsViewer v, int type, string handler = "btnRefershChart_Click", DialogResult answer = DialogResult.Cancel)
         {
             G<RadioButton>(v, "rbHistoryChart").Checked = true;
             G<DateTimePicker>(v, "dtStartTime").Value = T0;
             G<DateTimePicker>(v, "dtEnddate").Value = T0.AddMinutes(9);
             G<ComboBox>(v, "cmbChartType").SelectedIndex = type;
-            TestHost.DismissingDialogs(() => Do(v, handler, null, EventArgs.Empty));
+            TestHost.DismissingDialogs(() => Do(v, handler, null, EventArgs.Empty), answer);
             return v;
         }
 
@@ -315,10 +315,13 @@ namespace DetectorThinClient.Tests
             ChartsViewer v = Open(NewModel(), out p);
             string file = Path.Combine(TestHost.NewDir(), "chart.bmp");
             G<SaveFileDialog>(v, "saveFileDialog1").FileName = file;
-            Draw(v, 0, "btnCreatePDF_Click");
+            Draw(v, 0, "btnCreatePDF_Click", DialogResult.OK);
 
             using (Bitmap b = new Bitmap(file))
                 Assert.Equal(v.Width - 10, b.Width);
+            File.Delete(file);
+            Draw(v, 0, "btnCreatePDF_Click");
+            Assert.False(File.Exists(file));
         }
 
         // Runs action, filling and confirming the classification dialog with fill and closing other dialogs.

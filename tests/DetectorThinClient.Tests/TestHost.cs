@@ -67,13 +67,13 @@ namespace DetectorThinClient.Tests
             }
         }
 
-        public static void DismissingDialogs(Action action)
+        public static void DismissingDialogs(Action action, DialogResult answer = DialogResult.Cancel)
         {
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f.Modal) { f.Close(); break; }
+                    if (f.Modal) { if (answer == DialogResult.OK) f.AcceptButton.PerformClick(); else f.Close(); break; }
             };
             timer.Start();
             try { action(); }

@@ -781,13 +781,11 @@ namespace DralaLia.Panels
 
                 }
 
-                // The chosen file receives the chart image. An empty file name, such as after
-                // cancelling, writes nothing.
+                // The chosen file receives the chart image. Cancelling the dialog writes nothing.
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (!string.IsNullOrEmpty(saveFileDialog1.FileName))
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(saveFileDialog1.FileName))
                         c.makeChart(saveFileDialog1.FileName);
 
 

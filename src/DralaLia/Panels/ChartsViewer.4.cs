@@ -333,10 +333,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    // FileName is an empty string rather than null when the dialog is cancelled.
-                    // In that case makeChart is given an empty path.
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         c.makeChart(saveFileDialog1.FileName);
                     }
@@ -521,8 +518,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         c.makeChart(saveFileDialog1.FileName);
                     }
@@ -676,8 +672,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         c.makeChart(saveFileDialog1.FileName);
                     }
@@ -823,8 +818,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         c.makeChart(saveFileDialog1.FileName);
                     }
@@ -954,8 +948,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         c.makeChart(saveFileDialog1.FileName);
                     }

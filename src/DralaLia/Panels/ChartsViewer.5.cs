@@ -197,9 +197,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    // The dialog sets FileName even when cancelled.
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         ap.makeChart(saveFileDialog1.FileName);
                     }
@@ -450,8 +448,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         view.makeChart(saveFileDialog1.FileName);
                     }
@@ -680,8 +677,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         surfaceChart.makeChart(saveFileDialog1.FileName);
                     }
@@ -1005,8 +1001,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         view.makeChart(saveFileDialog1.FileName);
                     }
@@ -1313,8 +1308,7 @@ namespace DralaLia.Panels
                 if (makePDF)
                 {
                     saveFileDialog1.Filter = "Bitmap Image (.bmp)|*.bmp";
-                    saveFileDialog1.ShowDialog();
-                    if (saveFileDialog1.FileName != null)
+                    if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
                         view.makeChart(saveFileDialog1.FileName);
                     }
