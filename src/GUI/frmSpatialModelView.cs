@@ -394,7 +394,8 @@ namespace DetectorThinClient.GUI
                 {
                     owner.DBIsOpen = false;
                 }
-                owner.DBIsOpen = true;
+                else
+                    owner.DBIsOpen = true;
 
                 // get the models list
                 sstring = "SELECT id,SPA_Cluster,SPA_ObjectType,SPA_Status,StationA,StationB,Units,Measurment,LastRecordTimeStamp,PredictionLowLimit,PredictionHighLimit,PredictedValue,ActualValue,LastCPU,Remarks,DelayTime,AlarmLimitsViolation_AgeMinutes as alarm,LeadingStation from PublishPairs WITH(NOLOCK)";
@@ -646,7 +647,8 @@ namespace DetectorThinClient.GUI
                 {
                     owner.DBIsOpen = false;
                 }
-                owner.DBIsOpen = true;
+                else
+                    owner.DBIsOpen = true;
 
 
 
@@ -816,7 +818,8 @@ namespace DetectorThinClient.GUI
                 {
                     owner.DBIsOpen = false;
                 }
-                owner.DBIsOpen = true;
+                else
+                    owner.DBIsOpen = true;
 
 
 
@@ -1413,7 +1416,8 @@ namespace DetectorThinClient.GUI
                 {
                     owner.DBIsOpen = false;
                 }
-                owner.DBIsOpen = true;
+                else
+                    owner.DBIsOpen = true;
 
                 // DISTINCT collapses identical rows that come back from the two listed tables. The
                 // fixed date condition comes first so that filterOn starts as true, and every
@@ -2348,7 +2352,8 @@ namespace DetectorThinClient.GUI
                 {
                     owner.DBIsOpen = false;
                 }
-                owner.DBIsOpen = true;
+                else
+                    owner.DBIsOpen = true;
                 // get the selected pair
                 sstring = "SELECT * from PublishPairs WITH(NOLOCK) where id = " + int.Parse(rowIndexvalue);
 
@@ -2432,7 +2437,8 @@ namespace DetectorThinClient.GUI
                 {
                     owner.DBIsOpen = false;
                 }
-                owner.DBIsOpen = true;
+                else
+                    owner.DBIsOpen = true;
 
                 // The panel area and the id list are cleared together, so that Panel_IDS always
                 // matches the panels on screen.
