@@ -330,6 +330,13 @@ namespace DetectorThinClient.GUI
                 owner.myLogManager.AddLine2LogFile(e.Message, GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, (int)Program.Message.ERROR, System.Threading.Thread.CurrentThread.Name);
 
             }
+            finally
+            {
+                if (st != null)
+                    st.Close();
+                if (reader != -1)
+                    owner.myDBManager.FreeDBConn(reader);
+            }
            
         }
 
