@@ -75,7 +75,8 @@ namespace DetectorThinClient
                 {
                     data = new double[5];
                     getModelData1(i);
-                    writeDataToResults(modelsList[i]);                    
+                    if (data != null)
+                        writeDataToResults(modelsList[i]);                    
                 }
                 return Results;
             }
@@ -105,6 +106,12 @@ namespace DetectorThinClient
             catch(Exception ex)
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, "");
+                data = null;
+            }
+            finally
+            {
+                if (con != null)
+                    con.Close();
             }
         }
       
