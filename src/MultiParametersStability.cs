@@ -38,16 +38,18 @@ namespace DetectorThinClient
 
         public bool RunReport(DateTime fromDate, DateTime toDate)
         {
-            // Stays -1 if no connection was obtained, and the same value is passed to FreeDBConn
-            // after the viewer opens.
+            // Stays -1 if no connection was obtained.
             int i = -1;
             try
             {
                 htmlfile = new StreamWriter(htmlfileName); //open file for writing
                 printHeader(fromDate, toDate);
-                // The return value is ignored. If no reader was obtained, createReport fails on
-                // the reader, its catch logs it, and the file is still closed with no rows.
-                getdataReader(fromDate, toDate, ref i);
+                // If no reader was obtained, the file is closed and no viewer is shown.
+                if (!getdataReader(fromDate, toDate, ref i))
+                {
+                    htmlfile.Close();
+                    return false;
+                }
                 createReport();
 
                 // The closing tags are written even when no data row was read. In that case the
