@@ -381,6 +381,8 @@ namespace DetectorThinClient
         {
             try
             {
+                if (con[index] != null)
+                    con[index].Close();
                 con[index] = new SqlConnection(connectionStr[index]);
 
                 con[index].Open();
@@ -524,6 +526,7 @@ namespace DetectorThinClient
                 }
 
                 dr[1].Close();
+                con[1].Close();
 
                 Array.Resize(ref PatternRawData, i);
 
@@ -571,6 +574,7 @@ namespace DetectorThinClient
                 }
 
                 dr[2].Close();
+                con[2].Close();
 
                 Array.Resize(ref ModelRawData, i);
 
@@ -987,9 +991,9 @@ namespace DetectorThinClient
 
                 varName = myPatterns_External_Source.getVarNameForSemanticName(modelName, semName);
 
-                // If the load fails, PatternRawData keeps whatever the previous load left in it,
-                // and that is what gets saved.
-                LoadPatternBaseDataFromSource(index, PatternsList[index].EventStartTimeStamp, PatternsList[index].EventEndTimeStamp, semName);
+                // On failure the existing table is left untouched.
+                if (!LoadPatternBaseDataFromSource(index, PatternsList[index].EventStartTimeStamp, PatternsList[index].EventEndTimeStamp, semName))
+                    return false;
 
                 //  Move raw data to array 
                 val = new double[PatternRawData.Length];
@@ -1054,6 +1058,7 @@ namespace DetectorThinClient
         /// </summary>
         public bool ImportFromFile(int patternId, string fileName)
         {
+            SqlTransaction tran = null;
             try
             {
                 StreamReader reader = new StreamReader(fileName);
@@ -1066,8 +1071,8 @@ namespace DetectorThinClient
                 sqlcmd = "drop table P_" + patternId.ToString("00000");
                 BuildConStr(0, "EDSPatterns");
                 openDB(0);
-
-                com[0] = new SqlCommand(sqlcmd, con[0]);
+                tran = con[0].BeginTransaction();
+                com[0] = new SqlCommand(sqlcmd, con[0], tran);
 
                 try
                 {
@@ -1082,26 +1087,27 @@ namespace DetectorThinClient
                 sqlcmd = sqlcmd + "[TheVal] [float] NOT NULL";
                 sqlcmd = sqlcmd + ") ON [PRIMARY]";
 
-                com[0] = new SqlCommand(sqlcmd, con[0]);
+                com[0] = new SqlCommand(sqlcmd, con[0], tran);
                 com[0].ExecuteNonQuery();
 
                 while ((dd = reader.ReadLine()) != null)
                 {
                     string[] dataItems;
                     // Each line must have at least a timestamp and a value separated by a comma. A
-                    // shorter line throws, leaving the rows before it already inserted.
+                    // shorter line throws, and the whole import is rolled back.
                     dataItems = dd.Split(',');
 
                     sqlcmd = "insert into [dbo].[P_" + patternId.ToString("00000") + "]([TimeStamp],[TheVal]) values (";
                     sqlcmd = sqlcmd + "@TimeStamp,@TheVal)";
 
-                    com[0] = new SqlCommand(sqlcmd, con[0]);
+                    com[0] = new SqlCommand(sqlcmd, con[0], tran);
                     com[0].Parameters.AddWithValue("@TimeStamp", dataItems[0]);
                     com[0].Parameters.AddWithValue("@TheVal", dataItems[1]);
                     com[0].ExecuteNonQuery();
 
                 }
 
+                tran.Commit();
                 con[0].Close();
                 reader.Close();
 
@@ -1109,6 +1115,8 @@ namespace DetectorThinClient
             }
             catch (Exception err)
             {
+                try { if (tran != null) tran.Rollback(); }
+                catch { }
                 owner.myLogManager.AddLine2LogFile(err.Message, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, 5, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }
