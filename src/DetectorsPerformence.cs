@@ -340,8 +340,8 @@ namespace DetectorThinClient
                 strSQL = "Select count(*) as nCount, UserClassification  from [dbo].[ModelEvents] with(nolock) where AlarmFlages >0 and AlarmFlages &";
                 strSQL = strSQL + ((int)detector).ToString();
                 strSQL = strSQL + ">0 and (Eventstatus = 1 or Eventstatus = 2 or Eventstatus = 4 or Eventstatus = 6 or Eventstatus = 7)";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5 ";
                 strSQL = strSQL + " group by UserClassification ";
@@ -407,8 +407,8 @@ namespace DetectorThinClient
                 strSQL = "Select count(*) as nCount, EventGroupClassification  from [dbo].[ModelEvents] with(nolock) where EventGroupClassification is not null ";
                 strSQL = strSQL + " and AlarmFlages & " + ((int)detector).ToString() + ">0 ";
                 strSQL = strSQL + " and (Eventstatus = 4 or Eventstatus = 6 or Eventstatus = 7)";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5 ";
@@ -486,8 +486,8 @@ namespace DetectorThinClient
                 strSQL = "Select * from [dbo].[ModelEvents] with(nolock) where (AlarmFlages &";
                 strSQL = strSQL + ((int)detector).ToString();
                 strSQL = strSQL + ")>0 and Eventstatus =4 ";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5";
 

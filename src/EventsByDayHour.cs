@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using DetectorThinClient.Reports;
 using System.Data.SqlClient;
+using System.Globalization;
 
 
 
@@ -111,8 +112,8 @@ namespace DetectorThinClient
             try
             {
                 strSQL = "Select Min(PendingTimeStamp) as MinDate, Max(PendingTimeStamp) as MaxDate from [dbo].[ModelEvents] with(nolock) where Eventstatus = 4 ";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5";
 
@@ -191,8 +192,8 @@ namespace DetectorThinClient
             try
             {
                 strSQL = "Select * from [dbo].[ModelEvents] with(nolock) where (Eventstatus = 4 OR  Eventstatus = 5 OR Eventstatus = 6 OR Eventstatus = 7)";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and DateDiff(mi,PendingTimeStamp, CloseTimeStamp) >=" + fromTimeSpan.ToString();
                 strSQL = strSQL + " and DateDiff(mi,PendingTimeStamp, CloseTimeStamp) <=" + toTimeSpan.ToString();
                 strSQL = strSQL + " and EventDetails is not null ";

@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Xml;
 using System.Collections;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 namespace DetectorThinClient
 {
@@ -150,8 +151,8 @@ namespace DetectorThinClient
             try
             {
                 sqlcmd = "Select Min(PendingTimeStamp) as MinDate, Max(PendingTimeStamp) as MaxDate from [dbo].[ModelEvents] with(nolock) where Eventstatus = 4 ";
-                sqlcmd = sqlcmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                sqlcmd = sqlcmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sqlcmd = sqlcmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                sqlcmd = sqlcmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 sqlcmd = sqlcmd + " and EventDetails is not null ";
                 sqlcmd = sqlcmd + " and DATALENGTH(EventDetails) > 5";
@@ -206,8 +207,8 @@ namespace DetectorThinClient
                 doc = new XmlDocument();
                 doc.XmlResolver = null;
                 sqlcmd = "Select * from [dbo].[ModelEvents] with(nolock) where (Eventstatus = 4 or Eventstatus = 6 or Eventstatus = 7 )";
-                sqlcmd = sqlcmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                sqlcmd = sqlcmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sqlcmd = sqlcmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                sqlcmd = sqlcmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 if (!userClassification.Equals(""))
                     sqlcmd = sqlcmd + " and UserClassification In " + userClassification;
                 if (!groups.Equals(""))

@@ -5,6 +5,7 @@ using System.Threading;
 using System.IO;
 using System.Data.SqlClient;
 using System.Xml;
+using System.Globalization;
 namespace DetectorThinClient
 {
     public class EventsGroups
@@ -166,8 +167,8 @@ namespace DetectorThinClient
             {
                 conIdx = -1;
                 strSQL = "Select count(*) as NN,EventGroupClassification from ModelEvents with(nolock) where (Eventstatus >= 4 and Eventstatus <= 7) ";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5 ";
                 strSQL = strSQL + " and EventSeverity >=0 ";
@@ -915,8 +916,8 @@ namespace DetectorThinClient
             try
             {
                 strSQL = "Select * from [dbo].[ModelEvents] with(nolock) where (Eventstatus = 4 OR Eventstatus = 5 OR Eventstatus = 6 OR Eventstatus = 7) ";
-                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                strSQL = strSQL + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                strSQL = strSQL + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 strSQL = strSQL + " and EventDetails is not null ";
                 strSQL = strSQL + " and DATALENGTH(EventDetails) > 5 ";
                 strSQL = strSQL + " and EventSeverity >=0 ";

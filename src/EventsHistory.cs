@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace DetectorThinClient
 {
     using System;
@@ -769,8 +770,8 @@ namespace DetectorThinClient
                 // Only status 4 is used here, while the detail query also takes statuses 5 to 7,
                 // so the header bounds can be narrower than the events listed.
                 cmd = "Select Min(PendingTimeStamp) as MinDate, Max(PendingTimeStamp) as MaxDate from [dbo].[ModelEvents] with(nolock) where Eventstatus = 4 ";
-                cmd = cmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                cmd = cmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                cmd = cmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                cmd = cmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 cmd = cmd + " and EventDetails is not null ";
                 // DATALENGTH greater than 5 skips details that are too short to hold any alarm
                 // XML.
@@ -827,8 +828,8 @@ namespace DetectorThinClient
             {
                 conIdx = -1;
                 cmd = "Select * from [dbo].[ModelEvents] with(nolock) where (Eventstatus = 4 OR Eventstatus = 5 OR Eventstatus = 6 OR Eventstatus = 7)";
-                cmd = cmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                cmd = cmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                cmd = cmd + " and PendingTimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                cmd = cmd + " and PendingTimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 // DateDiff in minutes counts minute boundaries crossed, so pending at 10:00:59 and
                 // close at 10:01:00 gives 1.

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace DetectorThinClient
 {
@@ -121,7 +122,7 @@ namespace DetectorThinClient
            int conidx = -1;
            // Both ends of the date range are inclusive here, unlike the strict bounds used in the
            // history report.
-           string cmdusergroups =" select count(*) as Counting, SystemEventGroupClassification , EventGroupClassification from ModelEvents where PendingTimeStamp >= '"+FromDate.ToString("yyyy/MM/dd HH:mm:ss")+"' and PendingTimeStamp <= '"+ToDate.ToString("yyyy/MM/dd HH:mm:ss")+"'";
+           string cmdusergroups =" select count(*) as Counting, SystemEventGroupClassification , EventGroupClassification from ModelEvents where PendingTimeStamp >= '"+FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)+"' and PendingTimeStamp <= '"+ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)+"'";
            string cmdend = " group by SystemEventGroupClassification,EventGroupClassification " ;
            SqlDataReader dr = null;
           int userFalse =0;

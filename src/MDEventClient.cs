@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.Xml;
 using System.Threading;
+using System.Globalization;
 using static DetectorThinClient.Definitions;
 
 namespace DetectorThinClient
@@ -803,7 +804,7 @@ namespace DetectorThinClient
                 // the update, details and Id queries. Two events pending within the same second
                 // map to the same row.
                 if (timestamp.Year > 1950)
-                    strCmd = "Select count(*) as NNCount from ModelEvents with(nolock) where PendingTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
+                    strCmd = "Select count(*) as NNCount from ModelEvents with(nolock) where PendingTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
                 else
                     strCmd = "Select count(*) as NNCount from ModelEvents with(nolock) where PendingTimeStamp = '1900/01/01 00:00:00' ";
 
@@ -840,19 +841,19 @@ namespace DetectorThinClient
 
                 // Insert and update use the same yyyy/MM/dd HH:mm:ss text, so later lookups by
                 // PendingTimeStamp match the inserted value.
-                strCmd = strCmd + "'" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", PendingTime) + "',";
+                strCmd = strCmd + "'" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", PendingTime) + "',";
 
                 // A trigger time not yet known is stored as 1900/01/01 00:00:00, the value the
                 // readers treat as unset.
                 if (TriggerTime.Year > 1950)
-                    strCmd = strCmd + "'" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", TriggerTime) + "',";
+                    strCmd = strCmd + "'" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", TriggerTime) + "',";
                 else
                     strCmd = strCmd + "'1900/01/01 00:00:00',";
 
                 // The accumulated flags are stored, not the current AlarmFlages.
                 strCmd = strCmd + ((int)AlarmFlagesAccumulated).ToString() + ",";
                 strCmd = strCmd + ((int)EventStatus).ToString() + ",";
-                strCmd = strCmd + "'" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", DateTime.Now) + "')";
+                strCmd = strCmd + "'" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", DateTime.Now) + "')";
 
                 owner.myDBManager.ExeCmd(strCmd, ref rowCount, ModelName);
                 return true;
@@ -880,19 +881,19 @@ namespace DetectorThinClient
                 // Timestamps at or before year 1999 are left out of the SET list, so an unset
                 // value never overwrites a stored column.
                 if (TriggerTime.Year > 1999)
-                    strCmd = strCmd + " TriggerTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", TriggerTime) + "',";
+                    strCmd = strCmd + " TriggerTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", TriggerTime) + "',";
 
                 if (CloseTime.Year > 1999)
-                    strCmd = strCmd + " CloseTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", CloseTime) + "',";
+                    strCmd = strCmd + " CloseTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", CloseTime) + "',";
 
                 strCmd = strCmd + " AlarmFlages = " + ((int)AlarmFlagesAccumulated).ToString() + ",";
                 strCmd = strCmd + " EventStatus = " + ((int)EventStatus).ToString() + ",";
                 // The statement always ends with LastUpdateTimeStamp and no trailing comma, so the
                 // optional columns above can be dropped safely.
                 strCmd = strCmd + " EventSeverity = " + Severity.ToString() + ",";
-                strCmd = strCmd + " LastUpdateTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", DateTime.Now) + "'";
+                strCmd = strCmd + " LastUpdateTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", DateTime.Now) + "'";
 
-                strCmd = strCmd + " where PendingTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
+                strCmd = strCmd + " where PendingTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
 
                 int connindex = owner.myDBManager.GetFreeDBConn("updateEventsInDB");
 
@@ -930,7 +931,7 @@ namespace DetectorThinClient
                 connindex = owner.myDBManager.GetFreeDBConn("updateEventDetails");
 
                 myCommand = new SqlCommand(strCmd, owner.myDBManager.dbConns[connindex]);
-                myCommand.Parameters.AddWithValue("@PendingTimeStamp", String.Format("{0:yyyy/MM/dd HH:mm:ss}", timestamp));
+                myCommand.Parameters.AddWithValue("@PendingTimeStamp", String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", timestamp));
                 myCommand.Parameters.AddWithValue("@EventDetails", aXmlDocument.OuterXml);
                 // "yyy" prints at least three year digits, which gives the same text as "yyyy" for
                 // four-digit years.
@@ -962,7 +963,7 @@ namespace DetectorThinClient
 
             try
             {
-                strCmd = "Select * from ModelEvents with(nolock) where PendingTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
+                strCmd = "Select * from ModelEvents with(nolock) where PendingTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
 
                 int connindex = owner.myDBManager.GetFreeDBConn("getEventId");
                 bool gotTable = owner.myDBManager.GetDataTable(strCmd, ref aDT, "");
@@ -1463,7 +1464,7 @@ namespace DetectorThinClient
 
                 if (opentriggered)
                 {
-                    strCmd = "Update ModelEvents set EventStatus = 4, CloseTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", _timestamp) + "' where EventStatus = 2 ";
+                    strCmd = "Update ModelEvents set EventStatus = 4, CloseTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", _timestamp) + "' where EventStatus = 2 ";
                     owner.myDBManager.ExeCmd(strCmd, ref rowCount, ModelName);
                 }
 
@@ -1496,7 +1497,7 @@ namespace DetectorThinClient
 
                 if (opentriggered)
                 {
-                    strCmd = "Update ModelEvents set EventStatus = 3, CloseTimeStamp = '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", _timestamp) + "' where EventStatus = 1 ";
+                    strCmd = "Update ModelEvents set EventStatus = 3, CloseTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", _timestamp) + "' where EventStatus = 1 ";
                     owner.myDBManager.ExeCmd(strCmd, ref rowCount, ModelName);
                 }
 
@@ -1617,8 +1618,8 @@ namespace DetectorThinClient
                 strCmd = "Select Min(" + column + ") as vmin, Max(" + column + ") as vmax from ModelData with(nolock) where " + column + " IS NOT NULL ";
                 // The window is inclusive at both ends, from the pending time up to
                 // CurrentTimeStamp.
-                strCmd = strCmd + " and TimeStamp >= '" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", PendingTime) + "'";
-                strCmd = strCmd + " and TimeStamp <='" + String.Format("{0:yyyy/MM/dd HH:mm:ss}", CurrentTimeStamp) + "'";
+                strCmd = strCmd + " and TimeStamp >= '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", PendingTime) + "'";
+                strCmd = strCmd + " and TimeStamp <='" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", CurrentTimeStamp) + "'";
 
                 connindex = owner.myDBManager.GetFreeDBConn("getVarMaxMin");
 

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace DetectorThinClient
 {
@@ -125,8 +126,8 @@ namespace DetectorThinClient
                 sqlCmd = "Select * from ModelVersions with(nolock)";
                 // Dates are inlined as literal strings. Both bounds are exclusive, so a record
                 // stamped exactly at either limit is left out.
-                sqlCmd += " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                sqlCmd += " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sqlCmd += " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                sqlCmd += " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 // Newest first, so the header is built from the most recent version.
                 sqlCmd += " order by id desc";
 

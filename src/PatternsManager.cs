@@ -7,6 +7,7 @@ using System.Collections;
 using System.Windows.Forms;
 using ChartDirector;
 using System.IO;
+using System.Globalization;
 
 namespace DetectorThinClient
 {
@@ -94,8 +95,8 @@ namespace DetectorThinClient
                 sqlcmd = sqlcmd + " and ModelName = @ModelName ";
                 // Only runs lying entirely inside the range are deleted. A run that straddles
                 // startTime or endTime stays.
-                sqlcmd = sqlcmd + " and StartTimeStamp >= '" + startTime.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
-                sqlcmd = sqlcmd + " and EndTimeStamp <= '" + endTime.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                sqlcmd = sqlcmd + " and StartTimeStamp >= '" + startTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                sqlcmd = sqlcmd + " and EndTimeStamp <= '" + endTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
 
                 BuildConStr(0, "EDSPatterns");
                 openDB(0);
@@ -159,10 +160,10 @@ namespace DetectorThinClient
                 // Status and Type are stored as the enum's integer value.
                 sqlcmd = sqlcmd + (int)aPattern.Status + ",";
                 sqlcmd = sqlcmd + (int)aPattern.Type + ",";
-                sqlcmd = sqlcmd + "'" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                sqlcmd = sqlcmd + "'" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                sqlcmd = sqlcmd + "'" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                sqlcmd = sqlcmd + "'" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                sqlcmd = sqlcmd + "'" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                sqlcmd = sqlcmd + "'" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                sqlcmd = sqlcmd + "'" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                sqlcmd = sqlcmd + "'" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
                 sqlcmd = sqlcmd + aPattern.YAxisScaleMethod.ToString() + ",";
                 sqlcmd = sqlcmd + aPattern.YAxisManualMin.ToString() + ",";
                 sqlcmd = sqlcmd + aPattern.YAxisManualMax.ToString() + ",";
@@ -234,10 +235,10 @@ namespace DetectorThinClient
                 sqlcmd = sqlcmd + " Measurement = @Measurement,";
                 sqlcmd = sqlcmd + " Status = " + (int)aPattern.Status + ",";
                 sqlcmd = sqlcmd + " Type = " + (int)aPattern.Type + ", ";
-                sqlcmd = sqlcmd + " StartTimeStamp = '" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
-                sqlcmd = sqlcmd + " EndTimeStamp = '" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
-                sqlcmd = sqlcmd + " DisplayStartTime = '" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
-                sqlcmd = sqlcmd + " DisplayEndTime = '" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
+                sqlcmd = sqlcmd + " StartTimeStamp = '" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
+                sqlcmd = sqlcmd + " EndTimeStamp = '" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
+                sqlcmd = sqlcmd + " DisplayStartTime = '" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
+                sqlcmd = sqlcmd + " DisplayEndTime = '" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
                 sqlcmd = sqlcmd + " YAxisScaleMethod = " + aPattern.YAxisScaleMethod.ToString() + ", ";
                 sqlcmd = sqlcmd + " YMinManual = " + aPattern.YAxisManualMin.ToString() + ", ";
                 sqlcmd = sqlcmd + " YMaxManual = " + aPattern.YAxisManualMax.ToString() + ", ";
@@ -434,8 +435,8 @@ namespace DetectorThinClient
                 // The column name comes from the model's variable map, so it is bracket-quoted
                 // before going into the SQL text.
                 sqlcmd = "Select TimeStamp," + QuoteColumnName(varName) + " as varname from ModelData WITH(NOLOCK) ";
-                sqlcmd = sqlcmd + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
-                sqlcmd = sqlcmd + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                sqlcmd = sqlcmd + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                sqlcmd = sqlcmd + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
 
                 sqlcmd = sqlcmd + " order by Timestamp asc ";
 
@@ -550,8 +551,8 @@ namespace DetectorThinClient
                 openDB(2);
 
                 sqlcmd = "Select TimeStamp," + QuoteColumnName(varName) + " as varname from ModelData WITH(NOLOCK) ";
-                sqlcmd = sqlcmd + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
-                sqlcmd = sqlcmd + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                sqlcmd = sqlcmd + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                sqlcmd = sqlcmd + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
 
                 sqlcmd = sqlcmd + " order by Timestamp asc ";
 
@@ -875,7 +876,7 @@ namespace DetectorThinClient
                 endtime = _startLocalEvent.AddMinutes(patternLength);
                 // Only events with EventStatus 4 whose PendingTimeStamp falls in the window count.
                 // The first row returned is used, and -1 means none was found or the query failed.
-                sqlcmd = "select * from ModelEvents WITH(NOLOCK) where EventStatus = 4 and PendingTimeStamp >='" + _startLocalEvent.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp <='" + endtime.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                sqlcmd = "select * from ModelEvents WITH(NOLOCK) where EventStatus = 4 and PendingTimeStamp >='" + _startLocalEvent.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp <='" + endtime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 BuildConStr(2, TargetDatabase);
                 openDB(2);
 
@@ -921,8 +922,8 @@ namespace DetectorThinClient
                 sqlcmd = sqlcmd + "@PatternTag,";
                 sqlcmd = sqlcmd + "@Measurement,";
                 sqlcmd = sqlcmd + "@ModelName,";
-                sqlcmd = sqlcmd + "'" + startTime.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                sqlcmd = sqlcmd + "'" + endTime.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                sqlcmd = sqlcmd + "'" + startTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                sqlcmd = sqlcmd + "'" + endTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
                 // Each new result starts with UserPositiveIndication 0, and DateOfRun is set from
                 // the server clock.
                 sqlcmd = sqlcmd + "0,";
@@ -1037,7 +1038,7 @@ namespace DetectorThinClient
                       sqlcmd = "insert into [dbo].[P_" + patternId.ToString("00000") + "]([TimeStamp],[TheVal]) values (";
                       // Doubles are formatted with the current culture. A culture that uses a
                       // decimal comma would produce an invalid SQL statement.
-                      sqlcmd = sqlcmd + "'" + ts[i].ToString("yyyy/MM/dd HH:mm:ss") + "'," + val[i].ToString()+")";
+                      sqlcmd = sqlcmd + "'" + ts[i].ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'," + val[i].ToString()+")";
 
                       com[0] = new SqlCommand(sqlcmd, con[0]);
                       com[0].ExecuteNonQuery();

@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Windows;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace DetectorThinClient
 {
@@ -85,8 +86,8 @@ namespace DetectorThinClient
                     SQL = SQL + " where PatternTag = @PatternTag ";
                     SQL = SQL + " and Measurement = @Measurement ";
                     SQL = SQL + " and ModelName = @ModelName ";
-                    SQL = SQL + " and StartTimeStamp >= '" + startTime.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
-                    SQL = SQL + " and EndTimeStamp <= '" + endTime.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                    SQL = SQL + " and StartTimeStamp >= '" + startTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                    SQL = SQL + " and EndTimeStamp <= '" + endTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                     
 
                 BuildConStr(0, "EDSPatterns");
@@ -154,14 +155,14 @@ namespace DetectorThinClient
                 // value.
                 SQL = SQL + "0,";
                 SQL = SQL + aPattern.ZeroIncluded.ToString() + ",";
-                SQL = SQL + "'" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                SQL = SQL + "'" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                SQL = SQL + "'" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                SQL = SQL + "'" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
                 SQL = SQL + aPattern.IRQScale.ToString() + ",";
                 SQL = SQL + aPattern.MedianScale.ToString() + ",";
                 SQL = SQL + aPattern.Precentage_Shift_Scale.ToString() + ",";
 
-                SQL = SQL + "'" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                SQL = SQL + "'" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                SQL = SQL + "'" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                SQL = SQL + "'" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
                 SQL = SQL + aPattern.YAxisScaleMethod.ToString() + ",";
                 SQL = SQL + aPattern.YAxisManualMin.ToString() + ",";
                 SQL = SQL + aPattern.YAxisManualMax.ToString() + ")";
@@ -223,15 +224,15 @@ namespace DetectorThinClient
                 SQL = SQL + " Measurement = @Measurement,";
                 SQL = SQL + " Status = " + (int)aPattern.Status + ",";
                 SQL = SQL + " Type = " + (int)aPattern.Type + ", ";
-                SQL = SQL + " StartTimeStamp = '" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
-                SQL = SQL + " EndTimeStamp = '" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
+                SQL = SQL + " StartTimeStamp = '" + aPattern.EventStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
+                SQL = SQL + " EndTimeStamp = '" + aPattern.EventEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
                 SQL = SQL + " TriggerValue = " + aPattern.TriggerValue.ToString() + ", ";
                 SQL = SQL + " ZeroIncluded = " + aPattern.ZeroIncluded.ToString() + ", ";
                 SQL = SQL + " IRQScale = " + aPattern.IRQScale.ToString() + ", ";
                 SQL = SQL + " MedianScale = " + aPattern.MedianScale.ToString() + ", ";
                 SQL = SQL + " Precentage_Shift_Scale = " + aPattern.Precentage_Shift_Scale.ToString() + ", ";
-                SQL = SQL + " DisplayStartTime = '" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
-                SQL = SQL + " DisplayEndTime = '" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "', ";
+                SQL = SQL + " DisplayStartTime = '" + aPattern.DisplayStartTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
+                SQL = SQL + " DisplayEndTime = '" + aPattern.DisplayEndTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "', ";
 
                 SQL = SQL + " YAxisScaleMethod = " + aPattern.YAxisScaleMethod.ToString() + ", ";
                 SQL = SQL + " YMinManual = " + aPattern.YAxisManualMin.ToString() + ", ";
@@ -434,8 +435,8 @@ namespace DetectorThinClient
                 openDB(1);
 
                 myquery = "Select TimeStamp," + varName + " as varname from ModelData ";
-                myquery = myquery + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
-                myquery = myquery + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                myquery = myquery + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                myquery = myquery + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 myquery += " order by Timestamp asc ";
 
                 com[1] = new SqlCommand(myquery, con[1]);
@@ -548,8 +549,8 @@ namespace DetectorThinClient
                 openDB(2);
 
                 myquery = "Select TimeStamp," + varName + " as varname from ModelData ";
-                myquery = myquery + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
-                myquery = myquery + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                myquery = myquery + " where TimeStamp >='" + startTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
+                myquery = myquery + " and TimeStamp <='" + endTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 myquery += " order by Timestamp asc ";
 
                 com[2] = new SqlCommand(myquery, con[2]);
@@ -920,8 +921,8 @@ namespace DetectorThinClient
                 SQL = SQL + "@PatternTag,";
                 SQL = SQL + "@Measurement,";
                 SQL = SQL + "@ModelName,";
-                SQL = SQL + "'" + startTime.ToString("yyyy/MM/dd HH:mm:ss") + "',";
-                SQL = SQL + "'" + endTime.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                SQL = SQL + "'" + startTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
+                SQL = SQL + "'" + endTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
                 SQL = SQL + "0,";
                 SQL = SQL + maxDTW.ToString() + ",";
                 SQL = SQL + "getDate(),";
@@ -1018,7 +1019,7 @@ namespace DetectorThinClient
                 for (int j = 0; j < varVals.Length; j++)
                 {
                     SQL = "insert into [dbo].[P_" + patternId.ToString("00000") + "]([TimeStamp],[TheVal]) values (";
-                    SQL = SQL + "'" + timestamps[j].ToString("yyyy/MM/dd HH:mm:ss") + "'," + varVals[j].ToString() + ")";
+                    SQL = SQL + "'" + timestamps[j].ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'," + varVals[j].ToString() + ")";
 
                     com[0] = new SqlCommand(SQL, con[0]);
                     com[0].ExecuteNonQuery();

@@ -385,8 +385,8 @@ namespace DetectorThinClient.GUI
                 sSql += " where age >" + alarmPolicyRecords[DetectorIndex].DelayBeforeTrigger.ToString();
                 sSql += " and AlertKey = '" + SqlText(alarmPolicyRecords[DetectorIndex].Key) + "'";
                 sSql += " and AlertTypeKey = " + ((int)alarmPolicyRecords[DetectorIndex].AlarmTypeKey).ToString();
-                sSql += " and TimeStamp < '" + DateTime.Now.ToString("yyyy/MM/dd") + "'";
-                sSql += " and TimeStamp > '" + DateTime.Now.AddYears(-1).ToString("yyyy/MM/dd") + "'";
+                sSql += " and TimeStamp < '" + DateTime.Now.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "'";
+                sSql += " and TimeStamp > '" + DateTime.Now.AddYears(-1).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "'";
                 sSql += " group by DatePart(ww,TimeStamp) ";
                 sSql += " order by DatePart(ww, TimeStamp) ";
                 thidx = owner.myDBManager.GetFreeDBConn("LearnMTBEDetector",_modelname);

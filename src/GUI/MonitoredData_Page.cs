@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using static DetectorThinClient.Definitions;
 using System.Data.SqlClient;
+using System.Globalization;
 using DetectorThinClient.GUI;
 using DralaLia.GUI;
 
@@ -256,11 +257,11 @@ namespace DetectorThinClient.GUI
                     //Dates filter
                     if (cbFromDateMonitorFilter.Checked)
                     {
-                        strSQLCommand += " and TimeStamp >='" + dtMinitoredFromDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        strSQLCommand += " and TimeStamp >='" + dtMinitoredFromDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                     if (cbToDateMonitoredData.Checked)
                     {
-                        strSQLCommand += " and TimeStamp <='" + dtMinitoredToDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        strSQLCommand += " and TimeStamp <='" + dtMinitoredToDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
 
                 }
@@ -269,7 +270,7 @@ namespace DetectorThinClient.GUI
                     // Following online ignores both date checkboxes and stops at the owner's last
                     // scanned timestamp. With the default descending order this shows the newest
                     // records up to that point.
-                    strSQLCommand += " and TimeStamp <='" + owner.LastRecordScannedTimeStamp.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    strSQLCommand += " and TimeStamp <='" + owner.LastRecordScannedTimeStamp.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 }
 
                 if (cbDisplayRecordsWithDelay.Checked)

@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Windows.Forms;
 using System;
+using System.Globalization;
 
 namespace DetectorThinClient.GUI
 {
@@ -158,8 +159,8 @@ namespace DetectorThinClient.GUI
             string[,] table = null;
             try
             {
-                string sql = "select Object_Tag ,count(*) from SPA_Historical_Alarms where LimitsViolation = 1 and StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "'" +
-                            " and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and DATEDIFF(minute, StartTimeStamp, EndTimeStamp) <=";
+                string sql = "select Object_Tag ,count(*) from SPA_Historical_Alarms where LimitsViolation = 1 and StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'" +
+                            " and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and DATEDIFF(minute, StartTimeStamp, EndTimeStamp) <=";
 
                 if (!AddStationAFilters().Equals(""))
                 {
@@ -412,7 +413,7 @@ namespace DetectorThinClient.GUI
                         " ,sum(NoData) as NoData" +
                         ",sum(Triplet_T_Value) as Triplet_T_Value FROM SPA_Historical_Alarms as A, SPAObjects as B";
                 sql = sql + " where A.Object_Id = B.Id ";
-                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -433,7 +434,7 @@ namespace DetectorThinClient.GUI
                 {
                     sql = sql + " and B.SPAMeasurement2 = '" + MeasurmentFilter + "' ";
                 }
-                sql = sql + " and StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sql = sql + " and StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 sql = sql + " and TriggerTimeStamp > '2000/01/01 00:00:00'";
                 string sql1 = "SELECT sum(LimitsViolation) as LimitsViolation," +
                                 "sum(PoorPrediction) as PoorPrediction," +
@@ -442,7 +443,7 @@ namespace DetectorThinClient.GUI
                                 ",sum(Triplet_T_Value) as Triplet_T_Value FROM SPA_Current_Alarms as A,SPAObjects as B ";
                 sql1 = sql1 + " where A.Object_Id = B.Id ";
                 // Open events are only bounded by start time, since they have no end yet.
-                sql1 = sql1 + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                sql1 = sql1 + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql1 = sql1 + " and A.StationA = '" + StationsAFilter + "' ";
@@ -620,7 +621,7 @@ namespace DetectorThinClient.GUI
                             "sum(PoorSPALimits) as PoorSPALimits," +
                             "sum(NoData) as NoData from SPA_Historical_Alarms as A,SPAObjects as B ";
                 sql = sql + " where A.Object_Id = B.Id ";
-                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "'" + " and TriggerTimeStamp > '1900-01-01 00:00:00'";
+                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'" + " and TriggerTimeStamp > '1900-01-01 00:00:00'";
 
                 if (!StationsAFilter.Equals(""))
                 {
@@ -739,7 +740,7 @@ namespace DetectorThinClient.GUI
                         "sum(A.NoData) as NoData ";
                 sql = sql + " from SPA_Historical_Alarms As A, SPAObjects as B ";
                 sql = sql + " where A.Object_Id = B.Id ";
-                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and TriggerTimeStamp > '1901-01-01 00:00:00'";
+                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and TriggerTimeStamp > '1901-01-01 00:00:00'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -856,7 +857,7 @@ namespace DetectorThinClient.GUI
                             "sum(A.PoorSPALimits) as PoorSPALimits," +
                             "sum(A.NoData) as NoData from SPA_Historical_Alarms as A, SPAObjects as B ";
                 sql = sql + "where A.Object_Id = B.Id";
-                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "'" + " and a.TriggerTimeStamp > '2000/01/01 00:00:00'";
+                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'" + " and a.TriggerTimeStamp > '2000/01/01 00:00:00'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -976,7 +977,7 @@ namespace DetectorThinClient.GUI
                 // The collate clause lets the StationB compare against ModelName in the other
                 // database even though the two columns use different collations.
                 sql = sql + " where A.StationB = B.ModelName collate SQL_Latin1_General_CP1_CI_AS  and A.Object_Id = C.Id ";
-                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and a.TriggerTimeStamp > '2000/01/01 00:00:00'";
+                sql = sql + " and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and a.TriggerTimeStamp > '2000/01/01 00:00:00'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -1125,7 +1126,7 @@ namespace DetectorThinClient.GUI
                 for (int i = 0; i < sqls.Length; i++)
                 {
                     sqls[i] = "select A.Object_Id,B.Id,count(*) as c from[dbo].[SPA_Historical_Alarms] as A, [dbo].[SPAObjects] as B";
-                    sqls[i] = sqls[i] + " where StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and A.Object_Id = B.Id";
+                    sqls[i] = sqls[i] + " where StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and A.Object_Id = B.Id";
 
                     if (!StationsAFilter.Equals(""))
                     {
@@ -1258,7 +1259,7 @@ namespace DetectorThinClient.GUI
                 // DATEDIFF(...) > 0 leaves out events whose start and end fall in the same minute,
                 // so the first bucket only counts lengths from 1 to 9.
                 sql = "select [StationB],DATEDIFF(n,StartTimeStamp,EndTimeStamp) as TimeLen from [SpatialModels].[dbo].[SPA_Historical_Alarms] as A, SPAObjects as B where A.Object_Id = B.Id and EndTimeStamp > '2020-01-01' and DATEDIFF(n, StartTimeStamp, EndTimeStamp) > 0";
-                sql = sql + " and StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sql = sql + " and StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -1520,7 +1521,7 @@ namespace DetectorThinClient.GUI
                 sql = @" select A.Object_Id,A.StationA,A.StationB,C.SPAMeasurement2,A.StartTimeStamp,A.TriggerTimeStamp,A.EndTimeStamp,C.SPACluster,C.SPACluster,A.LimitsViolation,A.PoorPrediction,A.PoorSPALimits,A.NoData,A.Triplet_T_Value ";
                 sql = sql + @" from SPA_Historical_Alarms as A ,MindsetDetectorSystem.dbo.ModelsList as B, SPAObjects as C ";
                 sql = sql + @" where A.StationB = B.ModelName collate SQL_Latin1_General_CP1_CI_AS  and A.Object_Id = C.Id ";
-                sql = sql + @" and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and a.TriggerTimeStamp > '2000/01/01 00:00:00'";
+                sql = sql + @" and  StartTimeStamp >= '" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EndTimeStamp <= '" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and a.TriggerTimeStamp > '2000/01/01 00:00:00'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -1660,7 +1661,7 @@ namespace DetectorThinClient.GUI
 
                 sql = "select Object_Id,StartTimeStamp,TriggerTimeStamp from  SPA_Historical_Alarms as A, SPAObjects as B where A.Object_Id = B.Id and TriggerTimeStamp > '1900-01-01' and LimitsViolation != 0 ";
                 // The window is the seven days from StartDate; EndDate is not used by this report.
-                sql = sql + " and StartTimeStamp >= '"+ StartDate.ToString("yyyy/MM/dd HH:mm:ss") +"' and EndTimeStamp <= '"+StartDate.AddDays(7).ToString("yyyy/MM/dd HH:mm:ss") +"'";
+                sql = sql + " and StartTimeStamp >= '"+ StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) +"' and EndTimeStamp <= '"+StartDate.AddDays(7).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) +"'";
                 if (!StationsAFilter.Equals(""))
                 {
                     sql = sql + " and A.StationA = '" + StationsAFilter + "' ";
@@ -1860,7 +1861,7 @@ namespace DetectorThinClient.GUI
                     {
                         sql = sql + ids[0];
                     }
-                    sql = sql + " where TimeStamp >='" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and TimeStamp <='" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                    sql = sql + " where TimeStamp >='" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and TimeStamp <='" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                     myConn = myDBManager.GetFreeDBConn("SPA_Report_13_ids", this.DBName);
                         if (myDBManager.GetDataReader(sql, myConn, ref reader))
                         {
@@ -1993,7 +1994,7 @@ namespace DetectorThinClient.GUI
                     {
                         sql = sql + ids[0];
                     }
-                    sql = sql + " where TimeStamp >='" + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and TimeStamp <='" + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                    sql = sql + " where TimeStamp >='" + StartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and TimeStamp <='" + EndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                     myConn = myDBManager.GetFreeDBConn("SPA_Report_13_ids", this.DBName);
                     
                     if (myDBManager.GetDataReader(sql, myConn, ref reader))

@@ -702,7 +702,7 @@ namespace DetectorThinClient.GUI {
                 // The history timestamp is kept to whole seconds in this format.
                 // getDetectorHistory lists it and getDetectorHistoryItem looks it up in this exact
                 // form.
-                sCmd = sCmd + "'" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                sCmd = sCmd + "'" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
                 sCmd += Math.Pow(2, cmbAlertType.SelectedIndex - 1) + ",";
                 sCmd += "'" + sqlText(cmbAlertKey.Text) + "',";
                 if (cbActive.Checked)
@@ -1049,7 +1049,7 @@ namespace DetectorThinClient.GUI {
                 // The timestamp is rebuilt in the same second-precision format used when the
                 // history row was written, so the equality test can match the stored value
                 // exactly.
-                sCmd = "select * from ModelAlertPolicyHistory WITH(NOLOCK) where TimeStamp = '" + ts.ToString("yyyy/MM/dd HH:mm:ss") + "' and  AlarmTypeKey = " + Math.Pow(2, cmbAlertType.SelectedIndex - 1) + " and AlertKey = '" + sqlText(cmbAlertKey.Text) + "' order by TimeStamp desc ";
+                sCmd = "select * from ModelAlertPolicyHistory WITH(NOLOCK) where TimeStamp = '" + ts.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and  AlarmTypeKey = " + Math.Pow(2, cmbAlertType.SelectedIndex - 1) + " and AlertKey = '" + sqlText(cmbAlertKey.Text) + "' order by TimeStamp desc ";
                 iDBConn = myMDModelManager.myDBManager.GetFreeDBConn("getDetectorHistory", modelname);
                 myMDModelManager.myDBManager.GetDataReader(sCmd, iDBConn, ref dr);
                 if (dr != null) {

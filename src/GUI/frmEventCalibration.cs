@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 
 namespace DetectorThinClient.GUI
 {
@@ -168,7 +169,7 @@ namespace DetectorThinClient.GUI
                 // stays intact.
                 str = "Select TimeStamp,[" + lblKey.Text.Replace("]", "]]") + "]" +
                     " from ModelData" +
-                    " where TimeStamp >='" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "' and TimeStamp <='" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    " where TimeStamp >='" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and TimeStamp <='" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 str = str + " order by TimeStamp asc ";
 
@@ -363,8 +364,8 @@ namespace DetectorThinClient.GUI
 
                 // Only events with status 4 and non-trivial details are read, newest first.
                 str = "Select * from ModelEvents where Id >0 and EventStatus = 4  and (DATALENGTH(EventDetails) > 5) ";
-                str = str + " and PendingTimeStamp >= '" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                str = str + " and PendingTimeStamp <= '" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                str = str + " and PendingTimeStamp >= '" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                str = str + " and PendingTimeStamp <= '" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 str = str + " order by PendingTimeStamp desc ";
 
@@ -460,7 +461,7 @@ namespace DetectorThinClient.GUI
                 // This takes the latest reading at or before the trigger time, i.e. the value in
                 // force when the alarm fired.
                 str = "Select top 1 * from ModelData with(NoLock) where TimeStamp" +
-                            " <='" + tDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                            " <='" + tDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 str = str + " order by TimeStamp desc ";
                 Conn = owner.myDBManager.GetFreeDBConn("getTriggerValue1");

@@ -12,6 +12,7 @@ using DetectorThinClient;
 using static DetectorThinClient.Definitions;
 using static ChartDirector.Chart;
 using System.Threading;
+using System.Globalization;
 using ChartDirector;
 
 namespace DetectorThinClient.GUI
@@ -241,7 +242,7 @@ namespace DetectorThinClient.GUI
                 }
                 // The date pickers are formatted the same way as in the other queries, and the SQL
                 // text is compared against TimeStamp as a string literal.
-                sSQL = sSQL + " from ModelData where TimeStamp >='" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "' and TimeStamp <='" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sSQL = sSQL + " from ModelData where TimeStamp >='" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and TimeStamp <='" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 sSQL += " order by TimeStamp asc ";
 
                 iFreeDBConn = owner.myDBManager.GetFreeDBConn("getDynamicRateCaliberation", ModelName);
@@ -497,8 +498,8 @@ namespace DetectorThinClient.GUI
                 // Only status-4 events with non-trivial XML details in the date range are read,
                 // newest first.
                 sSQL = "Select * from ModelEvents where Id >0 and EventStatus = 4  and (DATALENGTH(EventDetails) > 5) ";
-                sSQL += " and PendingTimeStamp >= '" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                sSQL += " and PendingTimeStamp <= '" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sSQL += " and PendingTimeStamp >= '" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                sSQL += " and PendingTimeStamp <= '" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 sSQL += " order by PendingTimeStamp desc ";
 
@@ -594,7 +595,7 @@ namespace DetectorThinClient.GUI
             {
                 // Takes the latest ModelData row at or before tDate. The value is read from the
                 // column named by lblKey.Text, which must exist in that table.
-                sSQL = "Select top 1 * from ModelData with(NoLock) where TimeStamp <='" + tDate.ToString("yyyy/MM/dd HH:mm:ss") + "' order by TimeStamp desc ";
+                sSQL = "Select top 1 * from ModelData with(NoLock) where TimeStamp <='" + tDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' order by TimeStamp desc ";
                 iFreeDBConn = owner.myDBManager.GetFreeDBConn("getTriggerValue1");
                 if (iFreeDBConn == -1)
                 {

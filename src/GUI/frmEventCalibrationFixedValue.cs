@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
+using System.Globalization;
 using static DetectorThinClient.Definitions;
 
 namespace DetectorThinClient.GUI
@@ -157,7 +158,7 @@ namespace DetectorThinClient.GUI
                  // The column name is taken from lblKey.Text, and any ] inside it is doubled so
                  // the bracketed identifier stays intact. Dates use the same format as the
                  // pickers.
-                 get_View = "Select TimeStamp,[" + lblKey.Text.Replace("]", "]]") + "] from ModelData where TimeStamp >='" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "' and TimeStamp <='" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                 get_View = "Select TimeStamp,[" + lblKey.Text.Replace("]", "]]") + "] from ModelData where TimeStamp >='" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and TimeStamp <='" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
 
                 get_View += " order by TimeStamp asc ";
@@ -356,8 +357,8 @@ namespace DetectorThinClient.GUI
             {
                 get_View = "Select * from ModelEvents where Id >0 and EventStatus = 4  and (DATALENGTH(EventDetails) > 5) ";
 
-                get_View = get_View + " and PendingTimeStamp >= '" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                get_View = get_View + " and PendingTimeStamp <= '" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                get_View = get_View + " and PendingTimeStamp >= '" + dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                get_View = get_View + " and PendingTimeStamp <= '" + dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 get_View += " order by PendingTimeStamp desc ";
 
                 reader = owner.myDBManager.GetFreeDBConn("getHistoricalEvents");
@@ -466,7 +467,7 @@ namespace DetectorThinClient.GUI
             {
                 // The query takes the latest reading at or before the trigger time, and returns 0
                 // when there is none.
-                sql1 = "Select top 1 * from ModelData with(NoLock) where TimeStamp <='" + tDate.ToString("yyyy/MM/dd HH:mm:ss") + "' order by TimeStamp desc ";
+                sql1 = "Select top 1 * from ModelData with(NoLock) where TimeStamp <='" + tDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' order by TimeStamp desc ";
 
                 reader = owner.myDBManager.GetFreeDBConn("getTriggerValue1");
 

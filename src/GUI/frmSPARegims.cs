@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Globalization;
 using ChartDirector;
 
 namespace DetectorThinClient.GUI
@@ -283,9 +284,9 @@ namespace DetectorThinClient.GUI
                 // The window runs from now minus the selected hours up to now. With the default of
                 // 12 hours at 14:00, it runs from 02:00 to 14:00. The bounds are written as
                 // yyyy/MM/dd HH:mm:ss text inside the query.
-                string cond2 = sql + cond + DateTime.Now.AddHours(-(int)lastXHours.Value).ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                string cond2 = sql + cond + DateTime.Now.AddHours(-(int)lastXHours.Value).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 string cond3 = " and TimeStamp <='";
-                sql = cond2 + cond3 + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sql = cond2 + cond3 + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 sql += " order by TimeStamp";
                 conn = new SqlConnection("Server = " + owner.ServerName.Trim() + "; Initial Catalog =" + chart_DBName.Trim() + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900");
                 lblLoadingMsg.Text = "Going to database...";

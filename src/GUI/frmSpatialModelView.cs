@@ -14,6 +14,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace DetectorThinClient.GUI
 {
@@ -1609,12 +1610,12 @@ namespace DetectorThinClient.GUI
                 {
                     // The "/" in this format string is replaced by the current culture's date
                     // separator, so the literal sent to SQL depends on the machine culture.
-                    sstring = sstring + " and  StartTimeStamp >= '" + this.dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                    sstring = sstring + " and  StartTimeStamp >= '" + this.dtStartDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 }
 
                 if (cbToDate.Checked)
                 {
-                    sstring = sstring + " and  StartTimeStamp <= '" + this.dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                    sstring = sstring + " and  StartTimeStamp <= '" + this.dtEndDate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 }
 
                 if (cbFilterByMeasurment.Checked)

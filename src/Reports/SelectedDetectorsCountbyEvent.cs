@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Xml;
 using System.Threading;
+using System.Globalization;
 
 namespace DetectorThinClient.Reports
 {
@@ -70,11 +71,11 @@ namespace DetectorThinClient.Reports
             string fromquerycmd = "select * from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%<Key>";
             // EventStatus has no upper bound here, unlike the 4..7 range in ReportEventsPerMonth,
             // and both date bounds always apply regardless of FilterFromDate/FilterToDate.
-            string tsquerycmd = "</Key>%' and PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EventStatus >=4 ";
-            string nodatafromquerycmd = "select * from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%NO_DATA%' and PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and EventStatus >=4 ";
+            string tsquerycmd = "</Key>%' and PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EventStatus >=4 ";
+            string nodatafromquerycmd = "select * from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%NO_DATA%' and PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and EventStatus >=4 ";
             // A communication failure is an event where either the user or the system group
             // classification equals 6.
-            string nocommfromquerycmd = "select * from ModelEvents with(nolock) where PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and (EventGroupClassification = 6 or SystemEventGroupClassification = 6) and EventStatus >=4 ";
+            string nocommfromquerycmd = "select * from ModelEvents with(nolock) where PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and (EventGroupClassification = 6 or SystemEventGroupClassification = 6) and EventStatus >=4 ";
             string cmd;
             SqlDataReader dr = null;
             string[] row = new string[7];
@@ -322,11 +323,11 @@ namespace DetectorThinClient.Reports
         public Boolean RunReport1()
         {
             string cmdfirstpart = "select(select count(*) from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%<Key>";
-            string cmdsecondpart = "</Key>%' and PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ) as total,(select count(*) from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%<Key>";
+            string cmdsecondpart = "</Key>%' and PendingTimeStamp >= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp <= '" + ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ) as total,(select count(*) from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%<Key>";
             // userlimits and nodata are substring matches on the whole EventDetails text, so one
             // event can count in both and in total. No EventStatus filter is applied here.
-            string cmdthirdpart = "</Key>%' and CAST(EventDetails as nvarchar(max)) LIKE '%USER_LIMITS%' and PendingTimeStamp>= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp<='" + ToDate.ToString("yyyy/MM/dd HH:mm:ss") + "') as userlimits,(select count(*) from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%<Key>";
-            string cmdfourthpart = "</Key>%' and CAST(EventDetails as nvarchar(max)) LIKE '%NO_DATA%' and PendingTimeStamp>= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss") + "' and PendingTimeStamp<='" + ToDate.ToString("yyyy/MM/dd HH:mm:ss") + "') as nodata";
+            string cmdthirdpart = "</Key>%' and CAST(EventDetails as nvarchar(max)) LIKE '%USER_LIMITS%' and PendingTimeStamp>= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp<='" + ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "') as userlimits,(select count(*) from ModelEvents with(nolock) where CAST(EventDetails as nvarchar(max)) LIKE '%<Key>";
+            string cmdfourthpart = "</Key>%' and CAST(EventDetails as nvarchar(max)) LIKE '%NO_DATA%' and PendingTimeStamp>= '" + FromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and PendingTimeStamp<='" + ToDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "') as nodata";
             string cmd;
             SqlDataReader dr = null;
             string[] row = new string[5];

@@ -103,8 +103,8 @@ namespace DetectorThinClient.Reports
             try
             {
                 SQLcmd = "Select Min(TimeStamp) as MinDate, Max(TimeStamp) as MaxDate from [dbo].[ModelData] with(nolock)";
-                SQLcmd = SQLcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                SQLcmd = SQLcmd + " where TimeStamp >'" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <'" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 connidx = owner.myDBManager.GetFreeDBConn("getMinMaxDates", ModelName);
                 if (connidx == -1)
                 {
@@ -213,8 +213,8 @@ namespace DetectorThinClient.Reports
                 // or brackets form a valid identifier.
                 string col = "[" + ivar.Replace("]", "]]") + "]";
                 SQLcmd = "Select " + col + " from ModelData ";
-                SQLcmd = SQLcmd + "with(nolock) where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                SQLcmd = SQLcmd + "with(nolock) where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 SQLcmd = SQLcmd + " and " + col + " IS NOT NULL ";
                 // Valid limits are used only when they form a proper range (low < high). Otherwise
                 // the user limits filter the rows, and with both left at 0 only exact zeros
@@ -288,8 +288,8 @@ namespace DetectorThinClient.Reports
             try
             {
                 SQLcmd = "Select count(*) as NN from [dbo].[ModelData] with(nolock)";
-                SQLcmd = SQLcmd + " where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss") + "' ";
+                SQLcmd = SQLcmd + " where TimeStamp >='" + fromDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                SQLcmd = SQLcmd + " and TimeStamp <='" + toDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "' ";
                 SQLcmd = SQLcmd + " and [" + ivar.Replace("]", "]]") + "] is not null";
                 connidx = owner.myDBManager.GetFreeDBConn("getRecordsCount", ModelName);
 

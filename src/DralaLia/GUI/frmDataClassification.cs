@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Globalization;
 using DetectorThinClient;
 
 namespace DralaLia.GUI
@@ -56,8 +57,8 @@ namespace DralaLia.GUI
                 {   // do only if period is at most 7 days. 
                     strSQL = "Update ModelData set UserTag = '" + usertag.ToString();
                     strSQL = strSQL + "', Status = " + status.ToString();
-                    strSQL = strSQL + " where TimeStamp >='" + fromdate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    strSQL = strSQL + " and TimeStamp <='" + todate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    strSQL = strSQL + " where TimeStamp >='" + fromdate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    strSQL = strSQL + " and TimeStamp <='" + todate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                     if (!sqlcondition.Equals("") && this.cbCondition.Checked)
                     {
@@ -71,7 +72,7 @@ namespace DralaLia.GUI
 
                     if (status == 5)             // if this is maintenance classification, then update ModelParameters accordingly.
                     {
-                        strSQL = "Update ModelParameters set ParameterValue = '" + todate.ToString("yyyy/MM/dd HH:mm:ss") +
+                        strSQL = "Update ModelParameters set ParameterValue = '" + todate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) +
                                  "' where ParameterDescription like 'LAST_MAINTENANCE_TIMESTAMP'";
                         if (checkUpdateMaintenance(todate))
                         {

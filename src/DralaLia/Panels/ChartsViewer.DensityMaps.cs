@@ -6,6 +6,7 @@ using System.Threading;
 using ChartDirector;
 using DetectorThinClient;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace DralaLia.Panels
 {
@@ -52,8 +53,8 @@ namespace DralaLia.Panels
 
                 if (rbHistoryChart.Checked)
                 {
-                    sqlLine += " where TimeStamp >='" + this.dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    sqlLine += " and TimeStamp <='" + this.dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    sqlLine += " where TimeStamp >='" + this.dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    sqlLine += " and TimeStamp <='" + this.dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                     sqlLine += " and Combination = '" + this.cmbCombinations.SelectedItem.ToString().Trim().Replace("'", "''") + "'";
 
@@ -775,8 +776,8 @@ namespace DralaLia.Panels
                 {
                     sqlLine = "Select TimeStamp,[" + clmQuery.Replace("]", "]]") + "] from ModelData with(nolock)";
 
-                    sqlLine = sqlLine + " where TimeStamp >='" + this.dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    sqlLine = sqlLine + " and TimeStamp <='" + this.dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    sqlLine = sqlLine + " where TimeStamp >='" + this.dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    sqlLine = sqlLine + " and TimeStamp <='" + this.dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                     sqlLine += "  order by TimeStamp ";
                 }           
@@ -1117,8 +1118,8 @@ namespace DralaLia.Panels
 
                 if (rbHistoryChart.Checked)
                 {
-                    sqlLine = sqlLine + " and TimeStamp >='" + this.dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    sqlLine = sqlLine + " and TimeStamp <='" + this.dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    sqlLine = sqlLine + " and TimeStamp >='" + this.dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    sqlLine = sqlLine + " and TimeStamp <='" + this.dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 }
 
                 sqlLine += " order by TimeStamp";

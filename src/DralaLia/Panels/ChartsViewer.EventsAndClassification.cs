@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
+using System.Globalization;
 using ChartDirector;
 using DetectorThinClient;
 using static DetectorThinClient.Definitions;
@@ -44,16 +45,16 @@ namespace DralaLia.Panels
                 // getting events from DB
                 if (rbHistoryChart.Checked)
                 {
-                    sqlr = "Select * from ModelEvents with(nolock) where TriggerTimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    sqlr += " and  TriggerTimeStamp <= '" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    sqlr = "Select * from ModelEvents with(nolock) where TriggerTimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    sqlr += " and  TriggerTimeStamp <= '" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 }
                 else
                 {
                     // Live mode looks back LastXDays days plus LastXHoures hours from now. For
                     // example, 1 day and 6 hours gives a 30 hour window ending at the current
                     // time.
-                    sqlr = "Select * from ModelEvents with(nolock) where TriggerTimeStamp >='" + DateTime.Now.AddDays(-(double)LastXDays.Value).AddHours(-(double)LastXHoures.Value).ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    sqlr += " and  TriggerTimeStamp <= '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    sqlr = "Select * from ModelEvents with(nolock) where TriggerTimeStamp >='" + DateTime.Now.AddDays(-(double)LastXDays.Value).AddHours(-(double)LastXHoures.Value).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    sqlr += " and  TriggerTimeStamp <= '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 }
 
                 // Only events that have details (more than 5 bytes), are not classified as 2, and
@@ -177,8 +178,8 @@ namespace DralaLia.Panels
 
             try
             {
-                sqlr = "Select * from ManualQualitySamples with(nolock) where TimeStamp >='" + ChartStartDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                sqlr += " and  TimeStamp <= '" + ChartEndDate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sqlr = "Select * from ManualQualitySamples with(nolock) where TimeStamp >='" + ChartStartDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                sqlr += " and  TimeStamp <= '" + ChartEndDate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 con = owner.myDBManager.GetFreeDBConn("displayManualSamples", modelname);
                 if (con == -1)
@@ -485,12 +486,12 @@ namespace DralaLia.Panels
 
                     userClassificationCommand = "Update ModelEvents set UserClassification = " + f.Classification.ToString() + ",";
                     userClassificationCommand += " EventGroupClassification = " + f.cmbEventGroupClassification.SelectedIndex.ToString() + ",";
-                    userClassificationCommand += " CLassificationTimeStamp = '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "',";
+                    userClassificationCommand += " CLassificationTimeStamp = '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "',";
 
                     if (f.SingleClass)
                         userClassificationCommand += " UserDetails = '" + (f.userdetails_xml_text ?? "").Replace("'", "''") + "',";
 
-                    userClassificationCommand += " LastUpdateTimeStamp = '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    userClassificationCommand += " LastUpdateTimeStamp = '" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                     userClassificationCommand += " where Id = " + Id;
                     // Without Overwrite, only events that are still unclassified (0 or NULL) are

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace DralaLia.Panels
 {
@@ -141,16 +142,16 @@ namespace DralaLia.Panels
                     // ends inclusive.
                     tfrom = ts.AddDays(-(double)LastXDays.Value);
                     tfrom = tfrom.AddHours(-(double)LastXHoures.Value);
-                    SQL = SQL + " where TimeStamp >='" + tfrom.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    SQL = SQL + " and TimeStamp <='" + ts.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    SQL = SQL + " where TimeStamp >='" + tfrom.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    SQL = SQL + " and TimeStamp <='" + ts.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     ChartStartDate = new DateTime(tfrom.Ticks);
                     ChartEndDate = new DateTime(ts.Ticks);
 
                 }
                 else
                 {
-                    SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     ChartStartDate = new DateTime(dtStartTime.Value.Ticks);
                     ChartEndDate = new DateTime(dtEnddate.Value.Ticks);
                 }
@@ -404,14 +405,14 @@ namespace DralaLia.Panels
                     ts = owner.myDataRepository.Models[modelindex].LastRecordTimeStamp;
                     tfrom = ts.AddDays(-(double)LastXDays.Value);
                     tfrom = tfrom.AddHours(-(double)LastXHoures.Value);
-                    SQL = SQL + " where TimeStamp >='" + tfrom.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    SQL = SQL + " and TimeStamp <='" + ts.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    SQL = SQL + " where TimeStamp >='" + tfrom.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    SQL = SQL + " and TimeStamp <='" + ts.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                  
                 }
                 else
                 {
-                    SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 }
 
                 if (cmbCombinations.SelectedItem != null)
@@ -570,8 +571,8 @@ namespace DralaLia.Panels
                     if (rbHistoryChart.Checked)
                     {
 
-                        SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                         // In history mode this dereferences the selected combination without a
                         // null check, so having no selection throws. In online mode without the
                         // all-data option, the query has no filter at all.
@@ -726,8 +727,8 @@ namespace DralaLia.Panels
                     if (rbHistoryChart.Checked)
                     {
 
-                        SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                         if (cmbCombinations.SelectedItem != null)
                         {
                             SQL = SQL + " and Combination = '" + cmbCombinations.SelectedItem.ToString().Trim().Replace("'", "''") + "'";
@@ -869,8 +870,8 @@ namespace DralaLia.Panels
                 if (rbHistoryChart.Checked)
                 {
 
-                    SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                    SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                    SQL = SQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    SQL = SQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     SQL = SQL + " and Combination = '" + cmbCombinations.SelectedItem.ToString().Trim().Replace("'", "''") + "'";
                 }
                 else

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
+using System.Globalization;
 
 namespace DralaLia.Panels
 {
@@ -96,13 +97,13 @@ namespace DralaLia.Panels
                         OnlineStartTime = OnlineStartTime.AddHours(-1.0 * (double)this.LastXHoures.Value);
                         // Both bounds are inclusive and written as text in yyyy/MM/dd HH:mm:ss
                         // form, which the server must parse as a date.
-                        sSQLfixtime = sSQLfixtime + " where TimeStamp >='" + OnlineStartTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        sSQLfixtime = sSQLfixtime + " and TimeStamp <='" + OnlineEndTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        sSQLfixtime = sSQLfixtime + " where TimeStamp >='" + OnlineStartTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        sSQLfixtime = sSQLfixtime + " and TimeStamp <='" + OnlineEndTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                     else
                     {
-                        sSQLfixtime = sSQLfixtime + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        sSQLfixtime = sSQLfixtime + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        sSQLfixtime = sSQLfixtime + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        sSQLfixtime = sSQLfixtime + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                 }
                 // Run detection compares each row with the one before it, so the rows must come in
@@ -333,13 +334,13 @@ namespace DralaLia.Panels
                         OnlineStartTime = OnlineEndTime.AddDays(-1.0 * (double)this.LastXDays.Value);
                         OnlineStartTime = OnlineStartTime.AddHours(-1.0 * (double)this.LastXHoures.Value);
 
-                        sSQLrawdata = sSQLrawdata + " where TimeStamp >='" + OnlineStartTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        sSQLrawdata = sSQLrawdata + " and TimeStamp <='" + OnlineEndTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        sSQLrawdata = sSQLrawdata + " where TimeStamp >='" + OnlineStartTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        sSQLrawdata = sSQLrawdata + " and TimeStamp <='" + OnlineEndTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                     else
                     {
-                        sSQLrawdata = sSQLrawdata + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        sSQLrawdata = sSQLrawdata + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        sSQLrawdata = sSQLrawdata + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        sSQLrawdata = sSQLrawdata + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                 }
                 sSQLrawdata = sSQLrawdata + " order by TimeStamp";
@@ -515,8 +516,8 @@ namespace DralaLia.Panels
                 // Select * depends on column order, because the values are read by ordinal
                 // position from 6 onward.
                 sSQL = "Select * from ModelData with(nolock)";
-                sSQL = sSQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                sSQL = sSQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                sSQL = sSQL + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                sSQL = sSQL + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                 sSQL = sSQL + " order by TimeStamp";
 
@@ -887,8 +888,8 @@ namespace DralaLia.Panels
 
 
 
-                        sSQLmulti = sSQLmulti + " where TimeStamp >='" + OnlineStartTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        sSQLmulti = sSQLmulti + " and TimeStamp <='" + OnlineEndTime.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        sSQLmulti = sSQLmulti + " where TimeStamp >='" + OnlineStartTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        sSQLmulti = sSQLmulti + " and TimeStamp <='" + OnlineEndTime.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                         // ChartStartDate and ChartEndDate are set only when a window is used. With
                         // all data selected, they keep their earlier values.
                         ChartStartDate = new DateTime(OnlineStartTime.Ticks);
@@ -896,8 +897,8 @@ namespace DralaLia.Panels
                     }
                     else
                     {
-                        sSQLmulti = sSQLmulti + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        sSQLmulti = sSQLmulti + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        sSQLmulti = sSQLmulti + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        sSQLmulti = sSQLmulti + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
 
                         ChartStartDate = new DateTime(dtStartTime.Value.Ticks);
                         ChartEndDate = new DateTime(dtEnddate.Value.Ticks);

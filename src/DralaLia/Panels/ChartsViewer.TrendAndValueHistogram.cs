@@ -6,6 +6,7 @@ using ChartDirector;
 using DetectorThinClient;
 using System.Data.SqlClient;
 using System.Threading;
+using System.Globalization;
 
 namespace DralaLia.Panels
 {
@@ -155,13 +156,13 @@ namespace DralaLia.Panels
                         TSPfirstdate = TSPfirstdate.AddHours(-(double)LastXHoures.Value);
                         // Dates are written into the SQL text as literals in yyyy/MM/dd HH:mm:ss
                         // form. Both ends are inclusive.
-                        QueryString = QueryString + " where TimeStamp >='" + TSPfirstdate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        QueryString = QueryString + " and TimeStamp <='" + TSPlastdate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        QueryString = QueryString + " where TimeStamp >='" + TSPfirstdate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        QueryString = QueryString + " and TimeStamp <='" + TSPlastdate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                     else
                     {
-                        QueryString = QueryString + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        QueryString = QueryString + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        QueryString = QueryString + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        QueryString = QueryString + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                 }
 
@@ -903,13 +904,13 @@ namespace DralaLia.Panels
                         TSPlastdate = owner.myDataRepository.Models[modelindex].LastRecordTimeStamp;
                         TSPfirstdate = TSPlastdate.AddDays(-(double)LastXDays.Value);
                         TSPfirstdate = TSPfirstdate.AddHours(-(double)LastXHoures.Value);
-                        QueryString = QueryString + " where TimeStamp >='" + TSPfirstdate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        QueryString = QueryString + " and TimeStamp <='" + TSPlastdate.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        QueryString = QueryString + " where TimeStamp >='" + TSPfirstdate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        QueryString = QueryString + " and TimeStamp <='" + TSPlastdate.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                     else
                     {
-                        QueryString = QueryString + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
-                        QueryString = QueryString + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss") + "'";
+                        QueryString = QueryString + " where TimeStamp >='" + dtStartTime.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                        QueryString = QueryString + " and TimeStamp <='" + dtEnddate.Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     }
                 }
 
