@@ -895,10 +895,7 @@ namespace DetectorThinClient
 
                 strCmd = strCmd + " where PendingTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
 
-                int connindex = owner.myDBManager.GetFreeDBConn("updateEventsInDB");
-
                 owner.myDBManager.ExeCmd(strCmd, ref rowCount, ModelName);
-                owner.myDBManager.FreeDBConn(connindex);
                 return true;
             }
             catch (Exception ex)
@@ -965,10 +962,7 @@ namespace DetectorThinClient
             {
                 strCmd = "Select * from ModelEvents with(nolock) where PendingTimeStamp = '" + String.Format(CultureInfo.InvariantCulture, "{0:yyyy/MM/dd HH:mm:ss}", timestamp) + "'";
 
-                int connindex = owner.myDBManager.GetFreeDBConn("getEventId");
-                bool gotTable = owner.myDBManager.GetDataTable(strCmd, ref aDT, "");
-                owner.myDBManager.FreeDBConn(connindex);
-                if (gotTable)
+                if (owner.myDBManager.GetDataTable(strCmd, ref aDT, ""))
                 {
                     // The first column of the first matching row is taken as the Id. This depends
                     // on Id being the first column returned by select *.
