@@ -117,11 +117,11 @@ namespace DetectorThinClient {
                     {
                         fs.Close();
                     }
+
+                    if (fMap == null)
+                        flogin.ShowDialog();
                 }
                 else
-                    flogin.ShowDialog();
-
-                if (fMap == null)
                     flogin.ShowDialog();
             }
             catch (Exception ex)

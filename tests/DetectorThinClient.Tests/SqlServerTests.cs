@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using DetectorThinClient;
 using Xunit;
 
@@ -18,6 +19,20 @@ namespace DetectorThinClient.Tests
             Assert.False(p.myDBManager.LoginOpenDBConn(0, "Login", "sa", "wrong"));
             p.myDBManager.ServerName = "nosuchserver";
             Assert.False(p.myDBManager.LoginOpenDBConn(0, "Login", "sa", "pw"));
+
+            // Started with no saved login, a login form closed by its close box is not shown again.
+            string cwd = Environment.CurrentDirectory;
+            int shown = 0;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { shown++; f.Close(); break; } };
+            try
+            {
+                Environment.CurrentDirectory = TestHost.NewDir();
+                timer.Start();
+                new Program().RunMe();
+            }
+            finally { timer.Dispose(); Environment.CurrentDirectory = cwd; }
+            Assert.Equal(1, shown);
         }
 
         [Fact]
