@@ -254,6 +254,8 @@ namespace DetectorThinClient
                       
                        
                    }
+                   if (dr != null) dr.Close();
+                   owner.myDBManager.FreeDBConn(conidx);
                }
            }
         catch (Exception ex)

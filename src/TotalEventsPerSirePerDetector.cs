@@ -169,8 +169,8 @@ namespace DetectorThinClient
             return retval;
         }
         /// <summary>
-        /// Each reader row fills one cell. A later row that maps to the same row and column
-        /// overwrites the earlier value and does not add to it.
+        /// Each reader row adds its total to one cell. A later row that maps to the same row and
+        /// column adds to the earlier value.
         /// </summary>
         private void writeDataToResults(string modelName) {
             int alarmTypeKey = 0;
@@ -242,6 +242,7 @@ namespace DetectorThinClient
                     colidx = getColumnIndex(modelName);
                     if (rowidx != -1 && colidx != -1) {
                         if (Results.Rows[rowidx][colidx] != null) {
+                            if (Results.Rows[rowidx][colidx] != DBNull.Value) total += int.Parse(Results.Rows[rowidx][colidx].ToString());
                             Results.Rows[rowidx][colidx] = total.ToString();
                         }
                         else

@@ -65,7 +65,7 @@ namespace DetectorThinClient.Reports
             {
                 connStr = "Server = " + owner.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";UID=<DB_USER>;Password=<DB_PASSWORD>;Connection Timeout=900";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
                 con = new SqlConnection(connStr);
                 con.Open();
             }
@@ -267,6 +267,7 @@ namespace DetectorThinClient.Reports
                     {
                         if (Results.Rows[rowIndex][columnIndex] != null)
                         {
+                            if (Results.Rows[rowIndex][columnIndex] != DBNull.Value) total += int.Parse(Results.Rows[rowIndex][columnIndex].ToString());
                             Results.Rows[rowIndex][columnIndex] = total.ToString();
                         }
                         else

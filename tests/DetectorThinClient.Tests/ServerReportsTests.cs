@@ -107,17 +107,23 @@ namespace DetectorThinClient.Tests
         {
             frmServerReports f = Open();
             Assert.Equal(rows, Run(f, idx, "M1", "M2"));
+            // Every pooled connection that the report took is free again.
+            Assert.All(F<Program>(f, "owner").myDBManager.dbConnNames, n => Assert.True(string.IsNullOrEmpty(n), n));
             f.Close();
         }
 
         [Fact]
-        public void SubgroupsCountUnclassifiedEventsWithGroupZero()
+        public void RowsThatMeetInOneCellAreAdded()
         {
             string s = TestHost.NewServer("M3");
             TestHost.Exec(s, "MindsetDetectorSystem", "insert into ModelsList (ModelName, ModelStatus) values ('M3',1)");
-            TestHost.Exec(s, "M3", Ev + E("2026-10-05 10:00:00", 4, "4", "0", "0", D(A("VAR_ROC", "Flow"))) + "," + E("2026-10-06 10:00:00", 4, "4", "null", "null", D(A("VAR_ROC", "Flow"))));
+            TestHost.Exec(s, "M3", Ev + E("2026-10-05 10:00:00", 4, "4", "0", "0", D(A("VAR_ROC", "Flow"))) + "," + E("2026-10-06 10:00:00", 4, "4", "null", "null", D(A("VAR_ROC", "Flow"))) + ";" +
+                "insert into ModelVersions (ModelXML) values (" + X("<Variable><No>1</No><Name>A</Name><SemanticName>S</SemanticName></Variable><Variable><No>2</No><Name>B</Name><SemanticName>S</SemanticName></Variable>") + ");" +
+                Pol + "(1,'A',1,0,0,0,0,null),(1,'B',2,0,0,0,0,null)");
             frmServerReports f = Open(s);
+            // Unclassified events count with group 0; variables that share a semantic name share a row.
             Assert.Equal("M3,2,2", Run(f, 6, "M3")[0]);
+            Assert.Equal(new[] { "VAR_OUT_OF_USER_LIMITS,A,S,3" }, Run(f, 5, "M3"));
             f.Close();
         }
 
