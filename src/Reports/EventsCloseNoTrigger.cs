@@ -53,7 +53,7 @@ namespace DetectorThinClient.Reports
             {
                 connStr = "Server = " + owner.ServerName.Trim();
                 connStr = connStr + "; " + "Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";" + "UID=<db-user>" + ";" + "Password=<db-password>" + ";" + "Connection Timeout=900";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();
@@ -132,7 +132,7 @@ namespace DetectorThinClient.Reports
             {
                 connStr = "Server = " + owner.ServerName.Trim();
                 connStr = connStr + "; " + "Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";" + "UID=<db-user>" + ";" + "Password=<db-password>" + ";" + "Connection Timeout=900";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
 
                 con = new SqlConnection(connStr);
                 con.Open();

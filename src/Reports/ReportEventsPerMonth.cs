@@ -75,7 +75,7 @@ namespace DetectorThinClient.Reports
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
                 // The 900 second timeout covers only the connection attempt, not the time a query
                 // runs.
-                connStr = connStr + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
                 con = new SqlConnection(connStr);
                 con.Open();
                 return true;
@@ -470,7 +470,7 @@ namespace DetectorThinClient.Reports
             {
                 connStr = "Server = " + owner.ServerName.Trim();
                 connStr = connStr + "; Initial Catalog =" + modelName.Trim();
-                connStr = connStr + ";UID=<db-user>;Password=<db-password>;Connection Timeout=900";
+                connStr = connStr + ";" + new SqlConnectionStringBuilder { UserID = owner.myDBManager.UserName, Password = owner.myDBManager.Password }.ConnectionString + ";Connection Timeout=900";
                 if (dr != null && !dr.IsClosed)
                     dr.Close();
                 if (con != null)
