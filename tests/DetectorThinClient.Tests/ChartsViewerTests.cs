@@ -346,7 +346,11 @@ namespace DetectorThinClient.Tests
         public void ClassifyingAnEventUpdatesItAndTagsItsData()
         {
             Program p;
-            ChartsViewer v = Draw(Open(NewModel(), out p), 0);
+            string server = NewModel();
+            TestHost.Exec(server, "M1", "insert into ModelEvents (Id, PendingTimeStamp, TriggerTimeStamp, CloseTimeStamp, EventSeverity, EventStatus, EventDetails) values " +
+                "(9, '2023-12-31 23:57:00', '2023-12-31 23:58:00', '2024-01-01 00:01:00', 3, 6, '<EventDetails><Alarm><Key>PH</Key><AlarmTypeKey>256</AlarmTypeKey></Alarm></EventDetails>');" +
+                "insert into ModelData (TimeStamp, PH) values ('2023-12-31 23:59:00', 7), ('2024-01-01 00:00:00', 7)");
+            ChartsViewer v = Draw(Open(server, out p), 0);
             G<CheckedListBox>(v, "lstEvents").SetItemChecked(0, true);
             Classifying(d =>
             {
@@ -367,6 +371,14 @@ namespace DetectorThinClient.Tests
             Classifying(d => G<ComboBox>(d, "cmbClassification").SelectedIndex = 1, () => Do(v, "btnTagHistoricalRecords_Click", null, EventArgs.Empty));
             Assert.Equal(4, Rows(p, "select UserClassification from ModelEvents where Id = 7").Rows[0][0]);
             Assert.Equal(0, Rows(p, "select TimeStamp from ModelData where UserTag = 1").Rows.Count);
+            Assert.DoesNotContain("UpdateEventsClassification", p.myDBManager.dbConnNames);
+
+            // An event across the new year tags the records of its whole span.
+            G<DateTimePicker>(v, "dtStartTime").Value = T0.AddHours(-11);
+            TestHost.DismissingDialogs(() => Do(v, "btnRefershChart_Click", null, EventArgs.Empty));
+            G<CheckedListBox>(v, "lstEvents").SetItemChecked(0, true);
+            Classifying(d => G<ComboBox>(d, "cmbClassification").SelectedIndex = 1, () => Do(v, "btnTagHistoricalRecords_Click", null, EventArgs.Empty));
+            Assert.Equal(2, Rows(p, "select TimeStamp from ModelData where UserTag = 1").Rows.Count);
         }
 
         static object Do2(object o, string m, params object[] a) { return o.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, a); }

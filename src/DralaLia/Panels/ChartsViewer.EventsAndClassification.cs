@@ -111,6 +111,7 @@ namespace DralaLia.Panels
                         // than throwing.
                         xzone = (double)(eventdate.Ticks - ChartStartDate.Ticks) / (double)(ChartEndDate.Ticks - ChartStartDate.Ticks);
 
+                        comment = "";
                         if (sqlrdr["EventDetails"] != DBNull.Value)
                         {
                             eventXML = (string)sqlrdr["EventDetails"];
@@ -125,11 +126,9 @@ namespace DralaLia.Panels
                                 {
                                     alarmname = node.SelectSingleNode("Key").InnerText;
                                     alarmtype = node.SelectSingleNode("AlarmTypeKey").InnerText;
-                                    // comment is declared outside the loop and never reset, so
-                                    // each event's text also carries the alarms of every earlier
-                                    // event in the list. The separator is the literal characters
-                                    // "/n".
-                                    comment = comment + alarmname + " - " + alarmtype + "/n";
+                                    // comment is reset for each event, so it lists that event's
+                                    // alarms, one a line.
+                                    comment = comment + alarmname + " - " + alarmtype + "\n";
                                     // An alarm whose Key is "*" marks the event as manual.
                                     // isManual is reset only when the event has non-empty
                                     // EventDetails.
@@ -511,6 +510,7 @@ namespace DralaLia.Panels
                     if (!owner.myDBManager.ExeCmd(userClassificationCommand, con2, ref recordcount) || recordcount == 0)
                     {
                         MessageBox.Show("Unable to update event classification. Please see log file for details");
+                        owner.myDBManager.FreeDBConn(con2);
                         return;
                     }
 
@@ -531,10 +531,8 @@ namespace DralaLia.Panels
                         // instant.
                         if (!closetimestamp.Equals(""))
                         {
-                            // This compares the timestamps as strings, so the result follows the
-                            // culture format produced by ToString above rather than true time
-                            // order.
-                            if (triggertimestamp.CompareTo(closetimestamp) <= 0)
+                            // The timestamps are compared as the times they stand for.
+                            if (Convert.ToDateTime(triggertimestamp) <= Convert.ToDateTime(closetimestamp))
                                 UserTagsCommand += " and TimeStamp <='" + closetimestamp + "'";
                             else
                                 UserTagsCommand += " and TimeStamp <='" + triggertimestamp + "'";
@@ -543,16 +541,16 @@ namespace DralaLia.Panels
                         if (!owner.myDBManager.ExeCmd(UserTagsCommand, con2, ref recordcount2))
                         {
                             MessageBox.Show("Unable to update data table user tag classification. Please see log file for details");
+                            owner.myDBManager.FreeDBConn(con2);
                             return;
                         }
                     }
-                    // con2 is released only on this path. The early returns above and the catch
-                    // block do not free it.
                     owner.myDBManager.FreeDBConn(con2);
                 }
             }
             catch (Exception ex)
             {
+                owner.myDBManager.FreeDBConn(con2);
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
                 return;
             }
