@@ -304,6 +304,10 @@ namespace DetectorThinClient
             }
             catch (Exception e)
             {
+                if (dr != null)
+                    dr.Close();
+                if (connidx != -1)
+                    owner.myDBManager.FreeDBConn(connidx);
                 owner.myLogManager.AddLine2LogFile(e.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 return false;
             }

@@ -319,6 +319,14 @@ namespace DetectorThinClient.Reports
             catch (Exception Ex)
             {
                 owner.myLogManager.AddLine2LogFile(Ex.Message, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
+                if (dr != null)
+                {
+                    dr.Close();
+                }
+                if (connidx != -1)
+                {
+                    owner.myDBManager.FreeDBConn(connidx);
+                }
                 return false;
             }
         }
