@@ -261,11 +261,10 @@ namespace DetectorThinClient.GUI
                                                 highstatlim = owner.myDataRepository.Models[ModelIndex].Variables[j1].StatisticsHigh;
 
                                             // The tolerance widens each limit by i1 percent of
-                                            // that limit's own value. With high 100, low 20 and i1
-                                            // = 10, a reading alarms above 110 or below 18.
-                                            // Because the widening is relative to the limit, a
-                                            // negative low limit moves upward as i1 grows.
-                                            if (tempCalc > highstatlim + highstatlim * Convert.ToDouble(i1) * 0.01 || tempCalc < lowstatlim - lowstatlim * Convert.ToDouble(i1) * 0.01)
+                                            // that limit's own size. With high 100, low 20 and i1
+                                            // = 10, a reading alarms above 110 or below 18; a low
+                                            // limit of -20 moves down to -22.
+                                            if (tempCalc > highstatlim + Math.Abs(highstatlim) * Convert.ToDouble(i1) * 0.01 || tempCalc < lowstatlim - Math.Abs(lowstatlim) * Convert.ToDouble(i1) * 0.01)
                                             {
                                                 if (!alarm)
                                                 {   //Starting a new alarm
@@ -543,8 +542,8 @@ namespace DetectorThinClient.GUI
                     highstatlim = Convert.ToDouble(dgParameters.Rows[1].Cells[1].Value);
                     // The values handed back are offsets, not absolute limits. With low 20, high
                     // 100 and 10%, highstatlim becomes 10 and lowstatlim becomes -2.
-                    highstatlim = highstatlim * Convert.ToDouble(_chosen_precentage) * 0.01;
-                    lowstatlim = -1 * (lowstatlim * Convert.ToDouble(_chosen_precentage) * 0.01);
+                    highstatlim = Math.Abs(highstatlim) * Convert.ToDouble(_chosen_precentage) * 0.01;
+                    lowstatlim = -1 * (Math.Abs(lowstatlim) * Convert.ToDouble(_chosen_precentage) * 0.01);
                     // The flag must be set before UpdateCaliberationFileds, which reads it
                     // together with the chosen values.
                     this.Policy_Owner.IfToUpdateCaliberation = true;

@@ -176,6 +176,16 @@ namespace DetectorThinClient.Tests
             Assert.Equal(1, f.nudDelayBeforeTrigger.Value);
             Assert.Equal(-0.4, double.Parse(f.txtParameter1.Text), 6);
             Assert.Equal(1.6, double.Parse(f.txtParameter2.Text), 6);
+
+            // Negative limits widen outwards too: the mirrored data and limits count the same.
+            TestHost.Exec(server, "M1", "update ModelData set Flow = -Flow");
+            par[1, 0].Value = "-8";
+            par[1, 1].Value = "-2";
+            Click(c, "btnRunCalibration_Click");
+            Assert.Equal(new[] { new[] { "0", "2", "1" }, new[] { "1", "1", "0" }, new[] { "2", "1", "0" } }, Grid(c));
+            Choose(c, 1, 2);
+            Assert.Equal(-1.6, double.Parse(f.txtParameter1.Text), 6);
+            Assert.Equal(0.4, double.Parse(f.txtParameter2.Text), 6);
         }
 
         [Fact]
