@@ -311,8 +311,8 @@ namespace DetectorThinClient.GUI
 
                     labels[numOfrecords - 1] = ((DateTime)reader["TimeStamp"]).ToString("yyyy/MM/dd HH:mm:ss");
                     // The column value is read by name and unboxed straight to double. A NULL
-                    // reading or a non-float column throws, which goes to the catch and leaves the
-                    // arrays at whatever length they had before this call.
+                    // reading or a non-float column throws, which goes to the catch and empties
+                    // the arrays.
                     data1[numOfrecords - 1] = (double)reader[chart_VarName];
                     lblLoadingMsg.Text = "Reading.." + labels[numOfrecords - 1];
                     Application.DoEvents();
@@ -328,8 +328,11 @@ namespace DetectorThinClient.GUI
 
             catch (Exception ex)
             {
-                // Resets the wait cursor set by displayRawDataCharts, because this failure path
-                // never returns through it.
+                // A failed read leaves no points, so the chart is not drawn from the buffers of an
+                // earlier query. Also resets the wait cursor set by displayRawDataCharts.
+                Array.Resize(ref labels, 0);
+                Array.Resize(ref data1, 0);
+                if (conn != null) conn.Close();
                 Cursor = Cursors.Default;
                 owner.myLogManager.AddLine2LogFile((ex.Message), this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
             }
@@ -361,8 +364,8 @@ namespace DetectorThinClient.GUI
             {
                 Cursor = Cursors.WaitCursor;
                 Chart.setLicenseCode("CHARTDIRECTOR_LICENSE_CODE");
-                // Fills labels and data1 first. If this query fails, the chart is still drawn from
-                // whatever the arrays held before.
+                // Fills labels and data1 first. If this query fails, they are empty and the chart
+                // is drawn without points.
                 getDataFromModels();
                 XYChart c = new XYChart(Width - 10, 250, 15658751, 0, 1);
                 c.setRoundedFrame();

@@ -1420,11 +1420,11 @@ namespace DetectorThinClient.GUI
                 else
                     owner.DBIsOpen = true;
 
-                // DISTINCT collapses identical rows that come back from the two listed tables. The
-                // fixed date condition comes first so that filterOn starts as true, and every
-                // later clause is then added with a leading " and ".
+                // Each alarm is joined to its object. The fixed date condition comes first so that
+                // filterOn starts as true, and every later clause is then added with a leading
+                // " and ".
                 string sstring = "SELECT DISTINCT Object_Id,Object_Tag,Notes,StartTimeStamp,TriggerTimeStamp,AlarmAge,LastUpdateTimeStamp,Notes from SPA_Current_Alarms,SPAObjects WITH(NOLOCK) ";
-                sstring += " where TriggerTimeStamp > '1901-01-01 00:00:00.000' ";
+                sstring += " where SPA_Current_Alarms.Object_Id = SPAObjects.Id and TriggerTimeStamp > '1901-01-01 00:00:00.000' ";
                 filterOn = true;
                 // add filters clauses
 

@@ -121,11 +121,15 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
         [Fact]
         public void CurrentAndHistoricAlarmsAreListed()
         {
-            frmSpatialModelView v = Opened(Logged());
+            Program p = Logged();
+            // An alarm of an object that is not among the spatial objects is not listed.
+            TestHost.Exec(p.ServerName, "SpatialModels", "INSERT INTO SPA_Current_Alarms VALUES (9,'M9-M8 Flow','gone','M9','M8',NULL,'North','Flow','2026-11-07 10:00:00','2026-11-07 10:30:00','2026-11-07 11:00:00',30,1,0,0,0,0)");
+            frmSpatialModelView v = Opened(p);
             F<TabControl>(v, "tbSPAControl").SelectedIndex = 3;
             DataGridView alarms = F<DataGridView>(v, "dgSPACurrentAlarms");
             Assert.Equal(new[] { "2", "M2-M3 Pressure", "high pressure", "2026/11/07 10:00:00", "2026/11/07 10:30:00", "-", "30", "2026/11/07 11:00:00", "high pressure" },
                 Enumerable.Range(0, 9).Select(c => (string)alarms[c, 0].Value));
+            Assert.Equal(new[] { "2" }, Column(alarms, 0));
 
             F<RadioButton>(v, "rbHistoricAlarms").Checked = true;
             Click(v, "btnRefreshSpatialModelData_Click");
