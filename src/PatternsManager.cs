@@ -721,7 +721,10 @@ namespace DetectorThinClient
                     endTimeStamp = GUIEndDate;
                 }
 
-                LoadTargetData(TargetDatabase, startTimeStamp, endTimeStamp, varName);
+                // A day whose data can't be loaded is skipped, so no earlier day's data is
+                // analysed under its date.
+                if (!LoadTargetData(TargetDatabase, startTimeStamp, endTimeStamp, varName))
+                    return;
 
                 //  Move raw data to array 
                 targetVal = new double[ModelRawData.Length];

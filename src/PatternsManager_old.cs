@@ -774,7 +774,10 @@ namespace DetectorThinClient
                 // so a sample stamped exactly at midnight appears in two consecutive days.
                 startTime = new DateTime(theDate.Year, theDate.Month, theDate.Day, 0, 0, 0);
                 endTime = startTime.AddDays(1);
-                LoadTargetData(TargetDatabase, startTime, endTime, varName);
+                // A day whose data can't be loaded is skipped, so no earlier day's data is
+                // analysed under its date.
+                if (!LoadTargetData(TargetDatabase, startTime, endTime, varName))
+                    return;
                 varValsModel = new double[ModelRawData.Length];
                 tsModel = new DateTime[ModelRawData.Length];
                 for (int i = 0; i < varValsModel.Length; i++)

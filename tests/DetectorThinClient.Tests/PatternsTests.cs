@@ -99,14 +99,16 @@ namespace DetectorThinClient.Tests
             Assert.Equal(lines, File.ReadAllLines(again));
         }
 
-        // The spike scan of two days (the second has no data) with a 30-sample pattern: windows holding the spike score about sqrt(29) > 5.
+        // The spike scan of two days (the second, with only a NULL reading, fails to load and is skipped) with a 30-sample pattern:
+        // windows holding the spike score about sqrt(29) > 5.
         static PatternsManager Scan(Program p, string server)
         {
             PatternsManager pm = new PatternsManager(p);
             pm.SavePatternToDB(1);
             pm.PatternsList[0].TriggerValue = 5;
             pm.UpdateDatabaseWithResults = true;
-            TestHost.Exec(server, "M1", "INSERT INTO ModelEvents(Id,EventStatus,PendingTimeStamp,CloseTimeStamp) VALUES (7,4,'2024-01-01 11:30:00','2024-01-01 11:50:00')");
+            TestHost.Exec(server, "M1", "INSERT INTO ModelEvents(Id,EventStatus,PendingTimeStamp,CloseTimeStamp) VALUES (7,4,'2024-01-01 11:30:00','2024-01-01 11:50:00');" +
+                "INSERT INTO ModelData(TimeStamp) VALUES ('2024-01-02 05:00:00')");
             pm.RunPatternFitSession(Day, Day.AddDays(1), 0, "M1");
             return pm;
         }
