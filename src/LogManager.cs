@@ -136,14 +136,13 @@ namespace DetectorThinClient {
                                 rw.Flush();
 
                                 this.LogMsgHis.Enqueue(aMsg);
+                                // Each entry of the batch is counted by its severity.
+                                if (aMsg.Severity >= 0 && aMsg.Severity < this.ErrorCounters.Length) {
+                                    this.ErrorCounters[aMsg.Severity]++;
+                                }
                             }
 
                             rw.Close();
-                        }
-                        // Only the last entry of the batch is counted, because aMsg holds the
-                        // final dequeued message.
-                        if (aMsg.Severity >= 0 && aMsg.Severity < this.ErrorCounters.Length) {
-                            this.ErrorCounters[aMsg.Severity]++;
                         }
                     }
 

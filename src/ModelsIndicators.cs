@@ -78,8 +78,7 @@ namespace DetectorThinClient
                         {
                             rowVals = new string[7];
                             rowVals[0] = modelsList[i];
-                            // rowVals was just recreated, so rowVals[1] is null here and Contains
-                            // throws; the catch then logs the error and GetData returns null.
+                            rowVals[1] = "";
                             if (rowVals[1].Contains("V"))
                             {
                                 rowVals[2] = "1"; _totals[0]++;
