@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using DetectorThinClient;
 using Xunit;
 
@@ -22,17 +21,9 @@ namespace DetectorThinClient.Tests
 
             // Started with no saved login, a login form closed by its close box is not shown again.
             string cwd = Environment.CurrentDirectory;
-            int shown = 0;
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { shown++; f.Close(); break; } };
-            try
-            {
-                Environment.CurrentDirectory = TestHost.NewDir();
-                timer.Start();
-                new Program().RunMe();
-            }
-            finally { timer.Dispose(); Environment.CurrentDirectory = cwd; }
-            Assert.Equal(1, shown);
+            Environment.CurrentDirectory = TestHost.NewDir();
+            try { Assert.Equal(1, TestHost.DismissingDialogs(() => new Program().RunMe())); }
+            finally { Environment.CurrentDirectory = cwd; }
         }
 
         [Fact]

@@ -67,17 +67,20 @@ namespace DetectorThinClient.Tests
             }
         }
 
-        public static void DismissingDialogs(Action action, DialogResult answer = DialogResult.Cancel)
+        // Returns how many dialogs it answered.
+        public static int DismissingDialogs(Action action, DialogResult answer = DialogResult.Cancel)
         {
+            int answered = 0;
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f.Modal) { if (answer == DialogResult.OK) f.AcceptButton.PerformClick(); else f.Close(); break; }
+                    if (f.Modal) { answered++; if (answer == DialogResult.OK) f.AcceptButton.PerformClick(); else f.Close(); break; }
             };
             timer.Start();
             try { action(); }
             finally { timer.Stop(); timer.Dispose(); }
+            return answered;
         }
     }
 }
