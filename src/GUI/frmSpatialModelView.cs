@@ -359,7 +359,7 @@ namespace DetectorThinClient.GUI
             string[] objRow = new string[18];
             SqlDataReader dr = null;
             string sstring;
-            int conNo;
+            int conNo = -1;
             bool markOneTime = false;
             int rowCounter = 0;
             bool filterOn = false;
@@ -468,6 +468,11 @@ namespace DetectorThinClient.GUI
                                 filterOn = true;
                             }
                         }
+
+                        // A checked box with nothing selected adds no clause; with no clause the
+                        // WHERE keyword is taken off again.
+                        if (!filterOn)
+                            sstring = sstring.Remove(sstring.Length - " where ".Length);
                     }
                 }
                 owner.myDBManager.GetDataReader(sstring, conNo, ref dr);
@@ -522,8 +527,8 @@ namespace DetectorThinClient.GUI
                                     {
 
                                         // Keeps two decimals for limits and values, for example
-                                        // 12.3456 shows as "12.35".
-                                        objRow[i] = string.Format("{0:0.00}", Convert.ToDouble(dr[i].ToString()));
+                                        // 12.3456 shows as "12.35". A NULL shows as an empty cell.
+                                        objRow[i] = dr[i] == Convert.DBNull ? "" : string.Format("{0:0.00}", Convert.ToDouble(dr[i].ToString()));
                                     }
                                     else
                                     {
@@ -596,6 +601,8 @@ namespace DetectorThinClient.GUI
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodInfo.GetCurrentMethod
                     ().Name, 4, Thread.CurrentThread.Name);
 
+                owner.myDBManager.FreeDBConn(conNo);
+
                 //Resume Grid update to enable smooth grid update
                 dgSpatialModelPairs.Visible = true;
                 this.Cursor = Cursors.Default;
@@ -611,7 +618,7 @@ namespace DetectorThinClient.GUI
             int fdindex;
             SqlDataReader dr = null;
             string sstring;
-            int conNo;
+            int conNo = -1;
             bool filterOn = false;
 
             int rowCounter = 0;
@@ -641,7 +648,7 @@ namespace DetectorThinClient.GUI
                 rowCounter = 0;
 
                 // The connection number identifies a slot in the DB manager. It is returned with
-                // FreeDBConn only on the success path.
+                // FreeDBConn on the success path and in the catch.
                 conNo = owner.myDBManager.GetFreeDBConn("SpatialModelTripletsData", "SpatialModels");
 
                 if (conNo == -1)
@@ -656,21 +663,22 @@ namespace DetectorThinClient.GUI
                 // get the triplets list
                 sstring = "select id,SPA_Cluster,SPA_ObjectType,SPA_Status,StationA,StationB,StationC,ModelTime,Critical_T,Last_T,Average_T,AlarmTriplets_AgeMinutes,LastCPU,Triplet_Description,LastCPU from PublishTriplets WITH(NOLOCK)";
 
-                // The WHERE keyword is written as soon as any filter box is checked. The clauses
-                // after it join with " and " only once filterOn is set.
+                // The WHERE keyword is written as soon as any filter box is checked, and taken off
+                // again when no checked box has a selection. The clauses after it join with
+                // " and " only once filterOn is set.
                 if (cbFilterByCluster.Checked || cbFilterByMeasurment.Checked || cbFilterBySource.Checked || cbFilterByTarget.Checked || cbFilterStationC.Checked)
                 {
                     sstring += " where ";
                     if (cbFilterByCluster.Checked)
                     {
-                        if (!cmbCluster.SelectedItem.Equals(""))
+                        if (cmbCluster.SelectedItem != null && !cmbCluster.SelectedItem.Equals(""))
                         {
                             sstring += "SPA_Cluster like '" + sqlText(cmbCluster.SelectedItem) + "'";
                             filterOn = true;
                         }
                     }
 
-                    if (cbFilterByMeasurment.Checked && !cmbMeasurement.SelectedItem.Equals(""))
+                    if (cbFilterByMeasurment.Checked && cmbMeasurement.SelectedItem != null && !cmbMeasurement.SelectedItem.Equals(""))
                     {
                         if (!cmbMeasurement.SelectedItem.Equals(""))
                         {
@@ -683,7 +691,7 @@ namespace DetectorThinClient.GUI
                         }
                     }
 
-                    if (cbFilterBySource.Checked && !cmbSourceStation.SelectedItem.Equals(""))
+                    if (cbFilterBySource.Checked && cmbSourceStation.SelectedItem != null && !cmbSourceStation.SelectedItem.Equals(""))
                     {
                         if (!cmbSourceStation.SelectedItem.Equals(""))
                         {
@@ -696,7 +704,7 @@ namespace DetectorThinClient.GUI
                         }
                     }
 
-                    if (cbFilterByTarget.Checked && !cmbTargetStation.SelectedItem.Equals(""))
+                    if (cbFilterByTarget.Checked && cmbTargetStation.SelectedItem != null && !cmbTargetStation.SelectedItem.Equals(""))
                     {
                         if (!cmbTargetStation.SelectedItem.Equals(""))
                         {
@@ -709,7 +717,7 @@ namespace DetectorThinClient.GUI
                         }
                     }
 
-                    if (cbFilterStationC.Checked && !cmbStationC.SelectedItem.Equals(""))
+                    if (cbFilterStationC.Checked && cmbStationC.SelectedItem != null && !cmbStationC.SelectedItem.Equals(""))
                     {
                         if (!cmbStationC.SelectedItem.Equals(""))
                         {
@@ -721,6 +729,9 @@ namespace DetectorThinClient.GUI
                             filterOn = true;
                         }
                     }
+
+                    if (!filterOn)
+                        sstring = sstring.Remove(sstring.Length - " where ".Length);
                 }
                 owner.myDBManager.GetDataReader(sstring, conNo, ref dr);
                 System.Windows.Forms.Application.DoEvents();
@@ -737,8 +748,8 @@ namespace DetectorThinClient.GUI
                         if (dr.GetName(i).Equals("Critical_T") || dr.GetName(i).Equals("Last_T") || dr.GetName(i).Equals("Average_T"))
                         {
                             // T values are trimmed to two decimals, for example 1.23456 shows as
-                            // "1.23".
-                            objRow[i] = string.Format("{0:0.00}", Convert.ToDouble(dr[i].ToString()));
+                            // "1.23". A NULL shows as an empty cell.
+                            objRow[i] = dr[i] == Convert.DBNull ? "" : string.Format("{0:0.00}", Convert.ToDouble(dr[i].ToString()));
                         }
                         else
                         {
@@ -794,6 +805,7 @@ namespace DetectorThinClient.GUI
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodInfo.GetCurrentMethod
                     ().Name, 4, Thread.CurrentThread.Name);
+                owner.myDBManager.FreeDBConn(conNo);
             }
         }
 
@@ -801,7 +813,7 @@ namespace DetectorThinClient.GUI
         /* update the panel Tap */
         private void updateSMPanelsBoard()
         {
-            int conNo;
+            int conNo = -1;
             string sstring;
             SqlDataReader dr = null;
             bool filterOn = false;
@@ -829,7 +841,7 @@ namespace DetectorThinClient.GUI
 
                 // The Panel list compares with = against the combo Text, so values must match
                 // exactly. The pairs list, by contrast, uses LIKE against the selected item.
-                if ((cbFilterByCluster.Checked) && (cmbCluster.SelectedItem.Equals("") == false))
+                if ((cbFilterByCluster.Checked) && (cmbCluster.SelectedItem != null) && (cmbCluster.SelectedItem.Equals("") == false))
                 {
                     if (filterOn)
                     {
@@ -841,7 +853,7 @@ namespace DetectorThinClient.GUI
                         filterOn = true;
                     }
                 }
-                if ((cbFilterByMeasurment.Checked) && (!cmbMeasurement.SelectedItem.Equals("")))
+                if ((cbFilterByMeasurment.Checked) && (cmbMeasurement.SelectedItem != null) && (!cmbMeasurement.SelectedItem.Equals("")))
                 {
                     if (filterOn)
                     {
@@ -854,7 +866,7 @@ namespace DetectorThinClient.GUI
                     }
                 }
 
-                if ((cbFilterBySource.Checked) && (!cmbSourceStation.SelectedItem.Equals("")))
+                if ((cbFilterBySource.Checked) && (cmbSourceStation.SelectedItem != null) && (!cmbSourceStation.SelectedItem.Equals("")))
                 {
                     if (filterOn)
                     {
@@ -867,7 +879,7 @@ namespace DetectorThinClient.GUI
                     }
                 }
 
-                if ((cbFilterByTarget.Checked) && (!cmbTargetStation.SelectedItem.Equals("")))
+                if ((cbFilterByTarget.Checked) && (cmbTargetStation.SelectedItem != null) && (!cmbTargetStation.SelectedItem.Equals("")))
                 {
                     if (filterOn)
                     {
@@ -905,6 +917,7 @@ namespace DetectorThinClient.GUI
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodInfo.GetCurrentMethod
                     ().Name, 4, Thread.CurrentThread.Name);
+                owner.myDBManager.FreeDBConn(conNo);
                 this.Cursor = Cursors.Default;
             }
         }

@@ -70,7 +70,8 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
         [Fact]
         public void PairsAndTripletsAreListedWithTheFilters()
         {
-            frmSpatialModelView v = Opened(Logged());
+            Program p = Logged();
+            frmSpatialModelView v = Opened(p);
             DataGridView pairs = F<DataGridView>(v, "dgSpatialModelPairs");
             Assert.Equal(new[] { "1", "2" }, Column(pairs, 0));
             Assert.Equal(new[] { "RUN", "M2", "20.00", "5", "False" }, new[] { 3, 5, 10, 15, 16 }.Select(c => (string)pairs[c, 0].Value));
@@ -88,13 +89,28 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
             DataGridView triplets = F<DataGridView>(v, "dgSpatialModelTriplets");
             Assert.Equal(new[] { "4" }, Column(triplets, 0));
             Assert.Equal(new[] { "M3", "3.50", "M1-M2-M3 flow" }, new[] { 6, 8, 13 }.Select(c => (string)triplets[c, 0].Value));
+
+            // A filter box checked with nothing chosen in its list filters nothing.
+            F<CheckBox>(v, "cbFilterBySource").Checked = true;
+            Assert.Equal(new[] { "4" }, Column(triplets, 0));
+            F<TabControl>(v, "tbSPAControl").SelectedIndex = 0;
+            Assert.Equal(new[] { "1", "2", "3" }, Column(pairs, 0));
+
+            // On a server whose pair values may be NULL, a pair without a prediction yet shows an empty cell and the pairs after it are listed.
+            TestHost.Exec(p.ServerName, "SpatialModels", "ALTER TABLE PublishPairs RENAME TO Pairs0; CREATE TABLE PublishPairs (id integer PRIMARY KEY, SPA_Cluster nvarchar(100), SPA_ObjectType int, SPA_Status int, StationA nvarchar(100), StationB nvarchar(100), Units nvarchar(50), Measurment nvarchar(100), LastRecordTimeStamp datetime, PredictionLowLimit float, PredictionHighLimit float, PredictedValue float, ActualValue float, LastCPU datetime, Remarks nvarchar(255), DelayTime int, AlarmLimitsViolation_AgeMinutes int, LeadingStation int, User_Low float, User_High float); INSERT INTO PublishPairs SELECT * FROM Pairs0; UPDATE PublishPairs SET PredictedValue = NULL WHERE id = 1");
+            F<CheckBox>(v, "cbFilterBySource").Checked = false;
+            Assert.Equal(new[] { "1", "2", "3" }, Column(pairs, 0));
+            Assert.Equal(new[] { "", "3.00", "40.00" }, Column(pairs, 11));
+            Assert.DoesNotContain("SpatialModelPairsData", p.myDBManager.dbConnNames);
+            Assert.DoesNotContain("SpatialModelTripletsData", p.myDBManager.dbConnNames);
             v.Close();
         }
 
         [Fact]
         public void ThePanelTabShowsTheClickedPairAndMarkAllShowsEvery()
         {
-            frmSpatialModelView v = Opened(Logged());
+            Program p = Logged();
+            frmSpatialModelView v = Opened(p);
             F<TabControl>(v, "tbSPAControl").SelectedIndex = 2;
             DataGridView list = F<DataGridView>(v, "PairsSelection");
             Assert.Equal(new[] { "1", "2" }, Column(list, 0));
@@ -115,6 +131,13 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
             Assert.Equal(new[] { "M1-M2 flow", "M2-M3 pressure" }, panels.Controls.Cast<SPALinkPanelDetailed>().Select(c => c.lblTitle.Text));
             Click(v, "UnCheckbtn_Click");
             Assert.Empty(panels.Controls);
+
+            // A filter box checked on the Pairs tab with nothing chosen in its list filters nothing here either.
+            F<TabControl>(v, "tbSPAControl").SelectedIndex = 0;
+            F<CheckBox>(v, "cbFilterBySource").Checked = true;
+            F<TabControl>(v, "tbSPAControl").SelectedIndex = 2;
+            Assert.Equal(new[] { "1", "2" }, Column(list, 0));
+            Assert.DoesNotContain("SpatialModelpanelsData", p.myDBManager.dbConnNames);
             v.Close();
         }
 
