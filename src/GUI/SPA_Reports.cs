@@ -1121,7 +1121,7 @@ namespace DetectorThinClient.GUI
                 ret = ret + "<table border=\"1\" width=\"40%\" style=\"text-align:center\">";
                 ret = ret + "<tr><th>Id</th><th>A</th><th>B</th><th>C</th><th>D</th><th>E</th><th>F</th></tr>";
 
-                csv = csv + "Id,LimitsViolation = 1, PoorPrediction = 1, PoorSPALimits = 1, NoData = 1 ,Triplet_T_Value = 1 ,(LimitsViolation + Triplet_T_Value + PoorPrediction + PoorSPALimits + No_Data) >= 2 ";//Summary of Alarms per Pairs
+                csv = csv + "Id,LimitsViolation = 1, PoorPrediction = 1, PoorSPALimits = 1, NoData = 1 ,Triplet_T_Value = 1 ,(LimitsViolation + Triplet_T_Value + PoorPrediction + PoorSPALimits + No_Data) >= 2 \n";//Summary of Alarms per Pairs
                 #region SQL
                 for (int i = 0; i < sqls.Length; i++)
                 {
@@ -1229,6 +1229,7 @@ namespace DetectorThinClient.GUI
                         ret = ret + "<td>" + x.Value[m] + "</td>";
                         csv = csv + x.Value[m] + ",";
                     }
+                    csv = csv + "\n";
                     ret = ret + "</tr>";
                 }
                 ret = ret + "</table>" + "</body></html>";
@@ -1285,7 +1286,7 @@ namespace DetectorThinClient.GUI
                 tablereport = tablereport + "<table border=\"1\">";
                 tablereport = tablereport + "<tr>" + "<th></th>" + "<th>" + "1-9" + "</th>" + "<th>" + "10-19" + "</th>" + "<th>" + "20-29" + "</th>" + "<th>" + "30-39" + "</th>"
                     + "<th>" + "40-49" + "</th>" + "<th>" + "50-59" + "</th>" + "<th>" + "60>" + "</th>" + "<th>" + "Total" + "</th>" + "</tr>";
-                csv = ",1-9,10-19,20-29,30-39,40-49,50-59,60>,Total";
+                csv = ",1-9,10-19,20-29,30-39,40-49,50-59,60>,Total\n";
                 myConn = myDBManager.GetFreeDBConn("Report_9_sql", this.DBName);
                 write_command_to_file(sql);
                 if (myDBManager.GetDataReader(sql, myConn, ref reader) && reader.HasRows)
@@ -1307,7 +1308,7 @@ namespace DetectorThinClient.GUI
                                 csv = csv + counts[i] + ",";
                             }
                             tablereport = tablereport + "<td>" + total + "</td>";
-                            csv = csv + total;
+                            csv = csv + total + "\n";
                             // total is reset per station so the Total column holds only that
                             // station's counts.
                             total = 0;
@@ -1366,7 +1367,7 @@ namespace DetectorThinClient.GUI
                         csv = csv + counts[i] + ",";
                     }
                     tablereport = tablereport + "<td>" + total + "</td>";
-                    csv = csv + total;
+                    csv = csv + total + "\n";
                     total = 0;
                     tablereport = tablereport + "</tr>";
                 }
@@ -1657,7 +1658,7 @@ namespace DetectorThinClient.GUI
                     "</th><th>Wednsday " + StartDate.AddDays(3).ToString("yyyy/MM/dd HH:mm:ss") + "</th><th>Thursday "+ StartDate.AddDays(4).ToString("yyyy/MM/dd HH:mm:ss")  + 
                     "</th><th>Friday "+ StartDate.AddDays(5).ToString("yyyy/MM/dd HH:mm:ss") + "</th><th>Saturday " + StartDate.AddDays(6).ToString("yyyy/MM/dd HH:mm:ss") + "" +
                     "</th></tr>";
-                csv = csv + "Object_Id,Sunday,Monday,Tuesday,Wednsday,Thursday,Friday,Saturday";
+                csv = csv + "Object_Id,Sunday,Monday,Tuesday,Wednsday,Thursday,Friday,Saturday\n";
 
                 sql = "select Object_Id,StartTimeStamp,TriggerTimeStamp from  SPA_Historical_Alarms as A, SPAObjects as B where A.Object_Id = B.Id and TriggerTimeStamp > '1900-01-01' and LimitsViolation != 0 ";
                 // The window is the seven days from StartDate; EndDate is not used by this report.
@@ -1759,6 +1760,7 @@ namespace DetectorThinClient.GUI
                         ret = ret + "<td>" + m.Value[k] + "</td>";
                         csv = csv + m.Value[k] + ",";
                     }
+                    csv = csv + "\n";
                     ret = ret + "</tr>";
                 }
                 // The totals row has an empty first cell in the csv, which stands in for the
@@ -1812,7 +1814,7 @@ namespace DetectorThinClient.GUI
                 {
                     sql = sql + " and SPACluster ='" + ClusterFilter + "'";
                 }
-                csv = csv + "Object_Id,AVG,STD";
+                csv = csv + "Object_Id,Description,AVG,STD\n";
                 ret = "<!DOCTYPE html><html><body> <h1>Spatial Model Report No. 13 </h1><h3>" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "</h3><h2>Avg and Std of Actual and Predicted values</h2>";
                 ret = ret + "<h3>Time Period: " + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + " - " + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "</h3>";
                 ret = ret + "<table border=\"1\" width=\"40%\" style=\"text-align:center\">";
@@ -1833,8 +1835,8 @@ namespace DetectorThinClient.GUI
                 foreach(string id in myIDs)
                 {
                     // The entry was built as "Id,Description", so ids[0] is the id and ids[1] is
-                    // the text up to the next comma.
-                    ids = id.Split(',');
+                    // the whole description, commas included.
+                    ids = id.Split(new char[] { ',' }, 2);
                     // The error is relative to ActualValue. Example: predicted 110 and actual 100
                     // give 0.10.
                     sql = "select avg(abs((PredictedValue-ActualValue)/ActualValue)) as avg,stdev(abs((PredictedValue-ActualValue)/ActualValue)) as std from Predictions_";
@@ -1889,7 +1891,7 @@ namespace DetectorThinClient.GUI
                                         "<td>" + String.Format("{0:0.00}", avg) + "</td>" +
                                         "<td>" + String.Format("{0:0.00}", std) + "</td>" +
                                         "</tr>";
-                                    csv = csv + ids[0] + "," + ids[1] + "," + String.Format("{0:0.00}", avg) + "," + String.Format("{0:0.00}", std);
+                                    csv = csv + ids[0] + "," + ids[1] + "," + String.Format("{0:0.00}", avg) + "," + String.Format("{0:0.00}", std) + "\n";
                                 }
                             }
                             reader.Close();
@@ -1950,7 +1952,7 @@ namespace DetectorThinClient.GUI
                 {
                     sql = sql + " and a.SPACluster ='" + ClusterFilter + "'";
                 }
-                csv = csv + "Object_Id,Object Description,Events Count,Exceeded Soft Limits,Exceeded User Limits";
+                csv = csv + "Object_Id,Object Description,Events Count,Exceeded Soft Limits,Exceeded User Limits\n";
                 ret = "<!DOCTYPE html><html><body> <h1>Spatial Model Report No. 14 </h1><h3>" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "</h3><h2>Sum of Events Per Object</h2>";
                 ret = ret + "<h3>Time Period: " + StartDate.ToString("yyyy/MM/dd HH:mm:ss") + " - " + EndDate.ToString("yyyy/MM/dd HH:mm:ss") + "</h3>";
                 ret = ret + "<table border=\"1\" width=\"40%\" style=\"text-align:center\">";
@@ -1972,6 +1974,8 @@ namespace DetectorThinClient.GUI
                 foreach(string id in myIDs)
                 {
                     ids = id.Split(',');
+                    // A description that holds commas is joined back, so the limits stay the last two fields.
+                    ids = new string[] { ids[0], string.Join(",", ids, 1, ids.Length - 3), ids[ids.Length - 2], ids[ids.Length - 1] };
                     sql = "select id,TimeStamp,ActualValue,LowLimit,HighLimit,AlarmAgeMinutes from Predictions_";
                     // Same five-digit padding as Report_13. Example: 42 gives Predictions_00042.
                     if(Convert.ToInt32(ids[0]) < 10)
@@ -2044,7 +2048,7 @@ namespace DetectorThinClient.GUI
 
                             ret = ret + "<tr><td>" + ids[0] + "</td>" + "<td>" + ids[1] + "</td>" + "<td>" + summaryCount +
                                 "</td>" + "<td>" + softlimits + "</td>" + "<td>" + Hardlimits + "</td>" + "</tr>";
-                            csv = csv + ids[0] + "," + ids[1] + "," + summaryCount + "," + softlimits + "," + Hardlimits;
+                            csv = csv + ids[0] + "," + ids[1] + "," + summaryCount + "," + softlimits + "," + Hardlimits + "\n";
                             total_Count += summaryCount;
                             total_Hardlimits += Hardlimits;
                             total_softlimits += softlimits;
