@@ -297,7 +297,9 @@ namespace DetectorThinClient.GUI
             try
             {
                 getSPALimitsDataFromModel();
-                displaySPALimitsCharts();
+                // A failed read keeps its "Error." and draws nothing from the half-filled arrays.
+                if (!lblLoadingMsg.Text.Equals("Error."))
+                    displaySPALimitsCharts();
             }
             catch (Exception err)
             {
@@ -1172,25 +1174,31 @@ namespace DetectorThinClient.GUI
             try
             {
                 this.theChart.Enabled = true;
+                // No second load starts while this one reads, since the loaders share the arrays.
+                btnGenerateCharts.Enabled = false;
                 // save last set up
                 saveChartSetUp();
                 this.Cursor = Cursors.WaitCursor;
                 // The chart type index decides both which loader runs and which renderer draws the
-                // result. Types 0 to 2 share the same time-series load.
+                // result. Types 0 to 2 share the same time-series load. A failed load ("Error.")
+                // draws nothing.
                 if (cmbChartType.SelectedIndex == 0)
                 {
                     getSPALimitsDataFromModel();
-                    displaySPALimitsCharts();
+                    if (!lblLoadingMsg.Text.Equals("Error."))
+                        displaySPALimitsCharts();
                 }
                 if (cmbChartType.SelectedIndex == 1)
                 {
                     getSPALimitsDataFromModel();
-                    displayActualvsPredictedCharts();
+                    if (!lblLoadingMsg.Text.Equals("Error."))
+                        displayActualvsPredictedCharts();
                 }
                 if (cmbChartType.SelectedIndex == 2)
                 {
                     getSPALimitsDataFromModel();
-                    displayErrorDistributionChart();
+                    if (!lblLoadingMsg.Text.Equals("Error."))
+                        displayErrorDistributionChart();
                 }
                 if (cmbChartType.SelectedIndex == 3)
                 {
@@ -1205,7 +1213,8 @@ namespace DetectorThinClient.GUI
                     {
                         getForcedSPALimitsViolationHistogramData();
                     }
-                    displaSPALimitsViolationChart();
+                    if (!lblLoadingMsg.Text.Equals("Error."))
+                        displaSPALimitsViolationChart();
                 }
                 if (cmbChartType.SelectedIndex == 4)
                 {
@@ -1220,6 +1229,7 @@ namespace DetectorThinClient.GUI
                 owner.myLogManager.AddLine2LogFile(err.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, System.Threading.Thread.CurrentThread.Name);
                 lblLoadingMsg.Text = "Error.";
             }
+            btnGenerateCharts.Enabled = true;
         }
 
         /// <summary>

@@ -121,7 +121,9 @@ namespace DetectorThinClient.GUI
             try
             {
                 getSPALimitsDataFromModel();
-                displaySPALimitsCharts();
+                // A failed read keeps its "Error." and draws nothing from the half-filled arrays.
+                if (!lblLoadingMsg.Text.Equals("Error."))
+                    displaySPALimitsCharts();
             }
             catch (Exception ex)
             {
@@ -190,8 +192,8 @@ namespace DetectorThinClient.GUI
             }
             catch (Exception ex)
             {
-                // On failure the arrays keep whatever was filled before the error, and the chart
-                // is still drawn from them afterwards.
+                // On failure the arrays keep whatever was filled before the error; the caller does
+                // not draw them.
                 this.Cursor = Cursors.Default;
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, (System.Reflection.MethodBase.GetCurrentMethod()).Name, 4, System.Threading.Thread.CurrentThread.Name);
                 this.lblLoadingMsg.Text = "Error.";
@@ -309,6 +311,8 @@ namespace DetectorThinClient.GUI
             try
             {
                 theChart.Enabled = true;
+                // No second load starts while this one reads, since the loaders share the arrays.
+                btnGenerateCharts.Enabled = false;
                 Cursor = Cursors.WaitCursor;
                 if (cmbChartType.SelectedIndex == 0)
                 {
@@ -324,13 +328,15 @@ namespace DetectorThinClient.GUI
                     {
                         getForcedSPALimitsViolationHistogramData();
                     }
-                    displaSPALimitsViolationChart();
+                    if (!lblLoadingMsg.Text.Equals("Error."))
+                        displaSPALimitsViolationChart();
                 }
             }
             catch (Exception ex)
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, (System.Reflection.MethodBase.GetCurrentMethod()).Name, 4, System.Threading.Thread.CurrentThread.Name);
             }
+            btnGenerateCharts.Enabled = true;
 
         }
         /// <summary>

@@ -180,11 +180,22 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
         [InlineData(11, "<tr><td>1</td><td>0</td><td>1</td><td>0</td><td>0</td><td>0</td><td>0</td><td>0</td></tr>", "<tr><td>2</td><td>0</td><td>0</td><td>0</td><td>1</td><td>0</td><td>0</td><td>0</td></tr>")]
         [InlineData(12, "<tr><td>1</td><td>M1 to M2 flow</td><td>0.13</td><td>0.18</td></tr>", "<tr><td>3</td><td>M3 to M1 flow</td><td>0.01</td><td>0.00</td></tr>")]
         [InlineData(13, "<tr><td>1</td><td>M1 to M2 flow</td><td>3</td><td>2</td><td>1</td></tr>", "<tr><td>2</td><td>M2 to M3 pressure</td><td>2</td><td>2</td><td>2</td></tr>", "<td>Total</td><td>5</td><td>4</td><td>3</td>")]
+        [InlineData(7, "csv: >= 2 \n1,1,0,1,0,0,0,\n2,0,0,0,0,0,1,\n")]
+        [InlineData(8, "csv:Total\nM2,0,0,1,0,1,0,1,3\nM3,0,1,0,0,0,0,0,1\n")]
+        [InlineData(11, "csv:Saturday\n1,0,1,0,0,0,0,0,\n2,")]
+        [InlineData(12, "csv:Object_Id,Description,AVG,STD\n1,M1 to M2 flow,0.13,0.18\n2,M2 to M3 pressure,")]
+        [InlineData(12, "sql:UPDATE SPAObjects SET SPADescription = 'M1 to M2, flow' WHERE Id = 1", "<tr><td>1</td><td>M1 to M2, flow</td><td>0.13</td><td>0.18</td></tr>")]
+        [InlineData(13, "csv:Exceeded User Limits\n1,M1 to M2 flow,3,2,1\n2,M2 to M3 pressure,2,2,2\n3,M3 to M1 flow,0,0,0\n,Total,5,4,3")]
+        [InlineData(13, "sql:UPDATE SPAObjects SET SPADescription = 'M1 to M2, flow' WHERE Id = 1", "<tr><td>1</td><td>M1 to M2, flow</td><td>3</td><td>2</td><td>1</td></tr>", "<td>Total</td><td>5</td><td>4</td><td>3</td>")]
         public void EachAggregateReportWritesItsFigures(int report, params string[] expected)
         {
             string file = @"C:\DetectorThinClient\SPAReport.html";
             File.Delete(file);
-            frmSpatialModelView v = new frmSpatialModelView(Logged());
+            // "sql:" parts change the data first; "csv:" parts are looked for in the report's csv.
+            Program p = Logged();
+            foreach (string part in expected.Where(e => e.StartsWith("sql:")))
+                TestHost.Exec(p.ServerName, "SpatialModels", part.Substring(4));
+            frmSpatialModelView v = new frmSpatialModelView(p);
             F<RadioButton>(v, "radioButton1").Checked = true;
             F<ComboBox>(v, "ReportsCombo").SelectedIndex = report;
             F<DateTimePicker>(v, "dtStartDate").Value = new DateTime(2026, 11, 1);
@@ -194,14 +205,23 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
 
             string html = File.ReadAllText(file, Encoding.Unicode);
             Assert.Contains("Spatial Model Report No. " + (report + 1) + " ", html);
-            foreach (string part in expected)
+            foreach (string part in expected.Where(e => !e.StartsWith("sql:") && !e.StartsWith("csv:")))
                 Assert.Contains(part, html);
+
+            object reports = Activator.CreateInstance(typeof(frmSpatialModelView).Assembly.GetType("DetectorThinClient.GUI.SPA_Reports"),
+                p.myDBManager.ServerName, "SpatialModels", p.myLogManager, new DateTime(2026, 11, 1), new DateTime(2026, 11, 8), p.myDBManager, file);
+            Call(reports, "SetFilters", "", "", "", "", "");
+            object[] csv = { "" };
+            reports.GetType().GetMethod("Report_" + (report + 1)).Invoke(reports, csv);
+            foreach (string part in expected.Where(e => e.StartsWith("csv:")))
+                Assert.Contains(part.Substring(4), (string)csv[0]);
         }
 
         [Fact]
         public void PairChartsDrawEachKindAndTheViolationHistograms()
         {
-            frmSpatialModelView v = Opened(Logged());
+            Program p = Logged();
+            frmSpatialModelView v = Opened(p);
             Click(v, "btnSPACharts_Click");
             frmSPACharts c = OpenedForm<frmSPACharts>();
             Assert.Equal("M1 | M2 | Flow", F<TextBox>(c, "txtLinkDetails").Text);
@@ -231,6 +251,22 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
             Click(c, "btnGenerateCharts_Click");
             Assert.Equal(new[] { "1", "2" }, F<string[]>(c, "labels"));
             Assert.Equal(new double[] { 3, 1 }, F<double[]>(c, "data1"));
+
+            // Switching to the line chart and clicking Generate while the histogram reads starts no second load.
+            c.BeginInvoke(new Action(() => { type.SelectedIndex = 0; F<Button>(c, "btnGenerateCharts").PerformClick(); }));
+            Click(c, "btnGenerateCharts_Click");
+            Assert.Equal(new double[] { 3, 1 }, F<double[]>(c, "data1"));
+
+            // A row with no actual value fails the read of the line chart and of the forced histogram: it says so and draws nothing.
+            TestHost.Exec(p.ServerName, "SpatialModels", "INSERT INTO Predictions_00001 (TimeStamp,ActualValue,PredictedValue,LowLimit,HighLimit,AlarmAgeMinutes) VALUES ('2026-11-05 11:00:00',NULL,15,12,18,0)");
+            object drawn = F<ChartDirector.WinChartViewer>(c, "theChart").Chart;
+            foreach (int kind in new[] { 0, 3 })
+            {
+                type.SelectedIndex = kind;
+                Click(c, "btnGenerateCharts_Click");
+                Assert.Equal("Error.", F<Label>(c, "lblLoadingMsg").Text);
+                Assert.Same(drawn, F<ChartDirector.WinChartViewer>(c, "theChart").Chart);
+            }
             c.Close();
             v.Close();
         }
@@ -238,7 +274,8 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
         [Fact]
         public void TripletChartsDrawTheLimitsAndTheViolationHistograms()
         {
-            frmSpatialModelView v = Opened(Logged());
+            Program p = Logged();
+            frmSpatialModelView v = Opened(p);
             F<TabControl>(v, "tbSPAControl").SelectedIndex = 1;
             Click(v, "btnSPACharts_Click");
             frmSPATripletCharts c = OpenedForm<frmSPATripletCharts>();
@@ -260,6 +297,22 @@ INSERT INTO Triplet_00004 VALUES ('2026-11-05 01:00:00',2,2.5,3.5,0),('2026-11-0
             Click(c, "btnGenerateCharts_Click");
             Assert.Equal(new[] { "1", "2" }, F<string[]>(c, "labels"));
             Assert.Equal(new double[] { 1, 1 }, F<double[]>(c, "data1"));
+
+            // Switching to the line chart and clicking Generate while the histogram reads starts no second load.
+            c.BeginInvoke(new Action(() => { F<ComboBox>(c, "cmbChartType").SelectedIndex = 0; F<Button>(c, "btnGenerateCharts").PerformClick(); }));
+            Click(c, "btnGenerateCharts_Click");
+            Assert.Equal(new double[] { 1, 1 }, F<double[]>(c, "data1"));
+
+            // A row with no Calc_T fails the read of either chart: it says so and draws nothing.
+            TestHost.Exec(p.ServerName, "SpatialModels", "INSERT INTO Triplet_00004 VALUES ('2026-11-05 07:00:00',NULL,2.5,3.5,0)");
+            object drawn = F<ChartDirector.WinChartViewer>(c, "theChart").Chart;
+            foreach (int kind in new[] { 0, 1 })
+            {
+                F<ComboBox>(c, "cmbChartType").SelectedIndex = kind;
+                Click(c, "btnGenerateCharts_Click");
+                Assert.Equal("Error.", F<Label>(c, "lblLoadingMsg").Text);
+                Assert.Same(drawn, F<ChartDirector.WinChartViewer>(c, "theChart").Chart);
+            }
             c.Close();
             v.Close();
         }
