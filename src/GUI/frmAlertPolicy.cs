@@ -473,7 +473,7 @@ namespace DetectorThinClient.GUI {
                 }
             }
             // Index 12 is SPATIAL_LINK_DIF. Its delays are forced to 1, 0 and 0 and locked. These
-            // values go into the insert, the update and the history row.
+            // values go into the insert, the update and the history row. Any other type unlocks them.
             if (cmbAlertType.SelectedIndex == 12)  // Spatial link type alert
             {
                 loadSMLinksList();
@@ -483,6 +483,11 @@ namespace DetectorThinClient.GUI {
                 nudDelayAfterOperationalChange.Enabled = false;
                 nudDelayAfterLastEvent.Value = 0;
                 nudDelayAfterLastEvent.Enabled = false;
+            }
+            else {
+                nudDelayBeforeTrigger.Enabled = true;
+                nudDelayAfterOperationalChange.Enabled = true;
+                nudDelayAfterLastEvent.Enabled = true;
             }
             // Labels and history are refreshed after the key list is rebuilt, so they follow the
             // new type.
@@ -496,8 +501,12 @@ namespace DetectorThinClient.GUI {
                 MessageBox.Show("Please PAUSE model before any change to model detectors");
                 return;
             }
-            // The description is built before validation. SelectedItem must be set on both combos
-            // here.
+            // The description is built before validation, so a detector key must be picked first:
+            // changing the type empties the key list.
+            if (cmbAlertKey.SelectedIndex == -1) {
+                MessageBox.Show("Detector key must be selected");
+                return;
+            }
             alertDescription = cmbAlertType.SelectedItem.ToString() + ":" + cmbAlertKey.SelectedItem.ToString();
             if (!ValidityCheck())
                 return;

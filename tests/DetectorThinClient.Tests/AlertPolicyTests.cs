@@ -139,6 +139,15 @@ namespace DetectorThinClient.Tests
             f.txtParameter1.Text = f.txtParameter2.Text = f.txtParameter3.Text = "1";
             Save();
             Assert.False(f.UpdateDone);
+            // Leaving the spatial link type unlocks the delays; the new type's key list has no key picked, so OK asks for one.
+            Open(12, "*");
+            Combo("cmbAlertType").SelectedIndex = 1;
+            Assert.True(f.nudDelayBeforeTrigger.Enabled && f.nudDelayAfterOperationalChange.Enabled && f.nudDelayAfterLastEvent.Enabled);
+            f.cbActive.Checked = true;
+            f.cmbNotificationPolicy.SelectedIndex = 1;
+            f.nudBaseSeverity.SelectedIndex = 2;
+            Assert.Equal(1, TestHost.DismissingDialogs(() => typeof(frmAlertPolicy).GetMethod("btnOk_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, null })));
+            Assert.False(f.UpdateDone);
             Assert.Equal(new[] { "2,16,64,256" }, Row("select group_concat(AlarmTypeKey) from (select AlarmTypeKey from ModelAlertPolicy order by 1)"));
         }
 
