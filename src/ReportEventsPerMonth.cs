@@ -613,8 +613,7 @@ namespace DetectorThinClient
         }
         /// <summary>
         /// All four parameters are always added. SQL Server accepts parameters the text does not
-        /// use, so one binding serves every query variant. A failure leaves dr set to the previous
-        /// reader.
+        /// use, so one binding serves every query variant. A failure leaves dr null.
         /// </summary>
         private void getDataReader()
         {
@@ -631,6 +630,7 @@ namespace DetectorThinClient
             catch (Exception ex)
             {
                 owner.myLogManager.AddLine2LogFile(ex.Message, GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, 4, "");
+                dr = null;
             }
         }
         /// <summary>
@@ -692,6 +692,12 @@ namespace DetectorThinClient
                             NN = NN + nn;
                         }
                     }
+                }
+                // A model whose query failed gets no row; only the nameless slot of an empty list
+                // still gets its row of zeros.
+                else if (modelName != null)
+                {
+                    return;
                 }
                     total = other + FP + FN + TP + NN;
                     if (!PerMonth)

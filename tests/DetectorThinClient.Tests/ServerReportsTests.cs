@@ -107,6 +107,12 @@ namespace DetectorThinClient.Tests
         {
             frmServerReports f = Open();
             Assert.Equal(rows, Run(f, idx, "M1", "M2"));
+            // A ticked model whose database is missing gets no rows of zeros in report 1 or 2.
+            if (idx < 2)
+            {
+                F<CheckedListBox>(f, "cblModels").Items.Add("M0");
+                Assert.Equal(rows, Run(f, idx, "M1", "M0", "M2"));
+            }
             // Every pooled connection that the report took is free again.
             Assert.All(F<Program>(f, "owner").myDBManager.dbConnNames, n => Assert.True(string.IsNullOrEmpty(n), n));
             f.Close();
