@@ -256,8 +256,8 @@ namespace DetectorThinClient
                     sqlcmd = sqlcmd + " group by UserClassification order by UserClassification";
                 }
 
-                // A new connection is opened for every model and every month, and none of them is
-                // closed here.
+                // A new connection is opened for every model and every month; getOpenConnection
+                // closes the one before it.
                 getOpenConnection(modelName: modelsList[modelIndex], user: owner.myDBManager.UserName, password: owner.myDBManager.Password);
                 getDataReader();
                 writeDataToResults(modelName: modelsList[modelIndex], _modelIndex: modelIndex);
@@ -603,6 +603,10 @@ namespace DetectorThinClient
                 connStr = connStr + ";" + new SqlConnectionStringBuilder { Password = password }.ConnectionString;
                 connStr = connStr + ";Connection Timeout=900";
 
+                if (dr != null && !dr.IsClosed)
+                    dr.Close();
+                if (con != null)
+                    con.Close();
                 con = new SqlConnection(connStr);
                 con.Open();
             }
