@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml; //reading Xml Data in database
@@ -213,31 +214,30 @@ namespace DetectorThinClient
                                 _varName = (nlVar.InnerText).Trim();
                             }
                             if (nlVar.Name.Equals("UserLow")) {
-                                // double.Parse uses the current culture, so the stored text must
-                                // match the machine's decimal separator or the rest of the version
-                                // is skipped.
-                                uslow = double.Parse((nlVar.InnerText).Trim());
+                                // Numbers are read with the invariant culture, so a '.' decimal
+                                // separator reads the same whatever the machine's culture.
+                                uslow = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("UserHigh")) {
-                                ushigh = double.Parse((nlVar.InnerText).Trim());
+                                ushigh = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("ValidationLow")) {
-                                vallow = double.Parse((nlVar.InnerText).Trim());
+                                vallow = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("ValidationHigh")) {
-                                valhigh = double.Parse((nlVar.InnerText).Trim());
+                                valhigh = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("TopologyType")) {
                                 topology = (nlVar.InnerText).Trim();
                             }
                             if (nlVar.Name.Equals("TopologyTarget")) {
-                                target = double.Parse((nlVar.InnerText).Trim());
+                                target = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("SignificantChange")) {
-                                sigchange = double.Parse((nlVar.InnerText).Trim());
+                                sigchange = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("Weight")) {
-                                weigth = double.Parse((nlVar.InnerText).Trim());
+                                weigth = double.Parse((nlVar.InnerText).Trim(), CultureInfo.InvariantCulture);
                             }
                             if (nlVar.Name.Equals("OperationalVariable")) {
                                 operational = (nlVar.InnerText).Trim();

@@ -247,21 +247,21 @@ namespace DetectorThinClient.Reports
                             if (aNode.Name.Equals("Name"))
                                 varname = (aNode.InnerText.Trim());
                             if (aNode.Name.Equals("UserLow"))
-                                userLow = Double.Parse(aNode.InnerText.Trim());
+                                userLow = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("UserHigh"))
-                                userHigh = Double.Parse(aNode.InnerText.Trim());
+                                userHigh = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("ValidLow"))
-                                varlow = Double.Parse(aNode.InnerText.Trim());
+                                varlow = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("ValidHigh"))
-                                varhigh = Double.Parse(aNode.InnerText.Trim());
+                                varhigh = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("TopologyType"))
                                 varTopology = (aNode.InnerText.Trim());
                             if (aNode.Name.Equals("TopologyTarget"))
-                                varTarget = Double.Parse(aNode.InnerText.Trim());
+                                varTarget = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("SignificantChange"))
-                                varsigChange = Double.Parse(aNode.InnerText.Trim());
+                                varsigChange = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("Weight"))
-                                varWeigth = Double.Parse(aNode.InnerText.Trim());
+                                varWeigth = Double.Parse(aNode.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (aNode.Name.Equals("OperationalVariable"))
                                 varOp = (aNode.InnerText.Trim());
                             if (aNode.Name.Equals("DensityVar"))
