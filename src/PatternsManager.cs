@@ -252,9 +252,8 @@ namespace DetectorThinClient
                 com[0].Parameters.AddWithValue("@Description", aPattern.Description ?? "");
                 com[0].Parameters.AddWithValue("@ModelName", aPattern.ModelName ?? "");
                 com[0].Parameters.AddWithValue("@Measurement", aPattern.Measurement ?? "");
-                // Properties has no null fallback, so a null value throws, and the exception is
-                // logged as a failed update.
-                com[0].Parameters.AddWithValue("@Properties", aPattern.Properties.ToString());
+                // A pattern loaded with NULL Properties is saved with an empty string, as AddPattern does.
+                com[0].Parameters.AddWithValue("@Properties", aPattern.Properties ?? "");
                 com[0].ExecuteNonQuery();
 
                 loadPatternsList();

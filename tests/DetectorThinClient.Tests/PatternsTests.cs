@@ -53,6 +53,8 @@ namespace DetectorThinClient.Tests
             Assert.True(pm.UpdatePattern(b));
             Assert.Equal("renamed", pm.PatternsList[pm.GetPatternIndexById(b.PatternId)].Description);
             Assert.Equal(Day.AddHours(12), pm.PatternsList[1].EventEndTimeStamp);
+            // The first pattern was stored without Properties.
+            Assert.True(pm.UpdatePattern(pm.PatternsList[0]));
             Assert.True(pm.RemovePattern("1"));
             Assert.Single(pm.PatternsList);
             Assert.Equal(-1, pm.GetPatternIndexById(1));
