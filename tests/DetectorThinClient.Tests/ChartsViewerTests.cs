@@ -180,6 +180,11 @@ namespace DetectorThinClient.Tests
             Program p;
             List<double[]> sets = Sets(Draw(Open(NewModel(), out p), 2));
 
+            // A window without samples leaves none of the earlier ones in the grid.
+            G<DateTimePicker>(v, "dtStartTime").Value = T0.AddMinutes(6);
+            TestHost.DismissingDialogs(() => Do(v, "btnRefershChart_Click", null, EventArgs.Empty));
+            Assert.Equal(0, g.Rows.Count);
+
             Assert.Equal(Enumerable.Range(0, 10).Select(k => k % 2 == 0 ? 0.3 : 0.5), sets[0]);
             Assert.All(sets[1], h => Assert.Equal(0.5, h));
         }

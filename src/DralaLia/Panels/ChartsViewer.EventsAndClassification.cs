@@ -189,11 +189,10 @@ namespace DralaLia.Panels
 
                 owner.myDBManager.GetDataReader(sqlr, con, ref sqlrdr);
 
-                // The grid is cleared only when rows are found. An empty period leaves the
-                // previous samples showing.
+                // The grid is cleared first, so an empty period shows no samples.
+                dgSamples.Rows.Clear();
                 if (sqlrdr.HasRows)
                 {
-                    dgSamples.Rows.Clear();
                     while (sqlrdr.Read())
                     {
                         // A fresh array per row leaves NULL columns as empty cells. Without it,
