@@ -114,7 +114,8 @@ namespace DetectorThinClient.Tests
         public void TrendChartDrawsTheVariablesWithEventMarksAndRuleZones()
         {
             Program p;
-            ChartsViewer v = Draw(Open(NewModel(), out p), 0);
+            string server = NewModel();
+            ChartsViewer v = Draw(Open(server, out p), 0);
             G<CheckedListBox>(v, "lstEvents").SetItemChecked(0, true);
             G<ComboBox>(v, "selectMarkByRule").SelectedIndex = 0;
             Draw(v, 0);
@@ -130,6 +131,12 @@ namespace DetectorThinClient.Tests
             Assert.Equal("ID:7", G<string>(mark, "text"));
             Assert.Equal(new[] { 2.0, 3, 4, 6 }, L(x, "zones").Select(z => ((double[])z)[0]));
             Assert.Equal(new[] { 4.0, 5, 6, 8 }, L(x, "zones").Select(z => ((double[])z)[1]));
+
+            // No row meets the rule: no zone, and the rule's connection is given back.
+            TestHost.Exec(server, "M1", "update ModelData set PH = 7");
+            Draw(v, 0);
+            Assert.Empty(L(G(Chart(v), "x"), "zones"));
+            Assert.DoesNotContain("getAreasOfRuleColoring", p.myDBManager.dbConnNames);
         }
 
         [Fact]
@@ -172,6 +179,11 @@ namespace DetectorThinClient.Tests
             Assert.Equal(2, g.Rows.Count);
             Assert.Equal(new object[] { "2024/01/01", "007", "0.80", "1.10", "0.30" }, g.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
             Assert.Equal(new object[] { "2024/01/01", null, "0.70", "1.00", "0.20" }, g.Rows[1].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+
+            // A window without samples leaves none of the earlier ones in the grid.
+            G<DateTimePicker>(v, "dtStartTime").Value = T0.AddMinutes(6);
+            TestHost.DismissingDialogs(() => Do(v, "btnRefershChart_Click", null, EventArgs.Empty));
+            Assert.Equal(0, g.Rows.Count);
         }
 
         [Fact]
@@ -179,11 +191,6 @@ namespace DetectorThinClient.Tests
         {
             Program p;
             List<double[]> sets = Sets(Draw(Open(NewModel(), out p), 2));
-
-            // A window without samples leaves none of the earlier ones in the grid.
-            G<DateTimePicker>(v, "dtStartTime").Value = T0.AddMinutes(6);
-            TestHost.DismissingDialogs(() => Do(v, "btnRefershChart_Click", null, EventArgs.Empty));
-            Assert.Equal(0, g.Rows.Count);
 
             Assert.Equal(Enumerable.Range(0, 10).Select(k => k % 2 == 0 ? 0.3 : 0.5), sets[0]);
             Assert.All(sets[1], h => Assert.Equal(0.5, h));
@@ -198,6 +205,7 @@ namespace DetectorThinClient.Tests
             Assert.Equal(Enumerable.Range(0, 10).Select(k => 40.0 - k), sets[0]);
             Assert.All(sets[1], h => Assert.Equal(30, h));
             Assert.Equal(Enumerable.Range(0, 10).Select(k => (double)k), sets[2]);
+            Assert.DoesNotContain("displayDistanceToBadChart", p.myDBManager.dbConnNames);
         }
 
         [Fact]
@@ -215,24 +223,33 @@ namespace DetectorThinClient.Tests
         public void ValueHistogramBinsTheLastVariableBetweenItsUserLimits()
         {
             Program p;
-            ChartsViewer v = Open(NewModel(), out p);
+            string server = NewModel();
+            TestHost.Exec(server, "M1", "update ModelVersions set ModelXML = replace(ModelXML, '<UserLow>0</UserLow><UserHigh>2</UserHigh>', '<UserLow>3</UserLow><UserHigh>4</UserHigh>')");
+            ChartsViewer v = Open(server, out p);
             G<CheckedListBox>(v, "clbVars").SetItemChecked(1, false);
             double[] bins = Sets(Draw(v, 7))[0];
 
-            // PH between 6 and 9: five 7.0 (bin 33), two 7.5 (50), one 8.0 (67); 5.5 below, 9.5 above; shares of the 8 in range.
-            Assert.Equal(0.625, bins[33]);
-            Assert.Equal(0.25, bins[50]);
-            Assert.Equal(0.125, bins[67]);
-            Assert.Equal(0.125, bins[0]);
-            Assert.Equal(0.125, bins[101]);
+            // PH between 6 and 9: five 7.0 (bin 33), two 7.5 (50), one 8.0 (67); 5.5 below, 9.5 above; shares of all 10.
+            Assert.Equal(0.5, bins[33]);
+            Assert.Equal(0.2, bins[50]);
+            Assert.Equal(0.1, bins[67]);
+            Assert.Equal(0.1, bins[0]);
+            Assert.Equal(0.1, bins[101]);
             Assert.Equal("06.00", G<string[]>(G(Chart(v), "x"), "labels")[1]);
+
+            // CL between its limits 3 and 4: all 10 below.
+            G<CheckedListBox>(v, "clbVars").SetItemChecked(1, true);
+            bins = Sets(Draw(v, 7))[0];
+            Assert.Equal(1.0, bins[0]);
+            Assert.Equal(0.0, bins.Skip(1).Sum());
         }
 
         [Fact]
         public void OutputHistogramsBinTheModelOutputsOfTheCombination()
         {
             Program p;
-            ChartsViewer v = Open(NewModel(), out p);
+            string server = NewModel();
+            ChartsViewer v = Open(server, out p);
 
             // Similarity 0.05..0.95 (the 0.99 row is another combination), topology 0.5, distance 0.5..9.5 of 10, BM 0.3/0.5 of 2.
             double[] similarity = Sets(Draw(v, 8))[0];
@@ -244,6 +261,17 @@ namespace DetectorThinClient.Tests
             Assert.Equal(0.1, distance[95], 6);
             double[] bm = Sets(Draw(v, 11))[0];
             Assert.Equal(new[] { 0.5, 0.5 }, new[] { bm[15], bm[25] });
+            Assert.All(p.myDBManager.dbConnNames, n => Assert.True(string.IsNullOrEmpty(n), n));
+
+            // A distance and a BM above their ranges count in the shares; with no topology at all every bin is 0.
+            TestHost.Exec(server, "M1", "insert into ModelMulti (TimeStamp, Combination, BM, Distance) values ('2024-01-01 10:05:30', '*', 3, 12)");
+            distance = Sets(Draw(v, 10))[0];
+            Assert.Equal(1.0 / 11, distance[5], 6);
+            Assert.Equal(1.0 / 11, distance[101], 6);
+            bm = Sets(Draw(v, 11))[0];
+            Assert.Equal(new[] { 5.0 / 11, 5.0 / 11, 1.0 / 11 }, new[] { bm[15], bm[25], bm[101] });
+            TestHost.Exec(server, "M1", "update ModelMulti set Topology = NULL");
+            Assert.All(Sets(Draw(v, 9))[0], x => Assert.Equal(0.0, x));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace DralaLia.Panels
     public partial class ChartsViewer : System.Windows.Forms.UserControl
     {
         /// <summary>
-        /// Draws a 100-bin histogram of BM over the fixed range 0..2, as shares of in-range rows,
+        /// Draws a 100-bin histogram of BM over the fixed range 0..2, as shares of the counted rows,
         /// with an optional log scale. It can also save the chart as a bitmap.
         /// </summary>
         private void displayBarDistributionDynamicsChart(bool makePDF, bool yaslog)
@@ -95,7 +95,7 @@ namespace DralaLia.Panels
                     {
                         val = (double)myReader["BM"];
                         // Slot 101 collects values above dHigh and slot 0 collects values below
-                        // dLow. Neither adds to bin.
+                        // dLow. Both are added to bin after the read.
                         if (val > dHigh)
                         {
                             y[101]++;
@@ -115,9 +115,8 @@ namespace DralaLia.Panels
                             if(_with1 >=1 && _with1 <= 100)
                             {
                                 y[_with1]++;
-                                // bin counts only values placed in slots 1..100. It is the divisor
-                                // below, so the two outlier slots come out as ratios to the
-                                // in-range count.
+                                // bin counts the values placed in slots 1..100; the two outlier
+                                // slots are added to it before it divides them all below.
                                 bin++;
                             }
                             
@@ -127,11 +126,11 @@ namespace DralaLia.Panels
                  
                 //create the data
 
+                bin += (int)(y[0] + y[101]);
                 for (int i = 0; i <= 101; i++)
                 {
-                    // When no in-range value was read, bin is 0 and every slot becomes NaN or
-                    // infinity.
-                    y[i] = y[i] / bin;
+                    // When no value was counted, bin is 0 and every slot stays 0.
+                    if (bin > 0) y[i] = y[i] / bin;
                     if (yaslog && y[i] > 0)
                     {
                         // The log is taken after normalizing, on share + 1. Since shares are at

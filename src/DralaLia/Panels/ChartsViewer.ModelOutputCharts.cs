@@ -25,6 +25,7 @@ namespace DralaLia.Panels
             Dictionary<string,string> _l = new Dictionary<string, string>();
 
             SqlDataReader dr = null;
+            int tempCon = -1;
             try
             {
                 // The query is lower-cased as a whole before the selected rule's condition is
@@ -33,9 +34,7 @@ namespace DralaLia.Panels
                 // out. The inserted text starts with "and", so the incoming query must already
                 // have a where clause.
                 string SQL = _sql.ToLower().Replace("order by", "and " + selectMarkByRule.SelectedItem.ToString() + " order by ");
-                // The connection handle is only released when the reader reports rows. An empty
-                // result or a failed read skips the release below.
-                int tempCon = owner.myDBManager.GetFreeDBConn("getAreasOfRuleColoring", modelname);
+                tempCon = owner.myDBManager.GetFreeDBConn("getAreasOfRuleColoring", modelname);
                 if (owner.myDBManager.GetDataReader(SQL, tempCon, ref dr))
                 {
                     if (dr.HasRows)
@@ -49,14 +48,15 @@ namespace DralaLia.Panels
                             // gives the key "…10:04:00" and the value "…10:06:00".
                             _l.Add(T.AddMinutes(-1).ToString("yyyy/MM/dd HH:mm:ss"), T.AddMinutes(1).ToString("yyyy/MM/dd HH:mm:ss"));
                         }
-                        dr.Close();
-                        owner.myDBManager.FreeDBConn(tempCon);
                     }
+                    dr.Close();
                 }
+                owner.myDBManager.FreeDBConn(tempCon);
                 return _l;
             }
             catch (Exception ex)
             {
+                owner.myDBManager.FreeDBConn(tempCon);
                 owner.myLogManager.AddLine2LogFile(ex.Message, this.GetType().Name, MethodBase.GetCurrentMethod().Name, 4, Thread.CurrentThread.Name);
             }
             return _l;
@@ -394,9 +394,10 @@ namespace DralaLia.Panels
                 {
                     h = (double)dr["BADDistance"];
                 }
-                // The connection taken for the limit query is not released before a new one is
+                // The connection taken for the limit query is released before a new one is
                 // acquired below.
                 dr.Close();
+                owner.myDBManager.FreeDBConn(tempCon);
 
 
                 SQL = "Select TimeStamp,BM, LH, BADDistance from ModelMulti  with(nolock) ";
@@ -622,20 +623,19 @@ namespace DralaLia.Panels
                             if (bin >= 1 && bin <= 100)
                             {
                                 arr[bin]++;
-                                // Only in-range bins add to the count, yet the outlier bins 0 and
-                                // 101 are divided by the same count. Their shares can therefore
-                                // push the total above 1.
+                                // The outlier bins 0 and 101 are added to this count after the
+                                // read, so the shares of all bins add up to 1.
                                 l_numRecords++;
                             }
                         }
                     }
 
                 }
+                l_numRecords += (int)(arr[0] + arr[101]);
                 for (int i = 0; i < 102; i++)
                 {
-                    // If no value landed in bins 1 to 100, this divides by zero. The result is NaN
-                    // for empty bins and infinity for non-empty ones; no exception is thrown.
-                    arr[i] = arr[i] / l_numRecords;
+                    // With no value counted at all, every bin stays 0.
+                    if (l_numRecords > 0) arr[i] = arr[i] / l_numRecords;
                     if ((yaslog) && (arr[i] > 0)) arr[i] = Math.Log(arr[i] + 1);
                 }
                 string[] l = new string[102];
@@ -668,6 +668,8 @@ namespace DralaLia.Panels
 
                 theChart.Chart = c;
                 theChart.ImageMap = c.getHTMLImageMap("clickable", "", "title='{xLabel}:{value}'");
+                dr.Close();
+                owner.myDBManager.FreeDBConn(tempCon);
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
                 if (makePDF)
@@ -784,9 +786,10 @@ namespace DralaLia.Panels
                         }
                     }
                 }
+                l_numRecords += (int)(arr[0] + arr[101]);
                 for (int i = 0; i < 102; i++)
                 {
-                    arr[i] = arr[i] / l_numRecords;
+                    if (l_numRecords > 0) arr[i] = arr[i] / l_numRecords;
                     if ((yaslog) && (arr[i] > 0)) arr[i] = Math.Log(arr[i] + 1);
                 }
                 string[] l = new string[102];
@@ -814,6 +817,8 @@ namespace DralaLia.Panels
 
                 theChart.Chart = c;
                 theChart.ImageMap = c.getHTMLImageMap("clickable", "", "title='{xLabel}: {value}'");
+                dr.Close();
+                owner.myDBManager.FreeDBConn(tempCon);
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
                 if (makePDF)
@@ -912,9 +917,10 @@ namespace DralaLia.Panels
                     }
 
                 }
+                l_numRecords += (int)(arr[0] + arr[101]);
                 for (int i = 0; i < 102; i++)
                 {
-                    arr[i] = arr[i] / l_numRecords;
+                    if (l_numRecords > 0) arr[i] = arr[i] / l_numRecords;
                     if ((yaslog) && (arr[i] > 0)) arr[i] = Math.Log(arr[i] + 1);
                 }
                 string[] l = new string[102];
@@ -944,6 +950,8 @@ namespace DralaLia.Panels
 
                 theChart.Chart = c;
                 theChart.ImageMap = c.getHTMLImageMap("clickable", "", "title='{xLabel}: {value}'");
+                dr.Close();
+                owner.myDBManager.FreeDBConn(tempCon);
                 lblLoadingMsg.Text = "Ready.";
                 this.Cursor = Cursors.Default;
                 if (makePDF)

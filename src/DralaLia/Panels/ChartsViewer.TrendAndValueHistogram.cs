@@ -834,7 +834,7 @@ namespace DralaLia.Panels
 
         /// <summary>
         /// This draws the value distribution of one variable between its user low and high limits,
-        /// with the bars as fractions of the in-range count.
+        /// with the bars as fractions of the values counted in all bins.
         /// </summary>
         void displayBarDistributionChart(bool makePDF, bool yaslog)
         {
@@ -953,18 +953,19 @@ namespace DralaLia.Panels
                         if ((binNumber >= 1) && (binNumber <= 100))
                         {
                             BinRounded[binNumber]++;
-                            // j counts only in-range values, so the outer bins are divided by the
-                            // in-range total as well. If no value falls in range, j stays 0 and
-                            // every bin divides by zero.
+                            // The outer bins are added to j after the read, so the fractions of
+                            // all bins add up to 1.
                             j++;
                         }
                     }
                 }//while
 
+                j += (int)(BinRounded[0] + BinRounded[101]);
                 for (int k = 0; k < 102; k++)
                 {
-                    // A fraction f becomes ln(f + 1) on a log scale. Empty bins stay 0.
-                    BinRounded[k] = BinRounded[k] / j;
+                    // A fraction f becomes ln(f + 1) on a log scale. Empty bins stay 0, as do all
+                    // bins when no value was counted.
+                    if (j > 0) BinRounded[k] = BinRounded[k] / j;
                     if (yaslog)
                         if (BinRounded[k] > 0)
                             BinRounded[k] = Math.Log(BinRounded[k] + 1);
